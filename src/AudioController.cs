@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+public class AudioController : MonoBehaviour
+{
+	public AudioClip[] audioClip;
+	private int currentClip=-1;
+
+	private void Start()
+	{
+		GetComponent<AudioSource>().volume = GameManagerScript.Instance.settings.EffectsVolume;
+	}
+
+	private void Update()
+	{
+	}
+	
+	public float playSound(AudioClip clip, ulong delay = 0)
+	{
+		GetComponent<AudioSource>().clip=clip;
+		GetComponent<AudioSource>().Play(delay);
+		// When the last random pick was index 1, the caller gets 60% of the clip length as the
+		// wait; a 5 s clip gives 3 s.
+		if (currentClip==1) return clip.length*0.6f;
+		return clip.length;
+	}
+	
+	public AudioClip getRandomSound()
+	{
+		int r=0;
+		do
+		{
+			// The int Range upper bound is exclusive, so the last clip is never picked; the loop
+			// retries until it gets an index other than the previous one, and it never ends if
+			// only one index can be drawn.
+			r=UnityEngine.Random.Range(0, this.audioClip.Length-1);
+		}
+		while (this.currentClip==r);
+		this.currentClip=r;
+		return this.audioClip[this.currentClip];
+	}
+}

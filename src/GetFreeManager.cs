@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class GetFreeManager : MonoBehaviour {
+	private GameObject _prize;
+	public AwardKind prize {get; private set;}
+	
+	void Start () {
+		// prizeForAds must be one of these four kinds and the matching child must exist, or _prize
+		// stays null and the call below throws.
+		switch(GameManagerScript.Instance.prizeForAds){
+		case AwardKind.Meat:
+			_prize = transform.Find("bone_prize").gameObject;
+			prize = AwardKind.Meat;
+			break;
+		case AwardKind.Extra_Life:
+			_prize = transform.Find("heart_prize").gameObject;
+			prize = AwardKind.Extra_Life;
+			break;
+		case AwardKind.Indestructibility:
+			_prize = transform.Find("indestructibility_prize").gameObject;
+			prize = AwardKind.Indestructibility;
+			break;
+		case AwardKind.VS_Power:
+			_prize = transform.Find("vs_power_prize").gameObject;
+			prize = AwardKind.VS_Power;
+			break;
+		}
+		_prize.SetActive(true);
+	}
+}
