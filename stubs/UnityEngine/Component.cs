@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -28,12 +29,18 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool isEnabled = true;
+        internal bool isEnabled = true;
+        internal bool awoken, enableSent, started;
 
         public bool enabled
         {
             get { return isEnabled; }
-            set { isEnabled = value; }
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                EngineHost.EnabledChanged(this);
+            }
         }
 
         public bool isActiveAndEnabled { get { return isEnabled && owner.activeInHierarchy; } }
@@ -41,14 +48,32 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { return null; }
-        public Coroutine StartCoroutine(string methodName) { return null; }
-        public void StopCoroutine(IEnumerator routine) { }
-        public void StopCoroutine(string methodName) { }
-        public void StopAllCoroutines() { }
-        public void Invoke(string methodName, float time) { }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { }
-        public void CancelInvoke() { }
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            MethodInfo m = EngineHost.FindMethod(GetType(), methodName, 0);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+        }
+
+        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(c => ReferenceEquals(c.owner, this) && c.routine == routine); }
+        public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(c => ReferenceEquals(c.owner, this) && c.methodName == methodName); }
+        public void StopAllCoroutines() { EngineHost.StopCoroutines(c => ReferenceEquals(c.owner, this)); }
+
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            EngineHost.invokes.Add(new EngineHost.PendingInvoke { owner = this, methodName = methodName, due = Time.now + time, repeatRate = repeatRate });
+        }
+
+        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
+
         public static void print(object message) { Debug.Log(message); }
     }
 }
