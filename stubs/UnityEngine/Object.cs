@@ -107,7 +107,8 @@ namespace UnityEngine
         }
 
         // As Unity copies a serialized object: engine objects inside the tree are re-pointed, arrays, lists
-        // and [Serializable] classes are copied; anything else keeps the clone's own initial value.
+        // and [Serializable] classes are copied; for anything else (false) a component field keeps the
+        // clone's own initial value, and an element of a copied container is shared.
         static bool TryCopy(object value, Dictionary<object, object> map, out object copy)
         {
             copy = value;
@@ -124,8 +125,10 @@ namespace UnityEngine
                 Array result = (Array)array.Clone();
                 map[value] = result;
                 for (int i = 0; i < array.Length; i++)
-                    if (TryCopy(array.GetValue(i), map, out object item))
-                        result.SetValue(item, i);
+                {
+                    TryCopy(array.GetValue(i), map, out object item);
+                    result.SetValue(item, i);
+                }
                 copy = result;
                 return true;
             }
@@ -134,7 +137,10 @@ namespace UnityEngine
                 IList result = (IList)Activator.CreateInstance(type);
                 map[value] = result;
                 foreach (object element in (IList)value)
-                    result.Add(TryCopy(element, map, out object item) ? item : null);
+                {
+                    TryCopy(element, map, out object item);
+                    result.Add(item);
+                }
                 copy = result;
                 return true;
             }
@@ -144,7 +150,10 @@ namespace UnityEngine
                 map[value] = result;
                 for (Type t = type; t != null; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        f.SetValue(result, TryCopy(f.GetValue(value), map, out object item) ? item : null);
+                    {
+                        TryCopy(f.GetValue(value), map, out object item);
+                        f.SetValue(result, item);
+                    }
                 copy = result;
                 return true;
             }
