@@ -1,0 +1,34 @@
+// Stand-in for the Unity engine: Color.
+using System;
+
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+
+        public static Color Lerp(Color a, Color b, float t)
+        {
+            t = Mathf.Clamp(t, 0f, 1f);
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        }
+
+        // Equal when closer than 1e-5, as in Unity.
+        public static bool operator ==(Color lhs, Color rhs)
+        {
+            float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
+            return dr * dr + dg * dg + db * db + da * da < 1e-10f;
+        }
+        public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
+        public override bool Equals(object other) { return other is Color && r == ((Color)other).r && g == ((Color)other).g && b == ((Color)other).b && a == ((Color)other).a; }
+        public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
+    }
+}
