@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Random (one shared generator, seedable by InitState).
-using System;
-
 namespace UnityEngine
 {
     public static class Random
