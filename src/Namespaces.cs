@@ -1,0 +1,8 @@
+// The game's own namespaces that some files import but that hold nothing yet.
+namespace DinoRunner.CustomSystem.MissionSystem
+{
+}
+
+namespace Stores
+{
+}
