@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class SerialCodes : MonoBehaviour
 {
     public const string IP = "http://code.example/site/serial";
-    public const string IP_HTTPS = "https://serial.example/codes";
+    public static string IP_HTTPS { get { return Environment.GetEnvironmentVariable("SERIAL_CODES_URL") ?? "https://serial.example/codes"; } }
     static string[] itemsIds
     {
         get
