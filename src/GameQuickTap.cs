@@ -60,7 +60,7 @@ public class GameQuickTap : Game {
     {
         if (isRun)
         {
-            if (Finger.state == FingerStateController.TouchFase.idle)
+            if (Finger.state == Finger.State.BEGAN)
             {
                 checkTouch(Finger.realPosition);
             }

@@ -109,7 +109,7 @@ public class GameSliderTimingController : Game {
                 EndTimer();
             }
 
-            if (Finger.state == FingerStateController.TouchFase.idle)
+            if (Finger.state == Finger.State.BEGAN)
             {
                 // The running loop sound is cut before the touch effect plays.
                 GetComponent<AudioSource>().Stop();

@@ -648,7 +648,7 @@ public class MainMenuGUIController : GUIController
                     Debug.LogError("Failed to parse string to int:" + name.Substring(6));
                 }
                 
-                if (stages[num-1].StageStatus != StageStatuses.Lock)
+                if (stages[num-1].StageStatus != StageStatuses.Locked)
                 {
                     GameManagerScript.Instance.PlaySoundEffect(SoundNames.BtnClickSound);
                     switch(name){
@@ -694,7 +694,7 @@ public class MainMenuGUIController : GUIController
                 {
                     Debug.LogError("Failed to parse string to int:" + name.Substring(10));
                 }
-                if (GameManagerScript.Instance.gameLevels.gameLevelsArray[num - 1].LevelStatus != LevelStatuses.Lock)
+                if (GameManagerScript.Instance.gameLevels.gameLevelsArray[num - 1].LevelStatus != LevelStatuses.Locked)
                 {
                     // Level 1 always goes through the intro scene first. Every other level loads
                     // the runner directly. isAcitve is cleared so that further clicks are ignored
@@ -1227,7 +1227,7 @@ public class MainMenuGUIController : GUIController
         // stages is zero-based, so stages[stageNum] is the stage after the current one. For stage
         // 2 it reads stages[2], which is stage 3. Stage 5 is excluded because stages[5] would be
         // past the end of a five-stage array.
-        if (stageNum>0 && stageNum<5 && stages[stageNum].StageStatus == StageStatuses.Lock)
+        if (stageNum>0 && stageNum<5 && stages[stageNum].StageStatus == StageStatuses.Locked)
         {
             ChangeStageButtons.GetComponentsInChildren<SpriteRenderer>()[1].color = new Color(0.0f, 0.0f, 0.0f, 0.6f);
             isRightActive = false;

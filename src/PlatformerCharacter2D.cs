@@ -503,7 +503,7 @@ public class PlatformerCharacter2D : MonoBehaviour
         yield return new WaitForSeconds(blinkTime);
         // Blinks only while running, but always reschedules, so blinking resumes when the run
         // state returns.
-        if (GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroState.onRun)
+        if (GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.alive)
         {
             anim.SetTrigger("Blink");
         }

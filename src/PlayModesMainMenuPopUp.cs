@@ -1,5 +1,5 @@
 using UnityEngine;
-using DinoRunner.Model;
+using GameStates = DinoRunner.Model.GameStates;
 
 public class PlayModesMainMenuPopUp : MonoBehaviour
 {
@@ -26,7 +26,7 @@ public class PlayModesMainMenuPopUp : MonoBehaviour
                 SetModeMultiplayer();
                 break;
 
-            case GameStates.State_Main:
+            case GameStates.State_Standard:
             default:
                 gameObject.SetActive(false);
                 break;

@@ -81,7 +81,7 @@ public class PowerUpBuyDialogController : GUIController {
 		amountOfActive=0;
 		
 		// Double jump, tough skin and time slow unlock at level indices 3, 6 and 9.
-		if(gm.gameLevels.gameLevelsArray[3].LevelStatus != LevelStatus.closed && heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited){
+		if(gm.gameLevels.gameLevelsArray[3].LevelStatus != LevelStatuses.Locked && heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited){
 			jumpPanelEnable=true;
 			amountOfActive++;
 		}
@@ -89,14 +89,14 @@ public class PowerUpBuyDialogController : GUIController {
 			jumpPanelEnable=false;
 		}
 		
-		if(gm.gameLevels.gameLevelsArray[6].LevelStatus != LevelStatus.closed && heroGameState.toughSkinState!=HeroGameState.PowerUpState.unlimited){
+		if(gm.gameLevels.gameLevelsArray[6].LevelStatus != LevelStatuses.Locked && heroGameState.toughSkinState!=HeroGameState.PowerUpState.unlimited){
 			skinPanelEnable=true;
 			amountOfActive++;
 		}
 		else{
 			skinPanelEnable=false;
 		}
-		if(gm.gameLevels.gameLevelsArray[9].LevelStatus != LevelStatus.closed && heroGameState.timeSlowState!=HeroGameState.PowerUpState.unlimited){
+		if(gm.gameLevels.gameLevelsArray[9].LevelStatus != LevelStatuses.Locked && heroGameState.timeSlowState!=HeroGameState.PowerUpState.unlimited){
 			timePanelEnable=true;
 			amountOfActive++;
 		}

@@ -280,7 +280,7 @@ public class RunnerGameController : GUIController
     {
         // On returning to the app during play with time stopped, the pause menu opens unless the
         // power-up dialog is up. The first call after Awake is skipped.
-        if (GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.playing && !afterAwake && !pauseStatus && Time.timeScale <= 0.1f)
+        if (GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.alive && !afterAwake && !pauseStatus && Time.timeScale <= 0.1f)
         {
             if (!IsPowerUpDialogActive())
                 PauseGame();
@@ -458,11 +458,11 @@ public class RunnerGameController : GUIController
         camera2dFollowScript.SetBaseCameraSize();
 
         
-        if (heroGameState.toughSkinState != HeroGameState.PowerUpState.inactive)
+        if (heroGameState.toughSkinState != HeroGameState.PowerUpState.off)
         {
             RechargeToughSkin();
         }
-        if (heroGameState.timeSlowState != HeroGameState.PowerUpState.inactive && timeSlowPowerUp.gameObject.activeInHierarchy)
+        if (heroGameState.timeSlowState != HeroGameState.PowerUpState.off && timeSlowPowerUp.gameObject.activeInHierarchy)
             timeSlowPowerUp.startRecharging(15);
         if (this.MagnetScript) this.MagnetScript.gameObject.SetActive(false);
 
@@ -983,22 +983,22 @@ public class RunnerGameController : GUIController
         GameLevels allLevels = GameManagerScript.Instance.gameLevels;
         // Array slots 3, 6 and 9 are read as the unlock level of each power-up; when all three are
         // locked there is nothing to offer.
-        if (allLevels.gameLevelsArray[3].LevelStatus == GameLevel.Status.locked &&
-           allLevels.gameLevelsArray[6].LevelStatus == GameLevel.Status.locked &&
-           allLevels.gameLevelsArray[9].LevelStatus == GameLevel.Status.locked)
+        if (allLevels.gameLevelsArray[3].LevelStatus == DinoRunner.LevelStatuses.Locked &&
+           allLevels.gameLevelsArray[6].LevelStatus == DinoRunner.LevelStatuses.Locked &&
+           allLevels.gameLevelsArray[9].LevelStatus == DinoRunner.LevelStatuses.Locked)
             return false;
 
         if (heroGameState.doubleJumpState == HeroGameState.PowerUpState.unlimited && heroGameState.timeSlowState == HeroGameState.PowerUpState.unlimited && heroGameState.toughSkinState == HeroGameState.PowerUpState.unlimited)
             return false;
 
         int powerUpsNumberToShow = 0;
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[3].LevelStatus != GameLevel.Status.locked &&
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[3].LevelStatus != DinoRunner.LevelStatuses.Locked &&
            heroGameState.doubleJumpState != HeroGameState.PowerUpState.unlimited)
             powerUpsNumberToShow++;
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[6].LevelStatus != GameLevel.Status.locked &&
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[6].LevelStatus != DinoRunner.LevelStatuses.Locked &&
             heroGameState.toughSkinState != HeroGameState.PowerUpState.unlimited)
             powerUpsNumberToShow++;
-        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[9].LevelStatus != GameLevel.Status.locked &&
+        if (GameManagerScript.Instance.gameLevels.gameLevelsArray[9].LevelStatus != DinoRunner.LevelStatuses.Locked &&
             heroGameState.timeSlowState != HeroGameState.PowerUpState.unlimited)
             powerUpsNumberToShow++;
         // The dialog opens only if an unlocked power-up that is not unlimited exists.
@@ -1455,7 +1455,7 @@ public class RunnerGameController : GUIController
         }
         // The back key first closes a controls dialog, then the power-up dialog if it is not in a
         // sub-state, before falling back to the per-state action.
-        if (PowerUpDialog.activeInHierarchy && PowerUpDialogController().GetCurrentState() == PowerUpBuyDialogController.DialogState.none)
+        if (PowerUpDialog.activeInHierarchy && PowerUpDialogController().GetCurrentState() == PowerUpBuyDialogController.guiStates.none)
         {
             HidePowerUpDialog();
             return;

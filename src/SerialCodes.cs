@@ -114,15 +114,15 @@ public class SerialCodes : MonoBehaviour
                         break;
                     case "pl.torvotor.dino.doublejump":
                         GameManagerScript.Instance.heroGameState.doubleJumpState =
-                                (count > 0) ? HeroGameState.PowerUpState.Bought : HeroGameState.PowerUpState.NotBought;
+                                (count > 0) ? HeroGameState.PowerUpState.unlimited : HeroGameState.PowerUpState.off;
                         break;
                     case "pl.torvotor.dino.toughskin":
                         GameManagerScript.Instance.heroGameState.toughSkinState =
-                                (count > 0) ? HeroGameState.PowerUpState.Bought : HeroGameState.PowerUpState.NotBought;
+                                (count > 0) ? HeroGameState.PowerUpState.unlimited : HeroGameState.PowerUpState.off;
                         break;
                     case "pl.torvotor.dino.slowmontion":
                         GameManagerScript.Instance.heroGameState.timeSlowState =
-                                (count > 0) ? HeroGameState.PowerUpState.Bought : HeroGameState.PowerUpState.NotBought;
+                                (count > 0) ? HeroGameState.PowerUpState.unlimited : HeroGameState.PowerUpState.off;
                         break;
                     case "pl.torvotor.dino.indestructibility":
                         GameManagerScript.Instance.heroGameState.AddSlotIndestructibility(count);

@@ -11,7 +11,7 @@ public class VSCollisionTrigger : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other) 
 	{
 		// Normal enemies fire only while running; bosses fire in any state except deadRun.
-		if( GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.running && !isBoss || GameManagerScript.Instance.heroGameState.currentState != HeroGameState.HeroStates.deadRun && isBoss)
+		if( GameManagerScript.Instance.heroGameState.currentState == HeroGameState.HeroStates.alive && !isBoss || GameManagerScript.Instance.heroGameState.currentState != HeroGameState.HeroStates.deadRun && isBoss)
 		{
 			GameManagerScript.IsResumedOrRessurect = true;
 			GameManagerScript.CURRENT_VS_ENEMY = enemyType;
