@@ -1,0 +1,8 @@
+public enum AwardKind
+{
+	Meat,
+	Extra_Life,
+	Indestructibility,
+	VS_Power,
+	Lots
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// The icon of an achievement; indexes AchievementRow.icons.
+/// </summary>
+public enum Category
+{
+	Meat,
+	Friend,
+	Trophy,
+	Enemy,
+	Perfect,
+	Boss,
+	Spend,
+	Level,
+	Distance,
+	Time
+}

@@ -1,0 +1,9 @@
+namespace DinoRunner
+{
+	public enum LevelStatuses
+	{
+		Locked,
+		Unlocked,
+		Completed
+	}
+}

@@ -1,0 +1,6 @@
+public enum StageStatuses
+{
+	Locked,
+	Unlocked,
+	Completed
+}
