@@ -1142,7 +1142,7 @@ public class RunnerGameController : GUIController
         else
         {
             camera2dFollowScript.SetFollowTarget(Camera2DFollow.FollowTarget.NONE);
-            ScoreInfo scoreInfo = heroGameState.Win(LevelTime());
+            ScoreInfo scoreInfo = heroGameState.Win(LevelWinTime());
             userControl.TurnOff();
 
             if (scoreInfo.IsAnyReward())
