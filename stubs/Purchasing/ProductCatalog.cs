@@ -27,6 +27,13 @@ namespace UnityEngine.Purchasing
     {
         public string id;
         public Price googlePrice;
+        public LocalizedProductDescription defaultDescription = new LocalizedProductDescription();
+    }
+
+    public class LocalizedProductDescription
+    {
+        public string Title = "";
+        public string Description = "";
     }
 
     public class Price
