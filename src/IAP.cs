@@ -66,7 +66,7 @@ public class IAP : MonoBehaviour, IStoreListener {
     }
 
     internal void RestoreTransactions() {
-        Debug.LogError("throw new NotImplementedException();");
+        onTransactionsRestored(true);
     }
 
     public static bool IsIAPReady {

@@ -104,12 +104,6 @@ public class StoreController : GUIController
         IAP.OnFailed = Failed;
 
         shop = IAP.Instance;
-        // When billing is already up, OnBillerReady is called by hand, because the event will not
-        // fire again and CreateShop would never build the lists.
-        if (IAP.IsIAPReady)
-        {
-            IAP.OnBillerReady();
-        }
         // Runs StorePressed, the default tab.
         handler();
     }
