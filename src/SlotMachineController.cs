@@ -227,8 +227,7 @@ public class SlotMachineController : GUIController
     }
 
     /// <summary>
-    /// Safe to call twice only in the sense that it adds the prize again each time; both exit paths
-    /// call it.
+    /// Both exit paths call it; the prize is credited on the first call only.
     /// </summary>
     void save()
     {		//сохраняем приз
@@ -258,6 +257,7 @@ public class SlotMachineController : GUIController
                     break;
             }
             GameManagerScript.Instance.SaveHero();
+            wonAward = null;
         }
     }
 
@@ -556,6 +556,7 @@ public class SlotMachineController : GUIController
         if (e.ItemID.Equals("dino.shop.surprisepack"))
         {
             GameManagerScript.Instance.heroGameState.AddLots(4);
+            GameManagerScript.Instance.SaveHero();
         }
         StartCoroutine(backToPreviousScene(0f));
     }
