@@ -146,4 +146,85 @@ public class ShopTests : IDisposable
         Assert.True(like.transform.Find("received").gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
+
+    // ---- 3. the slot machine
+
+    static SlotMachineController SlotMachine(Transform s)
+    {
+        ScreenFaderController fader = Obj(s, "ScreenFader", typeof(SpriteRenderer), typeof(ScreenFaderController)).GetComponent<ScreenFaderController>();
+        fader.gameObject.tag = "fader";
+        fader.fadeSprite = fader.GetComponent<SpriteRenderer>();
+        GameObject root = Obj(s, "SlotMachine", typeof(AudioSource), typeof(BoxCollider2D), typeof(ScreenTap));
+        root.GetComponent<BoxCollider2D>().enabled = false;
+        root.GetComponent<ScreenTap>().enabled = false;
+        Transform buy = Obj(root.transform, "BuyLots").transform;
+        buy.gameObject.SetActive(false);
+        Obj(Obj(buy, "BuyButton", typeof(BoxCollider2D), typeof(SpriteRenderer)).transform, "Text", typeof(TypogenicText));
+        Obj(buy, "ErrorTable").SetActive(false);
+        Points(root.transform);
+        Obj(root.transform, "reminder").SetActive(false);
+        Obj(root.transform, "eggs", typeof(Animator), typeof(lotteryController));
+        Obj(root.transform, "SlotMachinePterodactyl", typeof(Animator), typeof(SlotMachinePterodactylController));
+        Transform award = Obj(root.transform, "award", typeof(SpriteRenderer)).transform;
+        Obj(award, "Picture", typeof(SpriteRenderer));
+        Obj(award, "Label", typeof(TypogenicText));
+        Obj(award, "Number", typeof(TypogenicText));
+        SlotMachineController slot = root.AddComponent<SlotMachineController>();
+        slot.awardSprite = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        s.gameObject.SetActive(true);
+        EngineHost.RunFrames(10);
+        return slot;
+    }
+
+    static void Tap()
+    {
+        EngineHost.SetMouse(Vector3.zero, true);
+        EngineHost.RunFrame();
+        EngineHost.SetMouse(Vector3.zero, false);
+        EngineHost.RunFrame();
+    }
+
+    [Fact]
+    public void SlotMachineGivesAFreeSpinsPrizeOnceAndSellsSpinsThroughBilling()
+    {
+        SlotMachineController slot = SlotMachine(Launch("SlotMachine", hero => hero.AddLots(1)));
+        Transform t = slot.transform;
+
+        // The free spin is spent and its cooldown shows on the clock.
+        Assert.Equal(0, Hero.lotsCount);
+        Assert.Equal("10:00", t.Find("PointsFieldsManager/slotMachineClicked/GuiText/TimeLeft").GetComponent<Text>().text);
+        Assert.False(t.Find("BuyLots").gameObject.activeSelf);
+
+        // A tap stops the eggs; the pterodactyl's attack ends the draw.
+        Tap();
+        Assert.Equal(0f, t.Find("eggs").GetComponent<Animator>().speed);
+        UnityEngine.Random.InitState(2);
+        t.Find("SlotMachinePterodactyl").SendMessage("AnimatorEndAttack");
+        Assert.Same(slot.awardSprite[0], t.Find("award/Picture").GetComponent<SpriteRenderer>().sprite);
+        int prize = int.Parse(t.Find("award/Number").GetComponent<TypogenicText>().Text);
+
+        // A tap just before the screen leaves by itself: the prize is credited once.
+        EngineHost.RunFrames(215);
+        Tap();
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoadScene", 120));
+        Assert.Equal(prize, SavedHero.currentMeatsCollected);
+        Assert.Equal(600, SavedHero.initSecondsLeft);
+        Assert.Equal("MainMenuScene", GameManagerScript.Instance.NextLoadedScene);
+
+        // With no spins only the buy panel shows; billing answers unpaid: no spins.
+        slot = SlotMachine(Launch("SlotMachine", hero => hero.addedLots = true));
+        t = slot.transform;
+        Assert.True(t.Find("BuyLots").gameObject.activeSelf);
+        Assert.False(t.Find("SlotMachinePterodactyl").gameObject.activeSelf);
+        Assert.Equal(0f, t.Find("eggs").GetComponent<Animator>().speed);
+        slot.ButtonClick("BuyButton");
+        Assert.True(t.Find("BuyLots/ErrorTable").gameObject.activeSelf);
+        Assert.Equal(0, Hero.lotsCount);
+
+        // Paid, the four spins are credited and saved.
+        UnityPurchasing.PayNextPurchase();
+        slot.ButtonClick("BuyButton");
+        Assert.Equal(4, SavedHero.lotsCount);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
