@@ -227,4 +227,36 @@ public class ShopTests : IDisposable
         Assert.Equal(4, SavedHero.lotsCount);
         Assert.Empty(EngineHost.Errors);
     }
+
+    // ---- 4. the points panel
+
+    [Fact]
+    public void PointsPanelCountsTheFreeSpinDownAndSellsMeatThroughBilling()
+    {
+        Transform s = Launch("MainMenuScene", hero => hero.addedLots = true);
+        PointsManager points = Points(s);
+        s.gameObject.SetActive(true);
+        EngineHost.RunFrames(2);
+        Text clock = GameObject.Find("slotMachineClicked/GuiText/TimeLeft").GetComponent<Text>();
+
+        // A cooldown of 200 s counts down on the clock; when its time has passed a spin is added.
+        points.StartTimer(200);
+        EngineHost.RunFrames(7);
+        Assert.StartsWith("03:", clock.text);
+        Hero.beginTime -= 200;
+        EngineHost.RunFrames(7);
+        Assert.Equal("00:00", clock.text);
+        Assert.Equal(1, SavedHero.lotsCount);
+        Assert.Equal("1", GameObject.Find("slotMachineClicked/GuiText/losCount").GetComponent<Text>().text);
+
+        // Quick-buy meat asks billing; unpaid, no meat.
+        points.ButtonClick("pointsClicked");
+        EngineHost.RunFrame();
+        points.ButtonClick("BuyMeat3k");
+        EngineHost.RunFrame();
+        Assert.True(IAP.IsIAPReady);
+        Assert.Equal(0, Hero.currentMeatsCollected);
+        Assert.Equal(PointsManager.guiStates.buyMeatsDialog, points.GetCurrentState());
+        Assert.Empty(EngineHost.Errors);
+    }
 }
