@@ -259,4 +259,47 @@ public class ShopTests : IDisposable
         Assert.Equal(PointsManager.guiStates.buyMeatsDialog, points.GetCurrentState());
         Assert.Empty(EngineHost.Errors);
     }
+
+    // ---- 5. the pre-run power-up dialog
+
+    static GameObject PowerUpPanel(Transform dialog, string name)
+    {
+        Transform panel = Obj(dialog, name).transform;
+        Text(Obj(Obj(panel, "BuyForMoney").transform, "GuiText").transform, "MoneyPrice");
+        Obj(panel, "GetForAds");
+        Obj(panel, "BuyForMeat");
+        Text(Obj(Obj(panel, "FreeYet").transform, "GuiText").transform, "UsesLeft");
+        return panel.gameObject;
+    }
+
+    [Fact]
+    public void PowerUpDialogSellsOneUseForAThousandMeat()
+    {
+        Transform s = Launch("RunnerScene", hero => hero.AddSlotMeats(1500));
+        GameManagerScript.Instance.gameLevels.gameLevelsArray[6].LevelStatus = DinoRunner.LevelStatuses.Completed;
+        GameObject dialog = Obj(Obj(s, "GUI").transform, "PowerUpBuyDialoginGame");
+        dialog.SetActive(false);
+        PowerUpBuyDialogController powerUps = dialog.AddComponent<PowerUpBuyDialogController>();
+        Points(dialog.transform);
+        Obj(dialog.transform, "InfoDialog");
+        powerUps.jumpPanel = PowerUpPanel(dialog.transform, "jumpPanel");
+        powerUps.skinPanel = PowerUpPanel(dialog.transform, "skinPanel");
+        powerUps.timePanel = PowerUpPanel(dialog.transform, "timePanel");
+        s.gameObject.SetActive(true);
+
+        // Before the run the dialog offers the power-ups of the open levels: here tough skin only.
+        dialog.SetActive(true);
+        EngineHost.RunFrame();
+        Assert.True(powerUps.skinPanel.activeSelf);
+        Assert.False(powerUps.jumpPanel.activeSelf);
+
+        powerUps.ButtonClick("BuyForMeatToughSkinClick");
+        EngineHost.RunFrame();
+        Assert.Equal(500, Hero.currentMeatsCollected);
+        Assert.Equal(1, Hero.toughSkinCount);
+        Assert.Equal(HeroGameState.PowerUpState.limited, Hero.toughSkinState);
+        Assert.False(powerUps.skinPanel.transform.Find("BuyForMeat").gameObject.activeSelf);
+        Assert.Equal("1 USE LEFT", powerUps.skinPanel.transform.Find("FreeYet/GuiText/UsesLeft").GetComponent<Text>().text);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
