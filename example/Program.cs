@@ -31,9 +31,7 @@ public static class Program
         EngineHost.LevelLoaded += BuildLoadingLevel;
         EngineHost.SetLoadedLevel("SplashScreen");
 
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        BuildCamera();
         new GameObject("SplashImage").AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Splash/SplashImage");
         GameObject fader = new GameObject("ScreenFader");
         fader.tag = "fader";
@@ -54,10 +52,18 @@ public static class Program
         return reached;
     }
 
+    static void BuildCamera()
+    {
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+    }
+
     static void BuildLoadingLevel(string level)
     {
         if (level == "LoadScene")
         {
+            BuildCamera();
             new GameObject("LoadAsyncController").AddComponent<LoadAsyncController>();
             new GameObject("Tip").AddComponent<TipGenerator>();
         }

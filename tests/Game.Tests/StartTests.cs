@@ -17,6 +17,7 @@ public class StartTests
         EngineHost.LevelLoaded -= onLoad;
 
         Assert.True(reached);
+        Assert.Empty(EngineHost.Errors);
         Assert.Equal("MainMenuScene", Application.loadedLevelName);
         Assert.True(fromSplash);
         Assert.Same(fromSplash, GameManagerScript.Instance);
