@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using SerialCodeServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SerialCodesTests : IDisposable
+{
+    readonly CodeServer server;
+    readonly SerialCodes codes;
+    readonly Text message;
+
+    public SerialCodesTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        EngineHost.Reset();
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = new CodeServer(port, Path.Combine(AppContext.BaseDirectory, "codes.json"));
+        server.Start();
+        Environment.SetEnvironmentVariable("SERIAL_CODES_URL", "http://127.0.0.1:" + port + "/");
+
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GameManager"));
+        codes = new GameObject("SerialCodes").AddComponent<SerialCodes>();
+        GameObject canvas = new GameObject("Canvas");
+        canvas.transform.SetParent(codes.transform);
+        message = new GameObject("Message", typeof(Text)).GetComponent<Text>();
+        message.transform.SetParent(canvas.transform);
+        message.text = "waiting";
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+        Environment.SetEnvironmentVariable("SERIAL_CODES_URL", null);
+    }
+
+    void Redeem(string code)
+    {
+        codes.CheckCodeRequest(code);
+        for (int i = 0; i < 500 && message.text == "waiting"; i++)
+        {
+            EngineHost.RunFrame();
+            Thread.Sleep(10);
+        }
+    }
+
+    [Fact]
+    public void AListedCodeCreditsTheHeroSavesItAndClosesTheDialog()
+    {
+        HeroGameState hero = GameManagerScript.Instance.heroGameState;
+        int meats = hero.totalMeatsCollected;
+
+        Redeem("DINO-STARTER");
+
+        Assert.Equal("", message.text);
+        Assert.False(codes.gameObject.activeSelf);
+        Assert.Equal(meats + 1000, hero.totalMeatsCollected);
+        Assert.Equal(2, hero.magnetLevel);
+        HeroGameState saved = PlayerPrefsSerializer<HeroGameState.HeroSerializer>.Load("hero").hero;
+        Assert.Equal(meats + 1000, saved.totalMeatsCollected);
+        Assert.Equal(2, saved.magnetLevel);
+    }
+
+    [Fact]
+    public void AnUnknownCodeSaysSoAndCreditsNothing()
+    {
+        int meats = GameManagerScript.Instance.heroGameState.totalMeatsCollected;
+
+        Redeem("NOT-A-CODE");
+
+        Assert.Equal("You have entered the wrong code", message.text);
+        Assert.True(codes.gameObject.activeSelf);
+        Assert.Equal(meats, GameManagerScript.Instance.heroGameState.totalMeatsCollected);
+    }
+}
