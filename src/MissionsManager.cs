@@ -130,7 +130,7 @@ public class MissionsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives failed missions another try on restart. Timed and no-collision missions
+    /// Gives failed missions another try on restart. Single-run, timed and no-collision missions
     /// must be done within one run, so their progress goes back to 0.
     /// </summary>
     public void UpdateRestartGame(){
@@ -138,7 +138,7 @@ public class MissionsManager : MonoBehaviour
             if (item.MissionState == Mission.MissionStates.failed) {
                 item.MissionState = Mission.MissionStates.active;
             }
-            if (item.FinishCondition == Mission.MissionFinishConditions.noCollision || item.FinishCondition == Mission.MissionFinishConditions.givenTime || item.FinishCondition == Mission.MissionFinishConditions.noCollision) {
+            if (item.FinishCondition == Mission.MissionFinishConditions.singleRun || item.FinishCondition == Mission.MissionFinishConditions.givenTime || item.FinishCondition == Mission.MissionFinishConditions.noCollision) {
                 item.ProgressValue = 0;
             }
         }
