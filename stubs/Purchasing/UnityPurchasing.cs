@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the billing service. It initialises at once from the
-// catalogue and answers every purchase unpaid through OnPurchaseFailed; only a test's own call to
+// catalogue and answers every purchase, on the next frame, unpaid through OnPurchaseFailed; only a test's own call to
 // PayNextPurchase makes the next purchase of a catalogue product succeed (ProcessPurchase gets it).
 using System.Collections.Generic;
 
@@ -43,15 +43,29 @@ namespace UnityEngine.Purchasing
                         product = new Product(new ProductDefinition(item.id));
                     }
                 }
-                if (product != null && nextPurchasePaid)
+                bool paid = product != null && nextPurchasePaid;
+                nextPurchasePaid = false;
+                // The store answers on the next frame, as a real store answers later.
+                GameObject answer = new GameObject("BillingAnswer");
+                Object.DontDestroyOnLoad(answer);
+                answer.AddComponent<Answer>().send = () =>
                 {
-                    nextPurchasePaid = false;
-                    listener.ProcessPurchase(new PurchaseEventArgs(product));
-                }
-                else
-                {
-                    listener.OnPurchaseFailed(product, default(PurchaseFailureReason));
-                }
+                    if (paid)
+                        listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    else
+                        listener.OnPurchaseFailed(product, default(PurchaseFailureReason));
+                };
+            }
+        }
+
+        class Answer : MonoBehaviour
+        {
+            internal System.Action send;
+
+            void Update()
+            {
+                Destroy(gameObject);
+                send();
             }
         }
 
