@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class RulesTests
+{
+    [Fact]
+    public void TheSlotMachineSortsAwardsByAdjustedProbabilityWithNullFirst()
+    {
+        Award meat = new Award(AwardKind.Meat, 100, 50);
+        Award life = new Award(AwardKind.Extra_Life, 1, 20);
+        Award power = new Award(AwardKind.VS_Power, 1, 30);
+        life.setProbaility(40);
+        List<Award> awards = new List<Award> { meat, null, life, power };
+
+        awards.Sort(new AwardsComparer());
+
+        Assert.Equal(new Award[] { null, power, meat, life }, awards);
+    }
+
+    [Fact]
+    public void ARivalsNameIsAGivenNameThenItsSurname()
+    {
+        UnityEngine.Random.InitState(7);
+        NameGenerator generator = new NameGenerator();
+        HashSet<string> seen = new HashSet<string>();
+        for (int i = 0; i < 20000; i++)
+            seen.Add(generator.GetRandomName());
+
+        Assert.Contains("Laura Jessen", seen);
+        Assert.DoesNotContain("Jessen Laura", seen);
+    }
+
+    [Fact]
+    public void APositionTravelsAsTwelveBytesOfTimeXAndY()
+    {
+        byte[] data = new PositionData(1.5f, new Vector2(20f, -3f)).ToBytes();
+
+        Assert.Equal(12, data.Length);
+        Assert.Equal(new[] { 1.5f, 20f, -3f }, new[] { BitConverter.ToSingle(data, 0), BitConverter.ToSingle(data, 4), BitConverter.ToSingle(data, 8) });
+    }
+}
