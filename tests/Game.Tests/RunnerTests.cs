@@ -1,0 +1,530 @@
+using System;
+using System.Reflection;
+using DinoRunner;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class RunnerTests : IDisposable
+{
+    // A launch in the same process keeps the game's static events, which every GameManager's
+    // missions manager subscribes to: the handlers of finished launches are dropped.
+    public void Dispose()
+    {
+        DropStaticHandlers();
+    }
+
+    static void DropStaticHandlers()
+    {
+        foreach (Type type in new[] { typeof(HeroGameState), typeof(GameManagerScript) })
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    field.SetValue(null, null);
+    }
+
+    // ---- the RunnerScene, as Unity would load it (scenes are not written)
+
+    static GameObject Obj(Transform parent, string name, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static T Add<T>(Transform parent, string name) where T : Component
+    {
+        return Obj(parent, name, typeof(T)).GetComponent<T>();
+    }
+
+    static SpriteRenderer Sprite(Transform parent, string name)
+    {
+        SpriteRenderer renderer = Add<SpriteRenderer>(parent, name);
+        renderer.sprite = new Sprite();
+        return renderer;
+    }
+
+    static TypogenicText Text(Transform parent, string name)
+    {
+        return Add<TypogenicText>(parent, name);
+    }
+
+    static void Eat(BonusCollectScript.Bonuses bonus)
+    {
+        BonusCollectScript pickup = new GameObject("Bonus").AddComponent<BonusCollectScript>();
+        pickup.bonus = bonus;
+        pickup.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+    }
+
+    static GameManagerScript game;
+    static GameObject hero;
+    static RunnerGameController runner;
+
+    // Builds the scene of a level that opens in the given mode and activates it; returns the frames' host.
+    static void OpenLevel(int level, Model.GameStates mode, bool controlsSeen = true, Action<HeroGameState> saved = null)
+    {
+        DropStaticHandlers();
+        game = PersistenceTests.FirstLaunch();
+        if (saved != null) saved(game.heroGameState);
+        // A new launch starts the game's statics afresh (a VS fight of an earlier test sets these).
+        GameManagerScript.IsResumedOrRessurect = false;
+        GameManagerScript.CURRENT_VS_ENEMY = 1;
+        game.heroGameState.tutorialNewControlsDisplayed = controlsSeen;
+        // The loading level on the way in loads the sounds.
+        game.LoadSounds(Object.Instantiate(Resources.Load<GameObject>("Audio/Sounds")));
+        GameManagerScript.CurrentLevelNumber = level;
+        EngineHost.SetLoadedLevel("RunnerScene");
+        EngineHost.FrameStep = 0.05f;
+
+        GameObject scene = new GameObject("RunnerScene");
+        scene.SetActive(false);
+        Transform s = scene.transform;
+
+        GameObject prefabs = Obj(s, "Prefabs");
+        prefabs.SetActive(false);
+        ObjectPool pool = Add<ObjectPool>(s, "ObjectPool");
+        pool.startupPools = new ObjectPool.StartupPool[6];
+        string[] pooled = { "ToughSkinFX", "EatEnemyEffect", "PlatformLeftBlock", "MagnetFX", "WinLevelReward", "Blood" };
+        for (int i = 0; i < pooled.Length; i++)
+        {
+            GameObject prefab = Sprite(prefabs.transform, pooled[i]).gameObject;
+            prefab.AddComponent<ParticleSystem>();
+            pool.startupPools[i] = new ObjectPool.StartupPool { prefab = prefab };
+        }
+        RewardView(pool.startupPools[4].prefab.transform);
+
+        GameObject camera = Obj(s, "Main Camera", typeof(Camera), typeof(Camera2DFollow));
+        camera.tag = "MainCamera";
+        camera.transform.position = Constants.heroStandardInitialPosition;
+        RewardView(Obj(camera.transform, "WinLevelReward").transform);
+
+        ScreenFaderController fader = Add<ScreenFaderController>(s, "ScreenFader");
+        fader.fadeSprite = Sprite(fader.transform, "Fade");
+        fader.topSprite = Sprite(fader.transform, "Top");
+
+        Transform gui = Obj(s, "GUI").transform;
+        foreach (string name in new[] { "PauseDialog", "SettingsDialog", "VSDialog" })
+            Obj(gui, name).SetActive(false);
+        Obj(gui, "PowerUpBuyDialoginGame", typeof(PowerUpBuyDialogController)).SetActive(false);
+        Obj(gui, "ButtonPause");
+        ScoreDialog(gui, "GameOverDialog", false);
+        ScoreDialog(gui, "WinDialog", true);
+        Transform resurrection = Obj(gui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).transform;
+        resurrection.gameObject.SetActive(false);
+        Text(Obj(resurrection, "heart").transform, "CountText");
+        foreach (string name in new[] { "egg", "clock" })
+            Obj(resurrection, name);
+        Obj(resurrection, "BtnResDialogExtraLife", typeof(Animator));
+        Obj(resurrection, "BtnResDialogResurrection", typeof(Animator));
+        Transform icons = Obj(Obj(resurrection, "BtnResDialogGetFree").transform, "container").transform;
+        Obj(icons, "extraLife_icon");
+        Obj(icons, "resurrect_icon");
+
+        ButtonImmortality immortality = Add<ButtonImmortality>(s, "ButtonImmortality");
+        Sprite(immortality.transform, "Counter").gameObject.AddComponent<TypogenicText>();
+        Obj(immortality.transform, "AuraFX");
+        immortality.gameObject.AddComponent<SpriteRenderer>();
+
+        Obj(s, "PlatformsRoot");
+        Obj(s, "EnemiesRoot");
+        SpawnerManager spawner = Add<SpawnerManager>(s, "ObjectSpawner");
+        spawner.initialGameState = mode;
+        spawner.levelNo = level;
+        spawner.patternsArray = new[] { Obj(prefabs.transform, "Pattern") };
+        spawner.patternsEnemiesArray = new GameObject[0];
+        RandomObjectsSpawner objects = spawner.gameObject.AddComponent<RandomObjectsSpawner>();
+        objects.SpawnerObjectsArray = new System.Collections.Generic.List<SpawnerScript>();
+        objects.platforms = new PlatformSpawnerScript[2];
+        spawner.gameObject.AddComponent<RandomOrnamentsScript>();
+        for (int i = 0; i < 2; i++)
+        {
+            PlatformSpawnerScript platforms = objects.platforms[i] = Add<PlatformSpawnerScript>(spawner.transform, "Platforms" + i);
+            platforms.leftElement = Block(prefabs.transform, "Left", true);
+            platforms.middleElement = Block(prefabs.transform, "Middle", false);
+            platforms.rightElement = Block(prefabs.transform, "Right", true);
+        }
+        EnemyChasingController enemy = Add<EnemyChasingController>(prefabs.transform, "ChasingEnemy");
+        spawner.chasingEnemy = enemy.gameObject;
+
+        hero = Obj(s, "Hero", typeof(Rigidbody2D), typeof(Animator), typeof(CircleCollider2D), typeof(PlatformerCharacter2D),
+            typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript));
+        hero.tag = "Hero";
+        hero.transform.position = Constants.heroStandardInitialPosition;
+        Obj(Obj(hero.transform, "GroundCheck").transform, "RunDustEffect", typeof(ParticleSystem));
+
+        runner = Obj(s, "RunnerGUI").AddComponent<RunnerGameController>();
+        Transform r = runner.transform;
+        runner.ControlButtons = Obj(r, "ControlButtons");
+        for (int i = 0; i < 4; i++)
+            Sprite(runner.ControlButtons.transform, "Button" + i).gameObject.AddComponent<ButtonRunnerTouchEffect>();
+        Transform powerUps = Obj(r, "PowerUpButtons").transform;
+        runner.toughPowerUp = PowerUp(powerUps, "ToughSkin");
+        runner.doubleJumpPowerUp = PowerUp(powerUps, "DoubleJump");
+        runner.timeSlowPowerUp = PowerUp(powerUps, "ButtonTimeSlow");
+        Obj(r, "loading", typeof(LoadingIndicator));
+        BonusIconScript bonusIcon = Add<BonusIconScript>(r, "BonusIcon");
+        bonusIcon.sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        Sprite(bonusIcon.transform, "BackgroundLayer");
+        Sprite(bonusIcon.transform, "Symbol");
+
+        Transform ui = Obj(r, "UI", typeof(UIScript), typeof(ScreenRelativePosition)).transform;
+        BarScript rage = Add<BarScript>(ui, "RageBar");
+        rage.fill = Obj(rage.transform, "Fill").transform;
+        rage.gameObject.AddComponent<BarShakeController>();
+        rage.gameObject.AddComponent<ObjectLevelShaker>();
+        Slider slider = Add<Slider>(ui, "SliderRunner");
+        slider.handle = Obj(slider.transform, "Handle").transform;
+        Obj(slider.transform, "SliderStart");
+        slider.gameObject.AddComponent<BarShakeController>();
+        slider.gameObject.AddComponent<ObjectLevelShaker>();
+        Transform lifePoints = Obj(ui, "LifePoints").transform;
+        for (int i = 0; i < 5; i++)
+            Obj(lifePoints, "Heart" + i, typeof(HeartLifePoint), typeof(Animation));
+        Text(ui, "MeatText");
+        Text(Obj(ui, "DistanceObject").transform, "DistanceValue");
+
+        scene.SetActive(true);
+        EngineHost.RunFrame();
+    }
+
+    static void RewardView(Transform reward)
+    {
+        reward.gameObject.AddComponent<WinLevelReward>();
+        foreach (string name in new[] { "LevelCompleted", "PerfectLevel", "BestScore", "MissionCompleted" })
+            Text(Obj(reward, name).transform, "RewardValue");
+    }
+
+    static void ScoreDialog(Transform gui, string name, bool win)
+    {
+        Transform dialog = Obj(gui, name).transform;
+        ScoreDialogScript score = Add<ScoreDialogScript>(dialog, "Score");
+        score.winDialog = win;
+        score.scoreText = Text(score.transform, "ScoreText");
+        score.timeText = Text(score.transform, "TimeText");
+        score.thighText = Text(score.transform, "ThighText");
+        score.titleText = Text(score.transform, "TitleText");
+        score.toothOn = new Sprite();
+        score.teeths = Obj(score.transform, "Teeth").transform;
+        for (int i = 0; i < 3; i++)
+            Obj(Sprite(score.teeths, "Tooth" + i).transform, "ToothStar", typeof(ParticleSystem));
+        dialog.gameObject.SetActive(false);
+    }
+
+    static GameObject Block(Transform prefabs, string name, bool edge)
+    {
+        SpriteRenderer block = Sprite(prefabs, name);
+        block.gameObject.AddComponent<RecyclerScript>();
+        if (edge)
+        {
+            PlatformEdgeScript script = block.gameObject.AddComponent<PlatformEdgeScript>();
+            script.spriteRenderer = block;
+            script.SpriteTransform = block.transform;
+            script.Sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        }
+        return block.gameObject;
+    }
+
+    static PowerUpClick PowerUp(Transform parent, string name)
+    {
+        PowerUpClick powerUp = Add<PowerUpClick>(parent, name);
+        Sprite(powerUp.transform, "BackgroundLayer");
+        Sprite(powerUp.transform, "Symbol");
+        return powerUp;
+    }
+
+    // Frames with the hero moved as the physics would move it at the speed the game gives it.
+    static void Run(float seconds)
+    {
+        Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+        for (float t = 0; t < seconds; t += EngineHost.FrameStep)
+        {
+            EngineHost.RunFrame();
+            hero.transform.position += Vector3.right * body.velocity.x * Time.deltaTime;
+        }
+    }
+
+    static void Touch(GameObject thing, string tag)
+    {
+        thing.tag = tag;
+        hero.SendMessage("OnTriggerEnter2D", thing.AddComponent<BoxCollider2D>());
+    }
+
+    static HeroGameState Hero { get { return game.heroGameState; } }
+
+    // ---- jobs
+
+    [Fact]
+    public void StandardLevelRunEatMeatHitRageFillsWinDialogAndSavedRewards()
+    {
+        OpenLevel(1, Model.GameStates.State_Standard);
+        Run(2f);
+        Assert.True(Hero.currentDistance > 15f && Hero.rageBarValue > 0.7f);
+
+        // The hero attacks a small dino (the attack animation marks the bite) and eats it.
+        GameObject dino = new GameObject("SmallDino", typeof(Animator), typeof(CircleCollider2D), typeof(Rigidbody2D));
+        Obj(dino.transform, "GroundCheck");
+        dino.AddComponent<EnemyRunnerController>();
+        EngineHost.SetKey(KeyCode.Space, true);
+        Run(0.1f);
+        hero.SendMessage("setIsAttack", 1);
+        GameObject head = new GameObject("Head", typeof(CircleCollider2D));
+        head.tag = "HeroHead";
+        head.transform.SetParent(hero.transform);
+        dino.SendMessage("OnTriggerEnter2D", head.GetComponent<Collider2D>());
+        Touch(dino, "Enemy");
+        hero.SendMessage("setIsAttack", 0);
+        EngineHost.SetKey(KeyCode.Space, false);
+        Assert.Equal(20, Hero.levelMeatsCollected);
+        Assert.Equal(10f, Hero.currentScore);
+
+        // A bone is a piece of meat; another small dino runs into the hero: a life is lost.
+        Touch(new GameObject("Bone"), "BoneCollect");
+        Touch(new GameObject("SmallDino2"), "Enemy");
+        Run(0.2f);
+        Assert.Equal(21, Hero.levelMeatsCollected);
+        Assert.Equal(2, Hero.currentLifePoints);
+        Transform hearts = runner.transform.Find("UI/LifePoints");
+        Assert.True(hearts.GetChild(1).gameObject.activeSelf);
+        Assert.Equal("21", runner.transform.Find("UI/MeatText").GetComponent<TypogenicText>().Text);
+
+        // Bones fill the rage bar; at full rage the end platform comes and the level is won.
+        for (int i = 0; i < 30 && Hero.rageBarValue < 100f; i++)
+            Touch(new GameObject("Bone"), "BoneCollect");
+        Run(12f);
+        Assert.Equal(100f, runner.transform.Find("UI/RageBar").GetComponent<BarScript>().CurrentValue);
+        GameObject win = GameObject.Find("GUI/WinDialog");
+        Assert.NotNull(win);
+        Assert.Equal(0f, Time.timeScale);
+        EngineHost.RunFrames(80);
+        ScoreDialogScript score = win.GetComponentInChildren<ScoreDialogScript>();
+        Assert.Equal("Score " + Hero.currentScore, score.scoreText.Text);
+        Assert.Equal(2, Array.FindAll(score.teeths.GetComponentsInChildren<SpriteRenderer>(), t => t.sprite == score.toothOn).Length);
+
+        DinoRunner.GameLevel saved = PlayerPrefsSerializer<GameLevels>.Load("levels").gameLevelsArray[0];
+        Assert.Equal(LevelStatuses.Completed, saved.LevelStatus);
+        Assert.Equal(Hero.currentScore, saved.bestScore);
+        Assert.Equal(Constants.TimeToString(saved.bestTime), score.timeText.Text);
+        Assert.Equal(LevelProgress.TwoCanine, saved.levelProgress);
+        // The first completion's meat reward is shown and saved with the meat of the run.
+        Transform completed = Camera.main.transform.Find("WinLevelReward/LevelCompleted");
+        Assert.Equal(Constants.GetLevelFinishedMeatsBonus(1).ToString(), completed.Find("RewardValue").GetComponent<TypogenicText>().Text);
+        int meat = PlayerPrefsSerializer<HeroGameState.HeroSerializer>.Load("hero").hero.currentMeatsCollected;
+        Assert.Equal(Hero.currentMeatsCollected, meat);
+        Assert.True(meat >= Hero.levelMeatsCollected + Constants.GetLevelFinishedMeatsBonus(1));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void EscapeAndChaseBarFollowsSpeedAndHitsEmptyIsCaughtFullCatchesTheEnemy()
+    {
+        OpenLevel(5, Model.GameStates.State_Escape);
+        Slider bar = runner.transform.Find("UI/SliderRunner").GetComponent<Slider>();
+        // The camera runs the opening by itself, then the player has the controls.
+        Run(3f);
+        Assert.True(bar.CurrentValue > 30f);
+
+        float before = Hero.runBarValue;
+        Touch(new GameObject("SmallDino"), "Enemy");
+        Assert.Equal(before - 20f, Hero.runBarValue);
+        // Slowed down (the slow key), the bar empties: the enemy behind runs the hero down.
+        EngineHost.SetKey(KeyCode.LeftArrow, true);
+        Run(6f);
+        EngineHost.SetKey(KeyCode.LeftArrow, false);
+        Assert.Equal(0f, bar.CurrentValue);
+        Assert.Equal(HeroGameState.HeroStates.deadRun, Hero.currentState);
+        Run(20f);
+        Assert.Equal(HeroGameState.HeroStates.dead, Hero.currentState);
+        Assert.True(GameObject.Find("GUI/ResurrectionDialog"));
+
+        // In a chase, kept at full speed, the hero fills the bar and the enemy ahead slows down
+        // until it is caught: the fight starts.
+        OpenLevel(5, Model.GameStates.State_Chase);
+        bar = runner.transform.Find("UI/SliderRunner").GetComponent<Slider>();
+        EnemyChasingController enemy = Object.FindObjectOfType<EnemyChasingController>();
+        VSCollisionTrigger fight = enemy.gameObject.AddComponent<VSCollisionTrigger>();
+        fight.isBoss = true;
+        Run(150f);
+        Assert.Equal(100f, bar.CurrentValue);
+        Assert.Equal(HeroGameState.HeroStates.win, Hero.currentState);
+        float gap = enemy.transform.position.x - hero.transform.position.x;
+        Run(2f);
+        Assert.True(enemy.transform.position.x - hero.transform.position.x < gap);
+        enemy.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+        Assert.True(GameObject.Find("GUI/VSDialog"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void EndlessStagesChangeAsTheBarFillsAndGameOverSavesTheBestDistanceAndScore()
+    {
+        Model.GAME_STATE = Model.GameStates.State_Endless;
+        OpenLevel(1, Model.GameStates.State_Endless);
+        Run(3f);
+        TypogenicText distance = runner.transform.Find("UI/DistanceObject/DistanceValue").GetComponent<TypogenicText>();
+        Assert.Equal((Mathf.Round(Hero.currentDistance / 2) * 2).ToString(), distance.Text);
+
+        for (int i = 0; i < 30 && GameManagerScript.CurrentLevelNumber == 1; i++)
+            Touch(new GameObject("Bone"), "BoneCollect");
+        Run(0.2f);
+        Assert.Equal(2, GameManagerScript.CurrentLevelNumber);
+        Assert.Equal(0f, Hero.rageBarValue);
+
+        for (int i = 0; i < 3; i++)
+            Touch(new GameObject("SmallDino"), "Enemy");
+        Run(3f);
+        GameObject resurrection = GameObject.Find("GUI/ResurrectionDialog");
+        Assert.True(resurrection);
+        runner.ButtonClick("BtnResDialogContinue");
+        EngineHost.RunFrames(60);
+        Assert.False(resurrection.activeSelf);
+        ScoreDialogScript score = GameObject.Find("GUI/GameOverDialog").GetComponentInChildren<ScoreDialogScript>();
+        Assert.Equal("Score " + Hero.currentScore, score.scoreText.Text);
+
+        HeroGameState saved = PlayerPrefsSerializer<HeroGameState.HeroSerializer>.Load("hero").hero;
+        Assert.Equal(Hero.currentDistance, saved.bestEndlessDistance);
+        Assert.Equal(Hero.currentScore, saved.bestEndlessScore);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void PowerUpsAndBonusesDoWhatTheySay()
+    {
+        OpenLevel(12, Model.GameStates.State_Standard, true, h =>
+        {
+            h.enableToughSkin();
+            h.enableTimeSlow();
+            h.enableDoubleJump();
+            h.AddSlotIndestructibility(2);
+        });
+        // Tough skin is charged after 15 s and takes one hit.
+        Run(16f);
+        Touch(new GameObject("SmallDino"), "Enemy");
+        Assert.Equal(3, Hero.currentLifePoints);
+        Touch(new GameObject("SmallDino"), "Enemy");
+        Assert.Equal(2, Hero.currentLifePoints);
+
+        // Time slow, charged too, halves time for 10 game seconds.
+        runner.ButtonClick("ButtonTimeSlow");
+        Assert.Equal(0.5f, Time.timeScale);
+        Run(19f);
+        Assert.Equal(0.5f, Time.timeScale);
+        Run(1.1f);
+        Assert.Equal(1f, Time.timeScale);
+
+        // Indestructibility (its key) uses one charge and no hit counts.
+        EngineHost.SetKey(KeyCode.Z, true);
+        Run(0.1f);
+        EngineHost.SetKey(KeyCode.Z, false);
+        Touch(new GameObject("SmallDino"), "Enemy");
+        Assert.Equal(1, Hero.indestructibilityCount);
+        Assert.Equal(2, Hero.currentLifePoints);
+
+        Eat(BonusCollectScript.Bonuses.LifePoint);
+        Assert.Equal(3, Hero.currentLifePoints);
+        Eat(BonusCollectScript.Bonuses.Magnet);
+        Assert.True(Hero.isMagnetActive);
+        Eat(BonusCollectScript.Bonuses.ScoreBooster);
+        int meat = Hero.levelMeatsCollected;
+        Touch(new GameObject("Bone"), "BoneCollect");
+        Assert.Equal(meat + 2, Hero.levelMeatsCollected);
+        Run(6.5f);
+        Assert.False(Hero.isMagnetActive);
+        Touch(new GameObject("Bone"), "BoneCollect");
+        Assert.Equal(meat + 3, Hero.levelMeatsCollected);
+
+        Eat(BonusCollectScript.Bonuses.FearlessKiller);
+        BonusIconScript icon = runner.GetComponentInChildren<BonusIconScript>();
+        Assert.Same(icon.sprites[2], icon.transform.Find("Symbol").GetComponent<SpriteRenderer>().sprite);
+        // The sprinter's meat pattern: its start speeds the hero up.
+        Eat(BonusCollectScript.Bonuses.UnbeatableSprinter);
+        new GameObject("Start").AddComponent<PatternsTrigger>().SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+        Run(1f);
+        Assert.Equal(15f, hero.GetComponent<Rigidbody2D>().velocity.x, 0.5f);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void DeathOpensTheResurrectionDialogExtraLifeResumesUnpaidRescueDoesNotContinueShowsTheScore()
+    {
+        OpenLevel(1, Model.GameStates.State_Standard, true, h => h.AddSlotExtraLife(1));
+        Run(2f);
+        Touch(new GameObject("Bone"), "BoneCollect");
+        for (int i = 0; i < 3; i++)
+            Touch(new GameObject("SmallDino"), "Enemy");
+        Run(2.5f);
+        GameObject dialog = GameObject.Find("GUI/ResurrectionDialog");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("EXTRA LIFE\n1 LEFT", dialog.transform.Find("heart/CountText").GetComponent<TypogenicText>().Text);
+
+        runner.ButtonClick("BtnResDialogExtraLife");
+        Assert.False(dialog.activeSelf);
+        Assert.Equal(0, Hero.extraLifeCount);
+        Assert.Equal(3, Hero.currentLifePoints);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(Constants.heroStandardInitialPosition.x, hero.transform.position.x);
+        Run(2f);
+        Assert.True(Hero.currentDistance > 30f);
+
+        Touch(new GameObject("Lava"), "Lava");
+        Run(2.5f);
+        Assert.True(dialog.activeSelf);
+        Assert.True(dialog.transform.Find("BtnResDialogResurrection").gameObject.activeSelf);
+        runner.ButtonClick("BtnResDialogResurrection");
+        EngineHost.RunFrames(3);
+        Assert.True(dialog.activeSelf);
+        Assert.Equal(HeroGameState.HeroStates.dead, Hero.currentState);
+
+        runner.ButtonClick("BtnResDialogContinue");
+        EngineHost.RunFrames(60);
+        Assert.False(dialog.activeSelf);
+        ScoreDialogScript score = GameObject.Find("GUI/GameOverDialog").GetComponentInChildren<ScoreDialogScript>();
+        Assert.Equal("Score " + Mathf.Max(10, Hero.currentScore), score.scoreText.Text);
+        Assert.Equal("1", score.thighText.Text);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void FirstRunControlsDialogThenPauseSettingsSavedOnOk()
+    {
+        // The first run opens the controls dialog over a frozen game.
+        OpenLevel(1, Model.GameStates.State_Standard, false);
+        ControlsSwitchDialog dialog = Object.FindObjectOfType<ControlsSwitchDialog>();
+        Assert.True(dialog);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(hero.activeSelf);
+
+        // Screen-click mode, and W for jumping: its key slot is clicked, then W is pressed.
+        dialog.OnButtonClickEvent("ScreenClick");
+        dialog.transform.Find("Key0").SendMessage("OnMouseDown");
+        EngineHost.SetKey(KeyCode.W, true);
+        EngineHost.RunFrame();
+        EngineHost.SetKey(KeyCode.W, false);
+        Assert.Equal(KeyCode.W, game.settings.GetControlKeyCode(Settings.ControlsNames.Jump));
+        Assert.False(dialog.transform.Find("Key0").GetComponent<SpriteRenderer>().enabled);
+        // Back closes the dialog and the run starts.
+        EngineHost.SetKey(KeyCode.Escape, true);
+        EngineHost.RunFrame();
+        EngineHost.SetKey(KeyCode.Escape, false);
+        EngineHost.RunFrames(2);
+        Assert.False(dialog);
+        Assert.True(hero.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(Settings.ControlsModes.ScreenClick, PlayerPrefsSerializer<Settings>.Load("settings").controlsMode);
+        Assert.False(runner.ControlButtons.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(runner.ControlButtons.transform.GetChild(2).gameObject.activeSelf);
+
+        runner.ButtonClick("ButtonPause");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(GameObject.Find("GUI/PauseDialog"));
+        runner.ButtonClick("Settings");
+        Assert.True(GameObject.Find("GUI/SettingsDialog"));
+        game.settings.MusicVolume = 0.2f;
+        runner.ButtonClick("OKSettings");
+        Assert.Equal(0.2f, PlayerPrefsSerializer<Settings>.Load("settings").MusicVolume);
+        Assert.False(GameObject.Find("GUI/SettingsDialog"));
+        runner.ButtonClick("ResumeGame");
+        Assert.False(GameObject.Find("GUI/PauseDialog"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(EngineHost.Errors);
+    }
+}
