@@ -44,11 +44,6 @@ public class RunnerTests : IDisposable
         return renderer;
     }
 
-    static TypogenicText Text(Transform parent, string name)
-    {
-        return Add<TypogenicText>(parent, name);
-    }
-
     static void Eat(BonusCollectScript.Bonuses bonus)
     {
         BonusCollectScript pickup = new GameObject("Bonus").AddComponent<BonusCollectScript>();
@@ -60,7 +55,8 @@ public class RunnerTests : IDisposable
     static GameObject hero;
     static RunnerGameController runner;
 
-    // Builds the scene of a level that opens in the given mode and activates it; returns the frames' host.
+    // A launch that goes into the RunnerScene of a level opening in the given mode: the scene's
+    // objects with just the children and fields the scripts look up.
     static void OpenLevel(int level, Model.GameStates mode, bool controlsSeen = true, Action<HeroGameState> saved = null)
     {
         DropStaticHandlers();
@@ -111,7 +107,7 @@ public class RunnerTests : IDisposable
         ScoreDialog(gui, "WinDialog", true);
         Transform resurrection = Obj(gui, "ResurrectionDialog", typeof(ResurrectionDialogScript)).transform;
         resurrection.gameObject.SetActive(false);
-        Text(Obj(resurrection, "heart").transform, "CountText");
+        Add<TypogenicText>(Obj(resurrection, "heart").transform, "CountText");
         foreach (string name in new[] { "egg", "clock" })
             Obj(resurrection, name);
         Obj(resurrection, "BtnResDialogExtraLife", typeof(Animator));
@@ -180,8 +176,8 @@ public class RunnerTests : IDisposable
         Transform lifePoints = Obj(ui, "LifePoints").transform;
         for (int i = 0; i < 5; i++)
             Obj(lifePoints, "Heart" + i, typeof(HeartLifePoint), typeof(Animation));
-        Text(ui, "MeatText");
-        Text(Obj(ui, "DistanceObject").transform, "DistanceValue");
+        Add<TypogenicText>(ui, "MeatText");
+        Add<TypogenicText>(Obj(ui, "DistanceObject").transform, "DistanceValue");
 
         scene.SetActive(true);
         EngineHost.RunFrame();
@@ -191,7 +187,7 @@ public class RunnerTests : IDisposable
     {
         reward.gameObject.AddComponent<WinLevelReward>();
         foreach (string name in new[] { "LevelCompleted", "PerfectLevel", "BestScore", "MissionCompleted" })
-            Text(Obj(reward, name).transform, "RewardValue");
+            Add<TypogenicText>(Obj(reward, name).transform, "RewardValue");
     }
 
     static void ScoreDialog(Transform gui, string name, bool win)
@@ -199,10 +195,10 @@ public class RunnerTests : IDisposable
         Transform dialog = Obj(gui, name).transform;
         ScoreDialogScript score = Add<ScoreDialogScript>(dialog, "Score");
         score.winDialog = win;
-        score.scoreText = Text(score.transform, "ScoreText");
-        score.timeText = Text(score.transform, "TimeText");
-        score.thighText = Text(score.transform, "ThighText");
-        score.titleText = Text(score.transform, "TitleText");
+        score.scoreText = Add<TypogenicText>(score.transform, "ScoreText");
+        score.timeText = Add<TypogenicText>(score.transform, "TimeText");
+        score.thighText = Add<TypogenicText>(score.transform, "ThighText");
+        score.titleText = Add<TypogenicText>(score.transform, "TitleText");
         score.toothOn = new Sprite();
         score.teeths = Obj(score.transform, "Teeth").transform;
         for (int i = 0; i < 3; i++)
