@@ -34,7 +34,10 @@ public class BonusCollectScript : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        FindObjectOfType<RunnerGameController>().EatBonus(bonus);
-        gameObject.Recycle();
+        if (other.GetComponentInParent<CharacterBehaviourScript>())
+        {
+            FindObjectOfType<RunnerGameController>().EatBonus(bonus);
+            gameObject.Recycle();
+        }
     }
 }
