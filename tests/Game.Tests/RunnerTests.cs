@@ -523,4 +523,20 @@ public class RunnerTests : IDisposable
         Assert.Equal(1f, Time.timeScale);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void TheMenuMarksTheCaveWhenTheMeatBuysTheNextAbilityLevelOrAnItem()
+    {
+        DropStaticHandlers();
+        HeroGameState hero = PersistenceTests.FirstLaunch().heroGameState;
+        hero.AddSlotMeats(199);
+        Assert.False(new EnoughMeatsToBuy().checkForAll());
+        hero.AddSlotMeats(1);
+        Assert.True(new EnoughMeatsToBuy().checkForAll());
+        // Every ability at its last level: the cheapest left is an item, at 2000.
+        hero.magnetLevel = hero.scoreBoosterLevel = hero.vsPowerLevel = hero.fearlessKillerLevel = hero.unbeatableSprinterLevel = 8;
+        Assert.False(new EnoughMeatsToBuy().checkForAll());
+        hero.AddSlotMeats(1800);
+        Assert.True(new EnoughMeatsToBuy().checkForAll());
+    }
 }
