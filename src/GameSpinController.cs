@@ -90,9 +90,7 @@ public class GameSpinController : Game {
         yield return new WaitForSeconds(0.05f);
         if (isRun)
         {
-            // Adds only the last frame's deltaTime per 0.05 s wait, so timer grows slower than
-            // real time and the actual limit is longer than timeLimit seconds.
-            timer += Time.deltaTime;
+            timer += 0.05f;
 
             if (timer >= timeLimit)
             {
