@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class SerialCodes : MonoBehaviour
 {
     public const string IP = "http://code.example/site/serial";
-    public const string IP_HTTPS = "https://serial.example/codes";
+    public static string IP_HTTPS { get { return Environment.GetEnvironmentVariable("SERIAL_CODES_URL") ?? "https://serial.example/codes"; } }
     static string[] itemsIds
     {
         get
@@ -114,15 +114,15 @@ public class SerialCodes : MonoBehaviour
                         break;
                     case "pl.torvotor.dino.doublejump":
                         GameManagerScript.Instance.heroGameState.doubleJumpState =
-                                (count > 0) ? HeroGameState.PowerUpState.Bought : HeroGameState.PowerUpState.NotBought;
+                                (count > 0) ? HeroGameState.PowerUpState.unlimited : HeroGameState.PowerUpState.off;
                         break;
                     case "pl.torvotor.dino.toughskin":
                         GameManagerScript.Instance.heroGameState.toughSkinState =
-                                (count > 0) ? HeroGameState.PowerUpState.Bought : HeroGameState.PowerUpState.NotBought;
+                                (count > 0) ? HeroGameState.PowerUpState.unlimited : HeroGameState.PowerUpState.off;
                         break;
                     case "pl.torvotor.dino.slowmontion":
                         GameManagerScript.Instance.heroGameState.timeSlowState =
-                                (count > 0) ? HeroGameState.PowerUpState.Bought : HeroGameState.PowerUpState.NotBought;
+                                (count > 0) ? HeroGameState.PowerUpState.unlimited : HeroGameState.PowerUpState.off;
                         break;
                     case "pl.torvotor.dino.indestructibility":
                         GameManagerScript.Instance.heroGameState.AddSlotIndestructibility(count);
