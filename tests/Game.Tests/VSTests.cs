@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using DinoRunner;
 using UnityEngine;
 using Xunit;
@@ -30,7 +31,9 @@ public class VSTests
     // A fight against the enemy in the given level, the hero as the runner left it.
     static void OpenFight(int enemy, bool boss, int level, Action<GameManagerScript> hero = null)
     {
-        game = PersistenceTests.FirstLaunch();
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        EngineHost.Reset();
+        game = Object.Instantiate(Resources.Load<GameObject>(GameManagerScript.PREFAB_PATH)).GetComponent<GameManagerScript>();
         game.heroGameState.vsTutorialShownFirstTime = false;
         if (hero != null) hero(game);
         game.LoadSounds(Object.Instantiate(Resources.Load<GameObject>("Audio/Sounds")));
