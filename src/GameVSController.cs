@@ -1028,7 +1028,7 @@ public class GameVSController : GUIController
 					var reward = Instantiate(Resources.Load<WinLevelReward>("WinLevelReward")) as WinLevelReward;
 					reward.transform.parent = Camera.main.transform;
 					reward.transform.localPosition = Vector3.zero + Vector3.forward * 99f;
-					reward.ShowReward(scoreInfo.bestScore, scoreInfo.completed, scoreInfo.perfect);
+					reward.ShowReward(scoreInfo.completed, scoreInfo.perfect, scoreInfo.bestScore);
 					yield return new WaitForSeconds(2.5f);
 					DestroyObject(reward.gameObject);
 				}
