@@ -41,6 +41,7 @@ public class GameVSController : GUIController
     private bool isGUIActive = true;
     enum guiStates {none,inactive, pauseMenu, winMenu, settingsDialog, gameOverMenu, resurrectionMenu, lowVSPowerMenu}
     private guiStates currentGUIState;
+    private ScoreInfo scoreInfo;
     private RewardAds resurrectAds;
 
     private ScreenFaderController fader;
@@ -1022,7 +1023,7 @@ public class GameVSController : GUIController
                 currentGUIState = guiStates.winMenu;
 				// The second argument is true only when BOSS_VS is not 0. That is also the only
 				// case in which this Win popup is reached from ShowWinPopup.
-				ScoreInfo scoreInfo = heroGameState.Win(levelTime, !(GameManagerScript.BOSS_VS == 0));
+				scoreInfo = heroGameState.Win(levelTime, !(GameManagerScript.BOSS_VS == 0));
 				if (scoreInfo.IsAnyReward())
 				{
 					var reward = Instantiate(Resources.Load<WinLevelReward>("WinLevelReward")) as WinLevelReward;
@@ -1034,8 +1035,7 @@ public class GameVSController : GUIController
 				}
 
 				// Every ninth level plays a chapter cutscene instead of the win dialog. Level 18
-				// gives chapter 2, and the cutscene receives 3. Win results are then recorded
-				// again in EndCutscene.
+				// gives chapter 2, and the cutscene receives 3.
 				if (GameManagerScript.Instance.GetCurrentLevel().LevelNumber % 9 == 0)
 				{
 					print("CutScene");
@@ -1264,7 +1264,6 @@ public class GameVSController : GUIController
     {
 		float levelTime = RunnerGameController.LevelWinTime(true);		
 		HeroGameState heroGameState = GameManagerScript.Instance.heroGameState;
-		ScoreInfo scoreInfo = heroGameState.Win(levelTime, !(GameManagerScript.BOSS_VS == 0));
 		winDialog.SetActive(true);
 		winDialog.GetComponentInChildren<ScoreDialogScript>().ShowScore(
 			heroGameState.currentScore,
