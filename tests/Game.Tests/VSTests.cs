@@ -201,4 +201,75 @@ public class VSTests
         Assert.Equal(0.64f, Bar("VS_enemyLifeBar"), 3);
         Assert.Empty(EngineHost.Errors);
     }
+    static HeroGameState Saved()
+    {
+        return PlayerPrefsSerializer<HeroGameState.HeroSerializer>.Load("hero").hero;
+    }
+
+    [Fact]
+    public void VSPowerSpendsASuperAttackAndWinsTheFight()
+    {
+        OpenFight(1, false, 1, g =>
+        {
+            g.heroGameState.AddSlotSuperAttack(1);
+            g.heroGameState.vsPowerTutorialWasShown = true;
+        });
+        Assert.True(EngineHost.RunUntil(PointsShown, 600));
+
+        vs.ButtonClick("BtnVSPower");
+        Assert.Equal(0, Saved().superAttackCount);
+        Run(1.1f);
+        Assert.False(PointsShown());
+        Assert.Equal(0f, Bar("VS_enemyLifeBar"));
+        // The enemy falls, the win text shows, and the run goes on.
+        Run(3.6f);
+        Assert.True(GameObject.Find("WinText/Text"));
+        Assert.Equal(1, Saved().vsEnemiesKilled);
+        Run(0.5f);
+        Assert.Equal("RunnerScene", game.NextLoadedScene);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BeatingTheStageBossCompletesTheLevelWithItsRewardsAndLosingOffersResurrection()
+    {
+        // Level 9's boss (enemy 2) against the last hero state with all Extra Power levels, hit
+        // once in the run: veryEasy, 36 x 1.5 = 54 a hit.
+        OpenFight(2, true, 9, g =>
+        {
+            g.currentHeroState = 5;
+            g.heroGameState.vsPowerLevel = 8;
+            g.heroGameState.GetHit("Enemy");
+        });
+        TapPoints();
+        Run(2.1f);
+        TapPoints();
+        Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<WinLevelReward>(), 600));
+        float score = game.heroGameState.currentScore;
+        Run(2f);
+        Transform reward = Object.FindObjectOfType<WinLevelReward>().transform;
+        Assert.True(reward.Find("LevelCompleted").gameObject.activeSelf);
+        Assert.True(reward.Find("BestScore").gameObject.activeSelf);
+        Assert.False(reward.Find("PerfectLevel").gameObject.activeSelf);
+
+        // The last level of the stage: its comic, then the win dialog.
+        Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<ComixFinal>(), 600));
+        Run(0.1f);
+        Tap(GameObject.Find("SkipBtnContainer").transform.position);
+        Assert.True(GameObject.Find("GUI/WinDialog"));
+        Assert.Equal(score, game.heroGameState.currentScore);
+        GameLevel level = PlayerPrefsSerializer<GameLevels>.Load("levels").gameLevelsArray[8];
+        Assert.Equal(LevelStatuses.Completed, level.LevelStatus);
+        Assert.Equal(score, level.bestScore);
+        Assert.Equal(1, Saved().bossesKilled);
+        Assert.Empty(EngineHost.Errors);
+
+        // Enemy 3 against the first hero: hard. Never tapped, every round misses until the hero falls.
+        OpenFight(3, false, 4);
+        EngineHost.FrameStep = 0.05f;
+        Assert.True(EngineHost.RunUntil(() => GameObject.Find("GUI/ResurrectionDialog"), 2400));
+        Assert.True(VSModel.LIFE_HERO <= 0);
+        Assert.Equal(100f, VSModel.LIFE_ENEMY);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
