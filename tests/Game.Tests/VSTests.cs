@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using DinoRunner;
 using UnityEngine;
 using Xunit;
@@ -31,9 +30,7 @@ public class VSTests
     // A fight against the enemy in the given level, the hero as the runner left it.
     static void OpenFight(int enemy, bool boss, int level, Action<GameManagerScript> hero = null)
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
-        EngineHost.Reset();
-        game = Object.Instantiate(Resources.Load<GameObject>(GameManagerScript.PREFAB_PATH)).GetComponent<GameManagerScript>();
+        game = PersistenceTests.FirstLaunch();
         game.heroGameState.vsTutorialShownFirstTime = false;
         if (hero != null) hero(game);
         game.LoadSounds(Object.Instantiate(Resources.Load<GameObject>("Audio/Sounds")));
