@@ -24,49 +24,49 @@ public class MultiplayerPlayerData
     /// </summary>
     /// <value>The identifier.</value>
     public string Id
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Gets the rating.
     /// </summary>
     /// <value>The rating.</value>
     public int Ranking
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Gets the best rating.
     /// </summary>
     /// <value>The best rating.</value>
     public int BestRanking
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Gets the distance.
     /// </summary>
     /// <value>The distance.</value>
     public float Distance
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Gets the unreported distance.
     /// </summary>
     /// <value>The unreported distance.</value>
     public float UnreportedDistance
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Gets the games.
     /// </summary>
     /// <value>The games.</value>
     public int Games
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Gets the wins.
     /// </summary>
     /// <value>The wins.</value>
     public int Wins
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Gets or sets a value indicating whether this <see cref="MultiplayerPlayerData"/> auto singining enabled.
@@ -80,7 +80,7 @@ public class MultiplayerPlayerData
     /// </summary>
     /// <value>The achievements.</value>
     public MultiplayerAchievement[] achievements
-    { get; private set; }
+    { get; set; }
 
     /// <summary>
     /// Initializes default multiplayer player values
@@ -141,7 +141,8 @@ public class MultiplayerPlayerData
     /// <param name="enemyRanking">Represents rival rank.</param>
     public void ApplyMatchResults(bool win, int enemyRanking)
     {
-        //if win we set Rate and Wins, else we just set Rate
+        //count the game; if win we set Rate and Wins, else we just set Rate
+        this.Games++;
         if (win)
         {
             this.Ranking = CalculateResults(true, this.Ranking, enemyRanking);
