@@ -1,0 +1,189 @@
+using System;
+using System.IO;
+using System.Reflection;
+using DinoRunner;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class MultiplayerTests
+{
+    static GameObject Obj(Transform parent, string name, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static TypogenicText Text(Transform parent, string path)
+    {
+        Transform t = parent;
+        foreach (string name in path.Split('/'))
+            t = t.Find(name) ?? Obj(t, name).transform;
+        return t.GetComponent<TypogenicText>() ?? t.gameObject.AddComponent<TypogenicText>();
+    }
+
+    static GameObject Sprite(Transform parent, string name)
+    {
+        GameObject go = Obj(parent, name, typeof(SpriteRenderer));
+        go.GetComponent<SpriteRenderer>().sprite = new Sprite();
+        return go;
+    }
+
+    // A ground block of the level (an edge block has its edge sprites).
+    static GameObject Block(Transform prefabs, string name)
+    {
+        GameObject block = Sprite(prefabs, name);
+        block.AddComponent<RecyclerScript>();
+        PlatformEdgeScript edge = block.AddComponent<PlatformEdgeScript>();
+        edge.spriteRenderer = block.GetComponent<SpriteRenderer>();
+        edge.SpriteTransform = block.transform;
+        edge.Sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        return block;
+    }
+
+    // A new launch: fresh saved data, and the games service's controller made anew (it lives as
+    // long as the process).
+    static void Launch()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        EngineHost.Reset();
+        typeof(MultiplayerController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        PlayGamesPlatform.Instance.SignOut();
+    }
+
+    static MultiplayerSceneController controller;
+    static GameObject hero;
+    static GhostObject ghost;
+
+    // The MultiplayerScene as Unity would load it (scenes are not written), signed in.
+    static void OpenRace()
+    {
+        Object.Instantiate(Resources.Load<GameObject>("GameManager"));
+        PlayGamesPlatform.Instance.localUser.Authenticate(ok => { });
+        Model.GAME_STATE = Model.GameStates.State_Multiplayer;
+        EngineHost.SetLoadedLevel("MultiplayerScene");
+        EngineHost.FrameStep = 0.05f;
+        GameObject scene = new GameObject("MultiplayerScene");
+        scene.SetActive(false);
+        Transform s = scene.transform;
+
+        Obj(s, "Main Camera", typeof(Camera)).tag = "MainCamera";
+        Obj(s, "Bots", typeof(BotsScript));
+        GameObject prefabs = Obj(s, "Prefabs");
+        prefabs.SetActive(false);
+        ObjectPool pool = Obj(s, "ObjectPool", typeof(ObjectPool)).GetComponent<ObjectPool>();
+        pool.startupPools = new[] { new ObjectPool.StartupPool { prefab = Block(prefabs.transform, "PlatformLeftBlock") } };
+        Obj(s, "PlatformsRoot");
+        Obj(s, "EnemiesRoot");
+        SpawnerManager spawner = Obj(s, "ObjectSpawner", typeof(SpawnerManager)).GetComponent<SpawnerManager>();
+        spawner.initialGameState = Model.GameStates.State_Multiplayer;
+        spawner.patternsArray = new[] { Obj(prefabs.transform, "Pattern") };
+        spawner.patternsEnemiesArray = new GameObject[0];
+        RandomObjectsSpawner objects = spawner.gameObject.AddComponent<RandomObjectsSpawner>();
+        objects.SpawnerObjectsArray = new System.Collections.Generic.List<SpawnerScript>();
+        objects.platforms = new PlatformSpawnerScript[2];
+        spawner.gameObject.AddComponent<RandomOrnamentsScript>();
+        for (int i = 0; i < 2; i++)
+        {
+            PlatformSpawnerScript platforms = objects.platforms[i] = Obj(spawner.transform, "Platforms" + i, typeof(PlatformSpawnerScript)).GetComponent<PlatformSpawnerScript>();
+            platforms.leftElement = platforms.middleElement = platforms.rightElement = Block(prefabs.transform, "Block" + i);
+        }
+
+        controller = Obj(s, "MultiplayerGUI", typeof(MultiplayerSceneController)).GetComponent<MultiplayerSceneController>();
+        Transform c = controller.transform;
+        for (int i = 0; i < 4; i++)
+            Sprite(c, "Button" + i).AddComponent<ButtonRunnerTouchEffect>();
+        Transform ui = Obj(c, "UI", typeof(UIScript)).transform;
+        Text(ui, "MeatText");
+        Obj(ui, "SliderRunner", typeof(Slider), typeof(BarShakeController), typeof(ObjectLevelShaker)).GetComponent<Slider>().handle = ui;
+        Text(ui, "DistanceObject/DistanceValue");
+        Transform popUp = Obj(c, "MultiplayerEndPopUp", typeof(MultiplayerEndPopUp)).transform;
+        foreach (string name in new[] { "TitleText", "ScoreInfo/PlayerInfoScore", "ScoreInfo/PlayerInfoBestRanking", "ScoreInfo/PlayerInfoCurrentRanking",
+            "ScoreInfo/RivalInfoScore", "ScoreInfo/RivalInfoBestRanking", "ScoreInfo/RivalInfoCurrentRanking" })
+            Text(popUp, "Texts/" + name);
+        Obj(popUp.Find("Texts/ScoreInfo/PlayerInfoScore"), "Glow");
+        Obj(popUp.Find("Texts/ScoreInfo/RivalInfoScore"), "Glow");
+        foreach (string name in new[] { "RankInfoButtons", "NavigationButtons", "InfoDialog" })
+            Obj(popUp, name);
+
+        ghost = Obj(s, "Ghost", typeof(Animator), typeof(GhostRunnerController), typeof(GhostObject), typeof(UnityEngine.UI.Text)).GetComponent<GhostObject>();
+        Obj(ghost.transform, "Root");
+        Obj(ghost.transform.Find("Root"), "GroundCheck");
+        Obj(Obj(ghost.transform.Find("Root"), "GhostSymbol").transform, "Sprite");
+
+        hero = Obj(s, "Hero", typeof(Rigidbody2D), typeof(Animator), typeof(CircleCollider2D), typeof(PlatformerCharacter2D),
+            typeof(Platformer2DUserControl), typeof(CharacterBehaviourScript), typeof(MultiplayerCharacterController));
+        hero.transform.position = Constants.heroStandardInitialPosition;
+        Obj(Obj(hero.transform, "GroundCheck").transform, "RunDustEffect", typeof(ParticleSystem));
+
+        scene.SetActive(true);
+        EngineHost.RunFrame();
+    }
+
+    // Frames with the hero moved as the physics would move it (a fraction of the game's speed).
+    static void Run(float seconds, float pace = 1f)
+    {
+        Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+        for (float t = 0; t < seconds; t += EngineHost.FrameStep)
+        {
+            EngineHost.RunFrame();
+            hero.transform.position += Vector3.right * body.velocity.x * pace * Time.deltaTime;
+        }
+    }
+
+    static string Shown(string path)
+    {
+        return controller.transform.Find("MultiplayerEndPopUp/Texts/" + path).GetComponent<TypogenicText>().Text;
+    }
+
+    // The finish line of the end platform: the ghost watches it, the hero runs into it.
+    static PatternsTrigger FinishLine(float x)
+    {
+        GameObject line = new GameObject("FinishLine");
+        line.SetActive(false);
+        line.transform.position = new Vector3(x, -3.75f, 0f);
+        line.AddComponent<PatternsTrigger>().type = PatternsTrigger.TriggersPatternTypes.endMultiplayer;
+        line.SetActive(true);
+        return line.GetComponent<PatternsTrigger>();
+    }
+
+    [Fact]
+    public void RaceAgainstABotWonShowsBothRatingsAndSavesAndReportsTheRanking()
+    {
+        Launch();
+        OpenRace();
+        // No rival is found: a recorded bot run under a made-up name takes its place.
+        Assert.NotEqual("", ghost.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Player", hero.GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Run(3f);
+        Assert.True(ghost.transform.position.x > 20f);
+        PatternsTrigger line = FinishLine(hero.transform.position.x + 20f);
+        Run(1f);
+        Assert.False(controller.transform.Find("MultiplayerEndPopUp").gameObject.activeSelf);
+
+        line.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+        Run(2f);
+        Assert.Equal("You win", Shown("TitleText"));
+        MultiplayerPlayerData saved = SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData");
+        Assert.Equal("Player score +" + (saved.Ranking - 1000), Shown("ScoreInfo/PlayerInfoScore"));
+        Assert.Equal("Current Ranking " + saved.Ranking, Shown("ScoreInfo/PlayerInfoCurrentRanking"));
+        Assert.Equal("Best Ranking " + saved.BestRanking, Shown("ScoreInfo/PlayerInfoBestRanking"));
+        Assert.True(saved.Ranking > 1000 && saved.BestRanking == saved.Ranking);
+        // The rival is one of the recorded bots, with its ranking and the ranking it loses.
+        int rivalRank = int.Parse(Shown("ScoreInfo/RivalInfoBestRanking").Substring(13));
+        Assert.Contains(Object.FindObjectOfType<BotsScript>().botsData.ghostRunDataArray, r => r.rivalRank == rivalRank);
+        int lost = int.Parse(Shown("ScoreInfo/RivalInfoScore").Substring(13));
+        Assert.Equal("Current Ranking " + (rivalRank - lost), Shown("ScoreInfo/RivalInfoCurrentRanking"));
+        Assert.Equal(1, saved.Wins);
+        Assert.Equal(1, saved.Games);
+        Assert.True(saved.Distance > 30f);
+        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
+        board.id = "YOUR_LEADERBOARD_ID";
+        board.LoadScores(ok => { });
+        Assert.Equal(saved.Ranking, board.localUserScore.value);
+        Assert.Empty(EngineHost.Errors);
+    }
+}
