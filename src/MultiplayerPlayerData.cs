@@ -247,7 +247,7 @@ public class MultiplayerPlayerData
             //calculate ranking change
             rateChange = (int)(MultiplayerPlayerData.maxRankingChange * (1f - propability));
             //change ranking taking loose penality in account
-            ranking = ranking - rateChange + MultiplayerPlayerData.looseBonusRanking;
+            ranking = ranking - rateChange - MultiplayerPlayerData.looseBonusRanking;
         }
         //limit ranking change to 0 from bottom
         ranking = Mathf.Max(MultiplayerPlayerData.minRanking, ranking);
