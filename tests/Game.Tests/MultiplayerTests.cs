@@ -186,4 +186,25 @@ public class MultiplayerTests
         Assert.Equal(saved.Ranking, board.localUserScore.value);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void RaceLostToTheBotNeverRaisesTheRanking()
+    {
+        Launch();
+        MultiplayerPlayerData data = new MultiplayerPlayerData();
+        data.SetDefaultValues();
+        data.Ranking = 300;
+        data.Save();
+        OpenRace();
+        Run(2f);
+        FinishLine(ghost.transform.position.x + 10f);
+        // The hero stands still: the ghost crosses the line first.
+        Run(5f, 0f);
+        Assert.Equal("You lose", Shown("TitleText"));
+        Assert.Equal("Player score -1", Shown("ScoreInfo/PlayerInfoScore"));
+        MultiplayerPlayerData saved = SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData");
+        Assert.Equal(299, saved.Ranking);
+        Assert.Equal(0, saved.Wins);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
