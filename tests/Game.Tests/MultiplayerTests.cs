@@ -207,4 +207,41 @@ public class MultiplayerTests
         Assert.Equal(0, saved.Wins);
         Assert.Empty(EngineHost.Errors);
     }
+
+    // A press and release of the mouse over a button, as the player clicks it.
+    static void Click(GameObject button)
+    {
+        Camera camera = Camera.main;
+        Vector3 offset = button.transform.position - camera.transform.position;
+        Vector3 screen = new Vector3((offset.x / (camera.orthographicSize * camera.aspect) + 1f) * Screen.width / 2f,
+            (offset.y / camera.orthographicSize + 1f) * Screen.height / 2f);
+        EngineHost.SetMouse(screen, true);
+        EngineHost.RunFrame();
+        EngineHost.SetMouse(screen, false);
+        EngineHost.RunFrame();
+    }
+
+    [Fact]
+    public void AchievementsAndLeaderboardButtonsShowTheServiceScreensAfterSigningIn()
+    {
+        Launch();
+        Obj(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
+        GameObject achievements = Obj(null, "GPSAchievements", typeof(BoxCollider2D), typeof(ButtonClick), typeof(GPSPopUpButton));
+        GameObject leaderboard = Obj(null, "GPSLeaderboard", typeof(BoxCollider2D), typeof(ButtonClick), typeof(GPSPopUpButton));
+        achievements.transform.position = Vector3.right * -2f;
+        leaderboard.transform.position = Vector3.right * 2f;
+        EngineHost.RunFrame();
+        var shown = (System.Collections.Generic.List<string>)typeof(PlayGamesPlatform)
+            .GetField("shownUIs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PlayGamesPlatform.Instance);
+        shown.Clear();
+
+        // Signed out, a button signs in first and shows nothing.
+        Click(achievements);
+        Assert.True(MultiplayerController.Instance.IsAuthenticated);
+        Assert.Empty(shown);
+        Click(achievements);
+        Click(leaderboard);
+        Assert.Equal(new[] { "achievements", "YOUR_LEADERBOARD_ID" }, shown);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
