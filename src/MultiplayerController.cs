@@ -212,7 +212,7 @@ public class MultiplayerController
         lb.id = "YOUR_LEADERBOARD_ID";
         lb.timeScope = TimeScope.AllTime;
         // Raises the local best ranking when the server score is higher. When the server score is
-        // lower, the current ranking is reported, not the best one.
+        // lower, the best ranking is reported.
         lb.LoadScores(ok =>
         {
             if(ok)
@@ -226,7 +226,7 @@ public class MultiplayerController
                     }
                     else if(serverScore < this.mutliplayerPlayerData.BestRanking)
                     {
-                        PlayGamesPlatform.Instance.ReportScore(this.mutliplayerPlayerData.Ranking, "YOUR_LEADERBOARD_ID", null);
+                        PlayGamesPlatform.Instance.ReportScore(this.mutliplayerPlayerData.BestRanking, "YOUR_LEADERBOARD_ID", null);
                     }
                 }
             }
