@@ -244,4 +244,40 @@ public class MultiplayerTests
         Assert.Equal(new[] { "achievements", "YOUR_LEADERBOARD_ID" }, shown);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void SignInShowsTheNameAndRaisesTheLeaderboardToTheBestRanking()
+    {
+        Launch();
+        MultiplayerPlayerData data = new MultiplayerPlayerData();
+        data.SetDefaultValues();
+        data.Ranking = 1050;
+        data.BestRanking = 1100;
+        data.Save();
+        PlayGamesPlatform.Instance.ReportScore(1000, "YOUR_LEADERBOARD_ID", null);
+        Obj(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
+        GameObject login = Obj(null, "GPSLogin", typeof(BoxCollider2D), typeof(ButtonClick));
+        TypogenicText status = Text(login.transform, "Status");
+        UnityEngine.UI.Text name = Obj(login.transform, "Name", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
+        login.AddComponent<GPSLoginButton>();
+        GameObject leaderboard = Obj(null, "GPSLeaderboard", typeof(BoxCollider2D), typeof(ButtonClick), typeof(GPSPopUpButton));
+        leaderboard.transform.position = Vector3.right * 2f;
+        EngineHost.RunFrame();
+        Assert.Equal("Log In", status.Text);
+
+        Click(leaderboard);
+        Assert.Equal("Log Out", status.Text);
+        Assert.Equal("Player", name.text);
+        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
+        board.id = "YOUR_LEADERBOARD_ID";
+        board.LoadScores(ok => { });
+        Assert.Equal(1100, board.localUserScore.value);
+        Assert.Equal("local-player", SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").Id);
+
+        Click(login);
+        Assert.False(MultiplayerController.Instance.IsAuthenticated);
+        Assert.Equal("Log In", status.Text);
+        Assert.Equal("", name.text);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
