@@ -49,6 +49,9 @@ public class MultiplayerSceneController : GUIController
 		uiScript = GetComponentInChildren<UIScript>();
 		endPopUp = GetComponentInChildren<MultiplayerEndPopUp>();
 		endPopUp.Hide();
+		// The level and the hero wait for the race.
+		spawnerManager.gameObject.SetActive(false);
+		character.gameObject.SetActive(false);
 
 		// No network, no match: a bot stands in only for a rival who does not come.
 		if (Application.internetReachability == NetworkReachability.NotReachable)
@@ -153,6 +156,7 @@ public class MultiplayerSceneController : GUIController
 	{
 		raceStarted = true;
 		GameManagerScript.Instance.heroGameState.ResetLevel();
+		character.gameObject.SetActive(true);
 		ghost.Restart();
 		ghost.ShowRivalName(rivalName);
 		spawnerManager.ResetLevel();
