@@ -280,4 +280,18 @@ public class MultiplayerTests
         Assert.Equal("", name.text);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void OfflineTheRaceDoesNotStartAndTheConnectionErrorShows()
+    {
+        Launch();
+        EngineHost.Reachability = NetworkReachability.NotReachable;
+        OpenRace();
+        Run(3f);
+        Assert.StartsWith("Connection Error", Shown("TitleText"));
+        Assert.True(controller.transform.Find("MultiplayerEndPopUp/NavigationButtons").gameObject.activeSelf);
+        Assert.Equal(Constants.heroStandardInitialPosition.x, ghost.transform.position.x);
+        Assert.Equal(0, SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").Games);
+        Assert.Empty(EngineHost.Errors);
+    }
 }
