@@ -7,8 +7,14 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class MultiplayerTests
+public class MultiplayerTests : IDisposable
 {
+    // The next test starts as a new process would, in the standard mode.
+    public void Dispose()
+    {
+        Model.GAME_STATE = Model.GameStates.State_Standard;
+    }
+
     static GameObject Obj(Transform parent, string name, params Type[] components)
     {
         GameObject go = new GameObject(name);
