@@ -1,0 +1,230 @@
+using System;
+using System.IO;
+using DinoRunner;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class MenuTests
+{
+    static bool started;
+
+    // A new launch through the splash and the loading level to the main menu; every level's scene
+    // objects are built as Unity would load them.
+    static MainMenuGUIController Launch(Action<GameManagerScript> beforeMenu = null)
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        EngineHost.Reset();
+        started = false;
+        EngineHost.LevelLoaded += level =>
+        {
+            if (level == "MainMenuScene" && beforeMenu != null) beforeMenu(GameManagerScript.Instance);
+            BuildLevel(level);
+        };
+        Assert.True(Program.Start());
+        started = true;
+        EngineHost.RunFrame();
+        return Object.FindObjectOfType<MainMenuGUIController>();
+    }
+
+    static void BuildLevel(string level)
+    {
+        if (level == "LoadScene")
+        {
+            // Program.Start builds the loading level itself until the menu is reached.
+            if (!started) return;
+            Make(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
+            Make(null, "LoadAsyncController", typeof(LoadAsyncController));
+            Make(null, "Tip", typeof(TipGenerator));
+            return;
+        }
+        GameObject camera = Make(null, "Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        camera.SetActive(false);
+        camera.AddComponent<CameraShaker>().camTransform = camera.transform;
+        camera.SetActive(true);
+        GameObject fader = Make(null, "ScreenFader");
+        fader.tag = "fader";
+        ScreenFaderController faderController = fader.AddComponent<ScreenFaderController>();
+        faderController.fadeSprite = fader.AddComponent<SpriteRenderer>();
+        faderController.topSprite = Make(fader, "Top", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        if (level == "MainMenuScene") BuildMainMenu();
+    }
+
+    static void BuildMainMenu()
+    {
+        Make(null, "VolcanoMenu", typeof(Animator), typeof(VolcanoController));
+        Make(null, "Background", typeof(BackgroundMenuController));
+        GameObject dino = Make(null, "DinoContainer", typeof(Animator), typeof(MainMenuDinoController));
+        GameObject gps = Make(null, "GPSLoginButton/Text", typeof(TypogenicText), typeof(UnityEngine.UI.Text)).transform.parent.gameObject;
+        gps.AddComponent<ButtonClick>();
+        gps.AddComponent<GPSLoginButton>();
+
+        GameObject menu = new GameObject("MainMenu");
+        menu.SetActive(false);
+        foreach (string path in new[] { "ButtonBack", "ExitDialog", "AboutObject", "Buttons_right/CaveButton/attention_1",
+            "Buttons_right/ScoreButton/attention_4", "Btns/Buttons/CaveButton/attention_2", "Btns/Buttons/ScoreButton/attention_3",
+            "Btns/Buttons/StoreButton", "AdsButton/getFree", "MediaButtons/m_OutroButton/InactiveSprite",
+            "MediaButtons/m_OutroButton/ActiveSprite", "MenuPlay/LevelsLayout", "MenuPlay/StagesLayout",
+            "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI" })
+            Make(menu, path);
+        Make(menu, "MenuStart", typeof(ScreenRelativePosition)).GetComponent<ScreenRelativePosition>().verticalMargin = 2f;
+        Make(menu, "MenuSettings", typeof(ScreenRelativePosition)).GetComponent<ScreenRelativePosition>().verticalMargin = 2f;
+        Make(menu, "MenuPlay/goToStageButtons/prevStageButton", typeof(SpriteRenderer));
+        Make(menu, "MenuPlay/goToStageButtons/nextStageButton", typeof(SpriteRenderer));
+        foreach (string mode in new[] { "StoryMode", "EndlessMode", "MultiplayerMode" })
+        {
+            Make(menu, "MenuPlay/SwitchModeButtons/" + mode, typeof(SpriteRenderer), typeof(ButtonClick));
+            Make(menu, "MenuPlay/SwitchModeButtons/" + mode + "/Canvas/Text", typeof(UnityEngine.UI.Text));
+        }
+        Make(menu, "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp", typeof(PlayModesMainMenuPopUp));
+        Make(menu, "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/EndlessUI/Distance/Value", typeof(TypogenicText));
+        Make(menu, "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/EndlessUI/Points/Value", typeof(TypogenicText));
+
+        // The stage and level buttons the widgets clone.
+        Sprite padlock = Resources.Load<Sprite>("Menu/Padlock");
+        GameObject world = Make(null, "StageButton", typeof(SpriteRenderer));
+        Make(world, "Progress", typeof(TypogenicText));
+        Make(world, "Padlock", typeof(SpriteRenderer));
+        GameObject level = Make(null, "LevelButton", typeof(SpriteRenderer));
+        foreach (string child in new[] { "Fang1", "Fang2", "Fang3", "Number" }) Make(level, child, typeof(SpriteRenderer));
+        Make(level, "Number", typeof(TypogenicText));
+        WorldsWidgetScript worlds = menu.transform.Find("MenuPlay").gameObject.AddComponent<WorldsWidgetScript>();
+        worlds.world = world;
+        worlds.stages_sprite = new Sprite[5];
+        worlds.padlock = padlock;
+        LevelsWidgetScript levels = worlds.gameObject.AddComponent<LevelsWidgetScript>();
+        levels.level = level;
+        levels.levelSprite = new Sprite[5];
+        levels.fangs = new Sprite[6];
+        levels.padlock = padlock;
+
+        GameObject points = Make(menu, "PointsFieldsManager");
+        PointsManager pointsManager = points.AddComponent<PointsManager>();
+        pointsManager.SlotMachine = Make(points, "slotMachineClicked", typeof(ScreenRelativePosition));
+        pointsManager.Points = Make(points, "pointsClicked", typeof(ScreenRelativePosition));
+        Make(points, "slotMachineClicked/GuiText/TimeLeft", typeof(UnityEngine.UI.Text));
+        Make(points, "slotMachineClicked/GuiText/losCount", typeof(UnityEngine.UI.Text));
+        Make(points, "slotMachineClicked/eggPic", typeof(Animation));
+        Make(points, "slotMachineClicked/eggPic/free");
+        Make(points, "slotMachineClicked/kolko", typeof(SpriteRenderer));
+        Make(points, "pointsClicked/GuiText/PointsAmount", typeof(UnityEngine.UI.Text));
+        Make(points, "pointsClicked/Plus");
+        foreach (string price in new[] { "BuyMeat3kText", "BuyMeat12kText", "BuyMeat200kText" })
+            Make(points, "BuyMeatsDialog/" + price, typeof(UnityEngine.UI.Text));
+        Make(points, "loading", typeof(SpriteRenderer), typeof(LoadingIndicator));
+
+        MainMenuGUIController controller = menu.AddComponent<MainMenuGUIController>();
+        controller.DinoContainer = dino;
+        controller.slideSpeed = 0.2f;
+        menu.SetActive(true);
+    }
+
+    // The object at path under parent (a new root when parent is null), made where missing.
+    static GameObject Make(GameObject parent, string path, params Type[] components)
+    {
+        Transform t = parent == null ? null : parent.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform child = t == null ? null : t.Find(name);
+            if (child == null)
+            {
+                child = new GameObject(name).transform;
+                child.parent = t;
+            }
+            t = child;
+        }
+        foreach (Type c in components) t.gameObject.AddComponent(c);
+        return t.gameObject;
+    }
+
+    // What a scene's button does to leave: fade out, then the loading level, then the wanted one.
+    static void GoTo(string scene)
+    {
+        Object.FindObjectOfType<ScreenFaderController>().goToNextScene(scene);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoadScene", 600));
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == scene, 600));
+        EngineHost.RunFrame();
+    }
+
+    static GameObject Find(string path)
+    {
+        return GameObject.Find("MainMenu").transform.Find(path).gameObject;
+    }
+
+    [Fact]
+    public void MainMenuOpensUnlockedStagesAndLevelsStartsTheRunAndSavesSettings()
+    {
+        MainMenuGUIController menu = Launch(game =>
+        {
+            game.gameLevels.gameLevelsArray[0].LevelStatus = LevelStatuses.Completed;
+            game.heroGameState.bestEndlessScore = 1234f;
+        });
+        Assert.Empty(EngineHost.Errors);
+
+        menu.ButtonClick("Play");
+        Assert.True(Find("MenuPlay/StagesLayout").activeInHierarchy);
+        Assert.Equal("1/9", Find("MenuPlay/StagesLayout/Stage_1").GetComponentInChildren<TypogenicText>().Text);
+        Assert.Equal("", Find("MenuPlay/StagesLayout/Stage_2").GetComponentInChildren<TypogenicText>().Text);
+
+        menu.ButtonClick("Stage_2");
+        Assert.False(Find("MenuPlay/LevelsLayout").activeSelf);
+        menu.ButtonClick("Stage_1");
+        Assert.True(Find("MenuPlay/LevelsLayout/Level_1_2").activeInHierarchy);
+        Assert.Equal("2", Find("MenuPlay/LevelsLayout/Level_1_2").GetComponentInChildren<TypogenicText>().Text);
+        menu.ButtonClick("Level_1_3");
+        EngineHost.RunFrames(60);
+        Assert.Equal("MainMenuScene", Application.loadedLevelName);
+
+        // The play modes switch the layout; the endless mode shows the best endless scores.
+        menu.ButtonClick("ButtonBack");
+        menu.ButtonClick("EndlessMode");
+        Assert.False(Find("MenuPlay/StagesLayout").activeSelf);
+        Assert.Equal("1234", Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/EndlessUI/Points/Value").GetComponent<TypogenicText>().Text);
+        menu.ButtonClick("StoryMode");
+        Assert.True(Find("MenuPlay/StagesLayout").activeSelf);
+        Assert.False(Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp").activeSelf);
+        menu.ButtonClick("ButtonBack");
+
+        // The settings are saved when the settings menu has slid back out.
+        menu.ButtonClick("Settings");
+        Assert.True(EngineHost.RunUntil(() => !Find("MenuStart").activeSelf, 6000));
+        GameManagerScript.Instance.settings.MusicVolume = 0.2f;
+        menu.ButtonClick("ButtonBack");
+        Assert.True(EngineHost.RunUntil(() => !Find("MenuSettings").activeSelf, 6000));
+        Assert.Equal(0.2f, PlayerPrefsSerializer<Settings>.Load("settings").MusicVolume);
+
+        // Back on the start menu asks before quitting, with the game paused.
+        menu.ButtonClick("ButtonBack");
+        Assert.True(Find("ExitDialog").activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        menu.ButtonClick("ExitNo");
+        Assert.False(Find("ExitDialog").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        menu.ButtonClick("ButtonBack");
+        menu.ButtonClick("ExitYes");
+        Assert.True(EngineHost.QuitRequested);
+        menu.ButtonClick("ExitNo");
+
+        // An unlocked level starts its run through the loading level.
+        bool loading = false;
+        EngineHost.LevelLoaded += level => loading |= level == "LoadScene";
+        menu.ButtonClick("Play");
+        menu.ButtonClick("Stage_1");
+        menu.ButtonClick("Level_1_2");
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "RunnerScene", 600));
+        Assert.True(loading);
+        Assert.Equal(2, GameManagerScript.CurrentLevelNumber);
+
+        // Back from the third level the rate dialog is offered once.
+        GameManagerScript.CurrentLevelNumber = 3;
+        GoTo("MainMenuScene");
+        Object.FindObjectOfType<MainMenuGUIController>().ButtonClick("RateUsYes");
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { "market://details?id=pl.torvotor.dinothebeast" }, EngineHost.OpenedUrls);
+        Assert.Null(GameObject.Find("RateUsDialog(Clone)"));
+        GoTo("MainMenuScene");
+        Assert.Null(GameObject.Find("RateUsDialog(Clone)"));
+        Assert.Empty(EngineHost.Errors);
+    }
+}
