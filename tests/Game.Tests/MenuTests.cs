@@ -15,6 +15,9 @@ public class MenuTests
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
         EngineHost.Reset();
+        // A new process starts with the game's statics at their defaults.
+        GameManagerScript.CurrentLevelNumber = 0;
+        Model.GAME_STATE = Model.GameStates.State_Standard;
         started = false;
         EngineHost.LevelLoaded += level =>
         {
@@ -42,6 +45,20 @@ public class MenuTests
         camera.tag = "MainCamera";
         camera.SetActive(false);
         camera.AddComponent<CameraShaker>().camTransform = camera.transform;
+        if (level == "IntroGameScene")
+        {
+            camera.AddComponent<IntroController>().gameManagerPrefab = Resources.Load<GameObject>("GameManager");
+            Make(null, "Intro", typeof(AudioSource), typeof(AnimationIntroController));
+            Make(null, "SkipButton", typeof(BoxCollider2D), typeof(SkipScript));
+        }
+        if (level == "OutroGameScene")
+        {
+            GameObject credits = Make(null, "Credits/AboutText", typeof(SpriteRenderer), typeof(ScreenRelativePosition)).transform.parent.gameObject;
+            credits.SetActive(false);
+            credits.AddComponent<CreditsController>();
+            camera.AddComponent<OutroGameController>().credits = credits;
+            Make(null, "IceCrack", typeof(AudioSource), typeof(IceCrackController));
+        }
         camera.SetActive(true);
         GameObject fader = Make(null, "ScreenFader");
         fader.tag = "fader";
@@ -68,6 +85,9 @@ public class MenuTests
             "MediaButtons/m_OutroButton/ActiveSprite", "MenuPlay/LevelsLayout", "MenuPlay/StagesLayout",
             "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI" })
             Make(menu, path);
+        Make(menu, "AboutObject/AboutText", typeof(SpriteRenderer), typeof(ScreenRelativePosition));
+        Make(menu, "AboutObject/AboutText2", typeof(SpriteRenderer), typeof(ScreenRelativePosition));
+        Make(menu, "AboutObject", typeof(AboutScript));
         Make(menu, "MenuStart", typeof(ScreenRelativePosition)).GetComponent<ScreenRelativePosition>().verticalMargin = 2f;
         Make(menu, "MenuSettings", typeof(ScreenRelativePosition)).GetComponent<ScreenRelativePosition>().verticalMargin = 2f;
         Make(menu, "MenuPlay/goToStageButtons/prevStageButton", typeof(SpriteRenderer));
@@ -225,6 +245,60 @@ public class MenuTests
         Assert.Null(GameObject.Find("RateUsDialog(Clone)"));
         GoTo("MainMenuScene");
         Assert.Null(GameObject.Find("RateUsDialog(Clone)"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AboutAndOutroCreditsScrollAndTheFirstLevelGoesThroughTheIntroOnce()
+    {
+        MainMenuGUIController menu = Launch(game =>
+        {
+            foreach (GameLevel level in game.gameLevels.gameLevelsArray) level.LevelStatus = LevelStatuses.Completed;
+        });
+
+        menu.ButtonClick("About");
+        Transform about = Find("AboutObject/AboutText").transform;
+        float y = about.position.y;
+        EngineHost.RunFrames(30);
+        Assert.True(about.position.y > y);
+        menu.ButtonClick("ButtonBack");
+
+        // The outro, open once every level is completed: the credits scroll by, and the end of the
+        // music leads back to the menu's media screen.
+        menu.ButtonClick("MediaButton");
+        menu.ButtonClick("m_OutroButton");
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "OutroGameScene", 600));
+        EngineHost.RunFrame();
+        GameObject iceCrack = GameObject.Find("IceCrack");
+        iceCrack.SendMessage("AnimatorPlayMusic");
+        iceCrack.SendMessage("AnimatorStartCredits");
+        Transform credits = GameObject.Find("Credits/AboutText").transform;
+        EngineHost.RunFrames(2);
+        y = credits.position.y;
+        EngineHost.RunFrames(30);
+        Assert.True(credits.position.y > y);
+        Assert.True(EngineHost.RunUntil(() => !credits.gameObject.activeInHierarchy, 1200));
+        iceCrack.GetComponent<AudioSource>().Stop();
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "MainMenuScene", 600));
+        EngineHost.RunFrame();
+        Assert.True(Find("MediaButtons").activeSelf);
+
+        // Level 1 starts with the intro; its end and a later tap load the run once.
+        menu = Object.FindObjectOfType<MainMenuGUIController>();
+        menu.ButtonClick("ButtonBack");
+        menu.ButtonClick("Play");
+        menu.ButtonClick("Stage_1");
+        menu.ButtonClick("Level_1_1");
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "IntroGameScene", 600));
+        EngineHost.RunFrame();
+        int loads = 0;
+        EngineHost.LevelLoaded += level => loads++;
+        GameObject.Find("Intro").SendMessage("endAnimation");
+        GameObject.Find("SkipButton").SendMessage("OnMouseDown");
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "RunnerScene", 600));
+        Assert.Equal(2, loads);
+        Assert.Equal(1, GameManagerScript.CurrentLevelNumber);
+        Assert.Equal("IntroGameScene", GameManagerScript.Instance.previouslyLoadedScene);
         Assert.Empty(EngineHost.Errors);
     }
 }
