@@ -20,6 +20,11 @@ public class TutorialManagerScript : MonoBehaviour
         hero = GetComponentInChildren<TutorialCharacterPlatformController>();
     }
 
+    void Start()
+    {
+        ReadyImmortality();
+    }
+
     void FixedUpdate()
     {
         hero.MoveTutorial(1f, crouch, false, false, false, true);
@@ -69,6 +74,16 @@ public class TutorialManagerScript : MonoBehaviour
                 child.gameObject.SetActive(false);
                 child.gameObject.SetActive(true);
             }
+            ReadyImmortality();
+        }
+    }
+
+    // The immortality button can be used once each time the lesson starts.
+    void ReadyImmortality()
+    {
+        foreach (TutorialImmortalityButton button in GetComponentsInChildren<TutorialImmortalityButton>())
+        {
+            button.RefreshView(true);
         }
     }
 }

@@ -59,6 +59,16 @@ public class MenuTests
             camera.AddComponent<OutroGameController>().credits = credits;
             Make(null, "IceCrack", typeof(AudioSource), typeof(IceCrackController));
         }
+        if (level == "TutorialsScene")
+        {
+            TutorialsSceneManager tutorials = camera.AddComponent<TutorialsSceneManager>();
+            tutorials.runnerLessons = Make(null, "RunnerLessons");
+            tutorials.vsLessons = Make(null, "VsLessons");
+            string[] lessons = { "TutorialSlowMotion", "TutorialCrouch", "TutorialImmortality" };
+            for (int i = 0; i < lessons.Length; i++)
+                Make(tutorials.runnerLessons, lessons[i], typeof(BoxCollider2D), typeof(ButtonClickTutorialScene)).transform.position = new Vector3(4 * i - 4, 0);
+            Make(null, "ButtonBack", typeof(BoxCollider2D), typeof(ButtonClickTutorialScene)).transform.position = new Vector3(-7, 4);
+        }
         camera.SetActive(true);
         GameObject fader = Make(null, "ScreenFader");
         fader.tag = "fader";
@@ -164,6 +174,24 @@ public class MenuTests
         Object.FindObjectOfType<ScreenFaderController>().goToNextScene(scene);
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoadScene", 600));
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == scene, 600));
+        EngineHost.RunFrame();
+    }
+
+    // The mouse over a point of the world for one frame.
+    static void Mouse(float x, float y, bool held)
+    {
+        Camera camera = Camera.main;
+        EngineHost.SetMouse(new Vector3((x / (camera.orthographicSize * camera.aspect) + 1) * Screen.width / 2,
+            (y / camera.orthographicSize + 1) * Screen.height / 2), held);
+        EngineHost.RunFrame();
+    }
+
+    // A click at a point of the world; the pointer then leaves to the screen's corner.
+    static void Click(float x, float y)
+    {
+        Mouse(x, y, true);
+        Mouse(x, y, false);
+        EngineHost.SetMouse(Vector3.zero, false);
         EngineHost.RunFrame();
     }
 
@@ -299,6 +327,49 @@ public class MenuTests
         Assert.Equal(2, loads);
         Assert.Equal(1, GameManagerScript.CurrentLevelNumber);
         Assert.Equal("IntroGameScene", GameManagerScript.Instance.previouslyLoadedScene);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TutorialsSceneRunsTheSlowMotionCrouchAndImmortalityLessons()
+    {
+        MainMenuGUIController menu = Launch();
+        menu.ButtonClick("MediaButton");
+        menu.ButtonClick("m_TutorialsButton");
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "TutorialsScene", 600));
+        EngineHost.RunFrame();
+        Assert.False(GameObject.Find("VsLessons"));
+
+        // Slow motion: the lesson's button slows the game down for a while, then the lesson starts over.
+        Click(-4, 0);
+        Assert.False(GameObject.Find("RunnerLessons"));
+        Assert.Equal("/", GameObject.Find("TutorialSlowMotion(Clone)/Key").GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Click(5, -3);
+        Assert.Equal(0.5f, Time.timeScale);
+        Assert.True(EngineHost.RunUntil(() => Time.timeScale == 1f, 600));
+        Click(-7, 4);
+        Assert.True(GameObject.Find("RunnerLessons"));
+
+        // Crouch: the hero runs at half speed while the button is held.
+        Click(0, 0);
+        Rigidbody2D hero = GameObject.Find("TutorialCrouch(Clone)/Hero").GetComponent<Rigidbody2D>();
+        Mouse(5, -3, true);
+        Mouse(5, -3, true);
+        Assert.Equal(5f, hero.velocity.x);
+        Click(5, -3);
+        Assert.Equal(10f, hero.velocity.x);
+        Click(-7, 4);
+
+        // Immortality: the button puts an aura on the hero for two seconds.
+        Click(4, 0);
+        Click(5, -3);
+        GameObject aura = GameObject.Find("TutorialImmortality(Clone)/Hero/AuraFX");
+        Assert.True(aura);
+        Assert.True(EngineHost.RunUntil(() => !aura.activeSelf, 600));
+
+        Click(-7, 4);
+        Click(-7, 4);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "MainMenuScene", 600));
         Assert.Empty(EngineHost.Errors);
     }
 }
