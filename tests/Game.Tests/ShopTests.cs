@@ -124,6 +124,8 @@ public class ShopTests : IDisposable
         SingleStoreRow meat3000 = meat.items[1].GetComponent<SingleStoreRow>();
         shop.MeatPressed();
         meat3000.payment();
+        Assert.True(indicator.activeSelf);
+        EngineHost.RunFrame();
         Assert.Equal(500, Hero.currentMeatsCollected);
         Assert.False(indicator.activeSelf);
         Assert.Equal(GUIManager.BUTTON_STATE.HOVER, GameObject.Find("GUI/meatButton").GetComponent<GUIManager>().state);
@@ -218,12 +220,14 @@ public class ShopTests : IDisposable
         Assert.False(t.Find("SlotMachinePterodactyl").gameObject.activeSelf);
         Assert.Equal(0f, t.Find("eggs").GetComponent<Animator>().speed);
         slot.ButtonClick("BuyButton");
+        EngineHost.RunFrame();
         Assert.True(t.Find("BuyLots/ErrorTable").gameObject.activeSelf);
         Assert.Equal(0, Hero.lotsCount);
 
         // Paid, the four spins are credited and saved.
         UnityPurchasing.PayNextPurchase();
         slot.ButtonClick("BuyButton");
+        EngineHost.RunFrame();
         Assert.Equal(4, SavedHero.lotsCount);
         Assert.Empty(EngineHost.Errors);
     }
@@ -253,7 +257,7 @@ public class ShopTests : IDisposable
         points.ButtonClick("pointsClicked");
         EngineHost.RunFrame();
         points.ButtonClick("BuyMeat3k");
-        EngineHost.RunFrame();
+        EngineHost.RunFrames(2);
         Assert.True(IAP.IsIAPReady);
         Assert.Equal(0, Hero.currentMeatsCollected);
         Assert.Equal(PointsManager.guiStates.buyMeatsDialog, points.GetCurrentState());
