@@ -82,7 +82,7 @@ public class CaveData : MonoBehaviour
 		get
 		{
 			return new string[]{
-				"dino.cave.item.powerspack", "dino.cave.item.indestructibility","dino.cave.item.super_attack", "dino.cave.item.extra_life"};
+				"dino.cave.item.powerspack", "dino.cave.item.megapowerspack", "dino.cave.item.indestructibility","dino.cave.item.super_attack", "dino.cave.item.extra_life"};
 		}
 	}
 
