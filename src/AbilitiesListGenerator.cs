@@ -132,9 +132,8 @@ public class AbilitiesListGenerator : MonoBehaviour {
 	{
 		foreach (string item in CaveData.AbilitesList)
 		{
-			// The first id in CaveData.AbilitesList whose level segment matches supplies
-			// purchaseID.
-			if (getItemByLevel(item, actualLevel)) 
+			// The id of this ability whose level segment matches supplies purchaseID.
+			if (isAbilities(item, name) && getItemByLevel(item, actualLevel)) 
 			{
 				row.LevelText = "LV " + actualLevel;
 				row.purchaseID = item;
