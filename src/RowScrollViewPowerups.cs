@@ -121,22 +121,21 @@ public class RowScrollViewPowerups : MonoBehaviour
             switch (NameObject.text)
             {
                 case "Power Multipack":
-                    // Rows are refreshed before caveManager records the buy, so checkIsUnlocked
-                    // still reads the old state here.
-                    buyMultipack();
+                    // caveManager records the buy first, so the refreshed rows show it bought.
                     caveManager.buyMultipackPowerups();
+                    buyMultipack();
                     break;
                 case "Tough Skin":
-                    buyPowerup();
                     caveManager.buyToughSkin();
+                    buyPowerup();
                     break;
                 case "Slow Motion":
-                    buyPowerup();
                     caveManager.buySlowMotion();
+                    buyPowerup();
                     break;
                 case "Double Jump":
-                    buyPowerup();
                     caveManager.buyDoubleJump();
+                    buyPowerup();
                     break;
             }
 
