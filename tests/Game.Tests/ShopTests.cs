@@ -178,12 +178,29 @@ public class ShopTests : IDisposable
         return slot;
     }
 
-    static void Tap()
+    // A press and release of the mouse over a world point.
+    static void Tap(Vector3 world)
     {
-        EngineHost.SetMouse(Vector3.zero, true);
-        EngineHost.RunFrame();
-        EngineHost.SetMouse(Vector3.zero, false);
-        EngineHost.RunFrame();
+        Camera c = Camera.main;
+        Vector3 p = c.transform.position;
+        float h = c.orthographicSize, w = h * c.aspect;
+        Vector3 screen = new Vector3(((world.x - p.x) / w + 1) / 2 * Screen.width, ((world.y - p.y) / h + 1) / 2 * Screen.height, 0);
+        EngineHost.SetMouse(screen, true);
+        Frames(1);
+        EngineHost.SetMouse(screen, false);
+        Frames(1);
+    }
+
+    // Frames in which the host moves the bodies by their velocities (nothing simulates them).
+    static bool Frames(int max, Func<bool> done = null)
+    {
+        for (int i = 0; i < max && (done == null || !done()); i++)
+        {
+            EngineHost.RunFrame();
+            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
+                body.transform.position += (Vector3)(body.velocity * EngineHost.FrameStep);
+        }
+        return done == null || done();
     }
 
     [Fact]
@@ -198,7 +215,7 @@ public class ShopTests : IDisposable
         Assert.False(t.Find("BuyLots").gameObject.activeSelf);
 
         // A tap stops the eggs; the pterodactyl's attack ends the draw.
-        Tap();
+        Tap(Vector3.zero);
         Assert.Equal(0f, t.Find("eggs").GetComponent<Animator>().speed);
         UnityEngine.Random.InitState(2);
         t.Find("SlotMachinePterodactyl").SendMessage("AnimatorEndAttack");
@@ -207,7 +224,7 @@ public class ShopTests : IDisposable
 
         // A tap just before the screen leaves by itself: the prize is credited once.
         EngineHost.RunFrames(215);
-        Tap();
+        Tap(Vector3.zero);
         Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoadScene", 120));
         Assert.Equal(prize, SavedHero.currentMeatsCollected);
         Assert.Equal(600, SavedHero.initSecondsLeft);
@@ -304,6 +321,134 @@ public class ShopTests : IDisposable
         Assert.Equal(HeroGameState.PowerUpState.limited, Hero.toughSkinState);
         Assert.False(powerUps.skinPanel.transform.Find("BuyForMeat").gameObject.activeSelf);
         Assert.Equal("1 USE LEFT", powerUps.skinPanel.transform.Find("FreeYet/GuiText/UsesLeft").GetComponent<Text>().text);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    // ---- 2. the cave
+
+    static GameObject At(Transform parent, string name, float x, float y, params Type[] components)
+    {
+        GameObject go = Obj(parent, name, components);
+        go.transform.position = new Vector3(x, y, 0);
+        return go;
+    }
+
+    static GameObject List(Transform listObject, string view, string container, Type generator)
+    {
+        GameObject list = Obj(Obj(listObject, view, typeof(Animator)).transform, container, generator);
+        list.tag = container;
+        list.transform.localPosition = new Vector3(-20, 0, 0);
+        return list;
+    }
+
+    // Opens a list panel with its button; the panel's slide-in animation then brings the rows on screen.
+    static void Open(string button, GameObject list)
+    {
+        Tap(GameObject.Find(button).transform.position);
+        list.transform.parent.position = new Vector3(20, 0, 0);
+    }
+
+    static void TapToBuyForMeat(GameObject list, int row)
+    {
+        Tap(list.transform.GetChild(row + 1).Find("buyMeat").position);
+    }
+
+    [Fact]
+    public void CaveSellsAbilityLevelsItemsAndPowerUpsForMeatAndItsArrowsCycleTheDinos()
+    {
+        Transform s = Launch("CaveScene", hero => hero.AddSlotMeats(60000));
+        GameObject camera = s.Find("Main Camera").gameObject;
+        CaveCameraScript cameraScript = camera.AddComponent<CaveCameraScript>();
+        camera.AddComponent<CaveManager>();
+        Transform listObject = Obj(s, "ListObject", typeof(BoxCollider2D), typeof(ScrollController)).transform;
+        listObject.GetComponent<BoxCollider2D>().size = new Vector2(10, 40);
+        listObject.GetComponent<BoxCollider2D>().enabled = false;
+        ScrollController scroll = listObject.GetComponent<ScrollController>();
+        scroll.OnBuyMeatSprite = scroll.offBuyMeatSprite = scroll.OnBuySprite = scroll.offBuySprite = new Sprite();
+        GameObject abilities = List(listObject, "ScrollViewAbilities", "ListContainerAbilities", typeof(AbilitiesListGenerator));
+        GameObject items = List(listObject, "ScrollViewItems", "ListContainerItems", typeof(ItemsListGenerator));
+        GameObject powerUps = List(listObject, "ScrollViewPowerups", "ListContainerPowerups", typeof(PowerupsListGenerator));
+        Transform leftList = Obj(s, "ItemsLeftList").transform;
+        foreach (string name in new[] { "Indestructibility", "VsPower", "ExtraLife" })
+        {
+            Transform row = Obj(leftList, "ItemsLeftRow" + name, typeof(Animator), typeof(RowLeftViewItems)).transform;
+            Text(Obj(row, "CanvasText").transform, "Counter");
+            Obj(row, "ItemsObject");
+        }
+        GUICave gui = Obj(s, "GUICave").AddComponent<GUICave>();
+        Transform buttons = Obj(s, "Buttons").transform;
+        foreach (string name in new[] { "abilities_btn", "items_btn", "powerups_btn", "collection_btn" })
+        {
+            GUIManager button = At(buttons, name, 6 + buttons.childCount, -4, typeof(BoxCollider2D), typeof(GUIManager)).GetComponent<GUIManager>();
+            button.MethodToCall = name;
+            button.trigger = gui.gameObject;
+            Obj(button.transform, "mark");
+        }
+        Obj(buttons, "dino_home_btn");
+        Obj(buttons, "back_btn");
+        gui.guiLeftObject = At(s, "arrowLeft", -7, 0, typeof(BoxCollider2D), typeof(ButtonClickCave));
+        gui.guiRightObject = At(s, "arrowRight", 7, 0, typeof(BoxCollider2D), typeof(ButtonClickCave));
+        gui.popup = Obj(Obj(s, "InfoDialog").transform, "InfoDialogCave");
+        cameraScript.guiCave = gui;
+        cameraScript.dinos = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject dino = cameraScript.dinos[i] = At(s, "HeroStateCave" + (i + 1), i == 0 ? 0 : 20, 1, typeof(Rigidbody2D), typeof(Animator),
+                typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(PlatformerController2dCave));
+            Obj(Obj(dino.transform, "GroundCheck").transform, "RunDustEffect", typeof(ParticleSystem));
+        }
+        Obj(Obj(s, "klodka", typeof(Animator)).transform, "unlocked");
+        Obj(s, "DinoTapCollider", typeof(BoxCollider2D));
+        Obj(Obj(s, "PuchaseLockObject").transform, "lock", typeof(SpriteRenderer));
+        Obj(Obj(s, "LoadingObject").transform, "icon");
+        Obj(s, "Background", typeof(Animator));
+        Obj(s, "CollectionObject");
+        ScreenFaderController fader = Obj(s, "ScreenFader", typeof(SpriteRenderer), typeof(ScreenFaderController)).GetComponent<ScreenFaderController>();
+        fader.fadeSprite = fader.GetComponent<SpriteRenderer>();
+        Points(s);
+        s.gameObject.SetActive(true);
+        Frames(2);
+
+        // The right arrow brings each dino in turn; only the first, of the first stage, is unlocked.
+        for (int i = 1; i <= 5; i++)
+        {
+            Tap(gui.guiRightObject.transform.position);
+            Assert.True(Frames(600, () => !cameraScript.actualHero.GetComponent<PlatformerController2dCave>().isActive));
+            Assert.Equal("HeroStateCave" + (i % 5 + 1), cameraScript.actualHero.name);
+            Assert.Equal(i % 5 != 0, cameraScript.actualHero.GetComponent<SpriteRenderer>().color == new Color(0f, 0f, 0f, 1f));
+        }
+
+        // Score Booster, level 0 to 1, for 200 meat.
+        Open("abilities_btn", abilities);
+        TapToBuyForMeat(abilities, 1);
+        Assert.Equal(59800, SavedHero.currentMeatsCollected);
+        Assert.Equal(1, SavedHero.scoreBoosterLevel);
+        Transform booster = abilities.transform.GetChild(2);
+        Assert.Equal("LV 1", booster.Find("CanvasText/LevelName").GetComponent<Text>().text);
+        Assert.Equal("700", booster.Find("buyMeat/CanvasText/buyText").GetComponent<Text>().text);
+
+        // Its money button then sells Score Booster's next level: paid, level 2.
+        UnityPurchasing.PayNextPurchase();
+        booster.GetComponent<RowScrollViewAbilities>().startBuyingForMoney();
+        Frames(1);
+        Assert.Equal(2, SavedHero.scoreBoosterLevel);
+        Assert.Equal(0, SavedHero.magnetLevel);
+        Assert.Equal("LV 2", booster.Find("CanvasText/LevelName").GetComponent<Text>().text);
+
+        // The items in the cave's order; the Mega Power Pack for 13,000 meat.
+        Open("items_btn", items);
+        Assert.Equal(CaveManager.itemsListName, Enumerable.Range(1, 5).Select(i => items.transform.GetChild(i).Find("CanvasText/NameText").GetComponent<Text>().text));
+        TapToBuyForMeat(items, 1);
+        Assert.Equal(46800, SavedHero.currentMeatsCollected);
+        Assert.Equal(15, SavedHero.indestructibilityCount);
+        Assert.Equal("15", leftList.GetChild(0).Find("CanvasText/Counter").GetComponent<Text>().text);
+
+        // Double Jump for 45,000 meat: owned for good, the row shows it bought.
+        Open("powerups_btn", powerUps);
+        TapToBuyForMeat(powerUps, 1);
+        Assert.Equal(1800, SavedHero.currentMeatsCollected);
+        Assert.Equal(HeroGameState.PowerUpState.unlimited, SavedHero.doubleJumpState);
+        Assert.False(powerUps.transform.GetChild(2).Find("buyMeat").gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 }
