@@ -396,13 +396,14 @@ public class MissionsManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Adds the distance covered past the start value on each tick. Example: start 100, ticks at
-    /// 150 then 200 add 50 and then 100, giving 150, not 100.
+    /// Adds the distance covered since the last tick. Example: start 100, ticks at 150 then 200
+    /// add 50 and then 50, giving 100.
     /// </summary>
     public void UpdateDistance(float value) {
         foreach (Mission item in activeMissions) {
             if (item.MissionTarget == Mission.MissionTargets.distance && item.MissionState != Mission.MissionStates.failed) {
                 item.ProgressValue += (value) - item.ProgressStartValue;
+                item.ProgressStartValue = value;
                 if (item.ProgressValue >= item.TargetValue) {
                     MissionFinished (item);
                 } 
