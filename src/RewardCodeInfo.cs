@@ -64,7 +64,7 @@ public class RewardCodeInfo : MonoBehaviour
                     r.TypeReward = RewardInfo.RewardType.SCORE_BOOSTER;
                     break;
                 case "pl.torvotor.dino.extrapower":
-                    r.TypeReward = RewardInfo.RewardType.EXTRA_LIFE;
+                    r.TypeReward = RewardInfo.RewardType.EXTRA_POWER;
                     break;
                 case "pl.torvotor.dino.fearlesskiller":
                     r.TypeReward = RewardInfo.RewardType.FEARLESS_KILLER;
