@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -78,5 +79,36 @@ public class SerialCodesTests : IDisposable
         Assert.Equal("You have entered the wrong code", message.text);
         Assert.True(codes.gameObject.activeSelf);
         Assert.Equal(meats, GameManagerScript.Instance.heroGameState.totalMeatsCollected);
+    }
+
+    [Fact]
+    public void EachRewardOfARedeemedCodeIsShownInTurnWithItsCountAndIcon()
+    {
+        GameManagerScript.Instance.LoadSounds(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Audio/Sounds")));
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        new GameObject("RewardCodeInfo").AddComponent<RewardCodeInfo>();
+
+        Redeem("DINO-FIGHTER");
+        // The popups as each appears (each fades out and goes after two seconds).
+        List<RewardInfo> popups = new List<RewardInfo>();
+        List<string> counts = new List<string>();
+        List<Sprite> icons = new List<Sprite>();
+        for (int i = 0; i < 300; i++)
+        {
+            foreach (RewardInfo popup in UnityEngine.Object.FindObjectsOfType<RewardInfo>())
+                if (!popups.Contains(popup))
+                {
+                    popups.Add(popup);
+                    counts.Add(popup.transform.Find("TitleText").GetComponent<TypogenicText>().Text);
+                    icons.Add(popup.transform.Find("texture").GetComponent<SpriteRenderer>().sprite);
+                }
+            EngineHost.RunFrame();
+        }
+
+        RewardInfo prefab = Resources.Load<RewardInfo>("reward");
+        Assert.Equal(new[] { "1", "4" }, counts);
+        Assert.Equal(new[] { prefab.Sprites[(int)RewardInfo.RewardType.EXTRA_LIFE], prefab.Sprites[(int)RewardInfo.RewardType.EXTRA_POWER] }, icons);
+        Assert.DoesNotContain(popups, popup => popup);
+        Assert.Empty(EngineHost.Errors);
     }
 }
