@@ -30,10 +30,9 @@ public class AudioController : MonoBehaviour
 		int r=0;
 		do
 		{
-			// The int Range upper bound is exclusive, so the last clip is never picked; the loop
-			// retries until it gets an index other than the previous one, and it never ends if
-			// only one index can be drawn.
-			r=UnityEngine.Random.Range(0, this.audioClip.Length-1);
+			// The int Range upper bound is exclusive; the loop retries until it gets an index
+			// other than the previous one.
+			r=UnityEngine.Random.Range(0, this.audioClip.Length);
 		}
 		while (this.currentClip==r);
 		this.currentClip=r;

@@ -41,3 +41,17 @@ public class RulesTests
         Assert.Equal(new[] { 1.5f, 20f, -3f }, new[] { BitConverter.ToSingle(data, 0), BitConverter.ToSingle(data, 4), BitConverter.ToSingle(data, 8) });
     }
 }
+
+public class AudioControllerTests
+{
+    [Fact]
+    public void TwoRandomSoundsTakeTurns()
+    {
+        EngineHost.Reset();
+        AudioController audio = new GameObject("Audio").AddComponent<AudioController>();
+        audio.audioClip = new[] { new AudioClip(), new AudioClip() };
+
+        AudioClip first = audio.getRandomSound();
+        Assert.NotSame(first, audio.getRandomSound());
+    }
+}
