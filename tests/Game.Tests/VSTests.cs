@@ -1,12 +1,23 @@
 using System;
+using System.Reflection;
 using DinoRunner;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-public class VSTests
+public class VSTests : IDisposable
 {
+    // A launch in the same process keeps the game's static events, which every GameManager's
+    // missions manager subscribes to: the handlers of finished launches are dropped.
+    public void Dispose()
+    {
+        foreach (Type type in new[] { typeof(HeroGameState), typeof(GameManagerScript) })
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    field.SetValue(null, null);
+    }
+
     // ---- the VSScene, as Unity would load it (scenes are not written)
 
     static GameObject Obj(Transform parent, string name, params Type[] components)
