@@ -4,9 +4,11 @@ using DinoRunner;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using Text = UnityEngine.UI.Text;
 
 public class MenuTests
 {
+    const string Popup = "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp";
     static bool started;
 
     // A new launch through the splash and the loading level to the main menu; every level's scene
@@ -83,7 +85,7 @@ public class MenuTests
         Make(null, "VolcanoMenu", typeof(Animator), typeof(VolcanoController));
         Make(null, "Background", typeof(BackgroundMenuController));
         GameObject dino = Make(null, "DinoContainer", typeof(Animator), typeof(MainMenuDinoController));
-        GameObject gps = Make(null, "GPSLoginButton/Text", typeof(TypogenicText), typeof(UnityEngine.UI.Text)).transform.parent.gameObject;
+        GameObject gps = Make(null, "GPSLoginButton/Text", typeof(TypogenicText), typeof(Text)).transform.parent.gameObject;
         gps.AddComponent<ButtonClick>();
         gps.AddComponent<GPSLoginButton>();
 
@@ -93,7 +95,7 @@ public class MenuTests
             "Buttons_right/ScoreButton/attention_4", "Btns/Buttons/CaveButton/attention_2", "Btns/Buttons/ScoreButton/attention_3",
             "Btns/Buttons/StoreButton", "AdsButton/getFree", "MediaButtons/m_OutroButton/InactiveSprite",
             "MediaButtons/m_OutroButton/ActiveSprite", "MenuPlay/LevelsLayout", "MenuPlay/StagesLayout",
-            "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI" })
+            Popup + "/MultiplayerUI" })
             Make(menu, path);
         Make(menu, "AboutObject/AboutText", typeof(SpriteRenderer), typeof(ScreenRelativePosition));
         Make(menu, "AboutObject/AboutText2", typeof(SpriteRenderer), typeof(ScreenRelativePosition));
@@ -105,11 +107,11 @@ public class MenuTests
         foreach (string mode in new[] { "StoryMode", "EndlessMode", "MultiplayerMode" })
         {
             Make(menu, "MenuPlay/SwitchModeButtons/" + mode, typeof(SpriteRenderer), typeof(ButtonClick));
-            Make(menu, "MenuPlay/SwitchModeButtons/" + mode + "/Canvas/Text", typeof(UnityEngine.UI.Text));
+            Make(menu, "MenuPlay/SwitchModeButtons/" + mode + "/Canvas/Text", typeof(Text));
         }
-        Make(menu, "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp", typeof(PlayModesMainMenuPopUp));
-        Make(menu, "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/EndlessUI/Distance/Value", typeof(TypogenicText));
-        Make(menu, "MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/EndlessUI/Points/Value", typeof(TypogenicText));
+        Make(menu, Popup, typeof(PlayModesMainMenuPopUp));
+        Make(menu, Popup + "/EndlessUI/Distance/Value", typeof(TypogenicText));
+        Make(menu, Popup + "/EndlessUI/Points/Value", typeof(TypogenicText));
 
         // The stage and level buttons the widgets clone.
         Sprite padlock = Resources.Load<Sprite>("Menu/Padlock");
@@ -133,15 +135,15 @@ public class MenuTests
         PointsManager pointsManager = points.AddComponent<PointsManager>();
         pointsManager.SlotMachine = Make(points, "slotMachineClicked", typeof(ScreenRelativePosition));
         pointsManager.Points = Make(points, "pointsClicked", typeof(ScreenRelativePosition));
-        Make(points, "slotMachineClicked/GuiText/TimeLeft", typeof(UnityEngine.UI.Text));
-        Make(points, "slotMachineClicked/GuiText/losCount", typeof(UnityEngine.UI.Text));
+        Make(points, "slotMachineClicked/GuiText/TimeLeft", typeof(Text));
+        Make(points, "slotMachineClicked/GuiText/losCount", typeof(Text));
         Make(points, "slotMachineClicked/eggPic", typeof(Animation));
         Make(points, "slotMachineClicked/eggPic/free");
         Make(points, "slotMachineClicked/kolko", typeof(SpriteRenderer));
-        Make(points, "pointsClicked/GuiText/PointsAmount", typeof(UnityEngine.UI.Text));
+        Make(points, "pointsClicked/GuiText/PointsAmount", typeof(Text));
         Make(points, "pointsClicked/Plus");
         foreach (string price in new[] { "BuyMeat3kText", "BuyMeat12kText", "BuyMeat200kText" })
-            Make(points, "BuyMeatsDialog/" + price, typeof(UnityEngine.UI.Text));
+            Make(points, "BuyMeatsDialog/" + price, typeof(Text));
         Make(points, "loading", typeof(SpriteRenderer), typeof(LoadingIndicator));
 
         MainMenuGUIController controller = menu.AddComponent<MainMenuGUIController>();
@@ -168,12 +170,10 @@ public class MenuTests
         return t.gameObject;
     }
 
-    // What a scene's button does to leave: fade out, then the loading level, then the wanted one.
-    static void GoTo(string scene)
+    // Frames until the level is loaded, then its first frame.
+    static void Reach(string level)
     {
-        Object.FindObjectOfType<ScreenFaderController>().goToNextScene(scene);
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoadScene", 600));
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == scene, 600));
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == level, 600));
         EngineHost.RunFrame();
     }
 
@@ -221,17 +221,16 @@ public class MenuTests
         Assert.True(Find("MenuPlay/LevelsLayout/Level_1_2").activeInHierarchy);
         Assert.Equal("2", Find("MenuPlay/LevelsLayout/Level_1_2").GetComponentInChildren<TypogenicText>().Text);
         menu.ButtonClick("Level_1_3");
-        EngineHost.RunFrames(60);
-        Assert.Equal("MainMenuScene", Application.loadedLevelName);
+        Assert.Equal("MainMenuScene", GameManagerScript.Instance.NextLoadedScene);
 
         // The play modes switch the layout; the endless mode shows the best endless scores.
         menu.ButtonClick("ButtonBack");
         menu.ButtonClick("EndlessMode");
         Assert.False(Find("MenuPlay/StagesLayout").activeSelf);
-        Assert.Equal("1234", Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/EndlessUI/Points/Value").GetComponent<TypogenicText>().Text);
+        Assert.Equal("1234", Find(Popup + "/EndlessUI/Points/Value").GetComponent<TypogenicText>().Text);
         menu.ButtonClick("StoryMode");
         Assert.True(Find("MenuPlay/StagesLayout").activeSelf);
-        Assert.False(Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp").activeSelf);
+        Assert.False(Find(Popup).activeSelf);
         menu.ButtonClick("ButtonBack");
 
         // The settings are saved when the settings menu has slid back out.
@@ -255,24 +254,24 @@ public class MenuTests
         menu.ButtonClick("ExitNo");
 
         // An unlocked level starts its run through the loading level.
-        bool loading = false;
-        EngineHost.LevelLoaded += level => loading |= level == "LoadScene";
         menu.ButtonClick("Play");
         menu.ButtonClick("Stage_1");
         menu.ButtonClick("Level_1_2");
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "RunnerScene", 600));
-        Assert.True(loading);
+        Reach("LoadScene");
+        Reach("RunnerScene");
         Assert.Equal(2, GameManagerScript.CurrentLevelNumber);
 
         // Back from the third level the rate dialog is offered once.
         GameManagerScript.CurrentLevelNumber = 3;
-        GoTo("MainMenuScene");
-        Object.FindObjectOfType<MainMenuGUIController>().ButtonClick("RateUsYes");
-        EngineHost.RunFrame();
+        for (int visit = 0; visit < 2; visit++)
+        {
+            Object.FindObjectOfType<ScreenFaderController>().goToNextScene("MainMenuScene");
+            Reach("LoadScene");
+            Reach("MainMenuScene");
+            Assert.Equal(visit == 0, GameObject.Find("RateUsDialog(Clone)") != null);
+            if (visit == 0) Object.FindObjectOfType<MainMenuGUIController>().ButtonClick("RateUsYes");
+        }
         Assert.Equal(new[] { "market://details?id=pl.torvotor.dinothebeast" }, EngineHost.OpenedUrls);
-        Assert.Null(GameObject.Find("RateUsDialog(Clone)"));
-        GoTo("MainMenuScene");
-        Assert.Null(GameObject.Find("RateUsDialog(Clone)"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -295,8 +294,7 @@ public class MenuTests
         // music leads back to the menu's media screen.
         menu.ButtonClick("MediaButton");
         menu.ButtonClick("m_OutroButton");
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "OutroGameScene", 600));
-        EngineHost.RunFrame();
+        Reach("OutroGameScene");
         GameObject iceCrack = GameObject.Find("IceCrack");
         iceCrack.SendMessage("AnimatorPlayMusic");
         iceCrack.SendMessage("AnimatorStartCredits");
@@ -307,8 +305,7 @@ public class MenuTests
         Assert.True(credits.position.y > y);
         Assert.True(EngineHost.RunUntil(() => !credits.gameObject.activeInHierarchy, 1200));
         iceCrack.GetComponent<AudioSource>().Stop();
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "MainMenuScene", 600));
-        EngineHost.RunFrame();
+        Reach("MainMenuScene");
         Assert.True(Find("MediaButtons").activeSelf);
 
         // Level 1 starts with the intro; its end and a later tap load the run once.
@@ -317,8 +314,7 @@ public class MenuTests
         menu.ButtonClick("Play");
         menu.ButtonClick("Stage_1");
         menu.ButtonClick("Level_1_1");
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "IntroGameScene", 600));
-        EngineHost.RunFrame();
+        Reach("IntroGameScene");
         int loads = 0;
         EngineHost.LevelLoaded += level => loads++;
         GameObject.Find("Intro").SendMessage("endAnimation");
@@ -336,14 +332,13 @@ public class MenuTests
         MainMenuGUIController menu = Launch();
         menu.ButtonClick("MediaButton");
         menu.ButtonClick("m_TutorialsButton");
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "TutorialsScene", 600));
-        EngineHost.RunFrame();
+        Reach("TutorialsScene");
         Assert.False(GameObject.Find("VsLessons"));
 
         // Slow motion: the lesson's button slows the game down for a while, then the lesson starts over.
         Click(-4, 0);
         Assert.False(GameObject.Find("RunnerLessons"));
-        Assert.Equal("/", GameObject.Find("TutorialSlowMotion(Clone)/Key").GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.Equal("/", GameObject.Find("TutorialSlowMotion(Clone)/Key").GetComponentInChildren<Text>().text);
         Click(5, -3);
         Assert.Equal(0.5f, Time.timeScale);
         Assert.True(EngineHost.RunUntil(() => Time.timeScale == 1f, 600));
@@ -369,7 +364,38 @@ public class MenuTests
 
         Click(-7, 4);
         Click(-7, 4);
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "MainMenuScene", 600));
+        Reach("MainMenuScene");
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void LoadingScreenShowsATipOnTheNextLevelsBackground()
+    {
+        MainMenuGUIController menu = Launch(game =>
+        {
+            for (int i = 0; i < 10; i++) game.gameLevels.gameLevelsArray[i].LevelStatus = LevelStatuses.Completed;
+        });
+        // A load that neither goes to nor comes from a run or a fight shows the last background.
+        menu.ButtonClick("MediaButton");
+        menu.ButtonClick("m_TutorialsButton");
+        Reach("LoadScene");
+        Assert.True(GameObject.Find("BG5(Clone)"));
+        Reach("TutorialsScene");
+        Click(-7, 4);
+        Reach("MainMenuScene");
+
+        // Level 11 is in the second stage: its background, and the tip placed and coloured to match.
+        menu = Object.FindObjectOfType<MainMenuGUIController>();
+        menu.ButtonClick("Play");
+        menu.ButtonClick("Stage_2");
+        menu.ButtonClick("Level_2_11");
+        Reach("LoadScene");
+        Transform tip = GameObject.Find("Tip").transform;
+        Assert.StartsWith("Tip", tip.GetChild(0).name);
+        Assert.True(GameObject.Find("BG2(Clone)"));
+        Assert.Equal(Vector3.up * 0.88f, tip.position);
+        Assert.Equal(new Color(0.95f, 0.77f, 0.72f, 1), tip.GetChild(0).Find("Text").GetComponent<TypogenicText>().ColorTopLeft);
+        Reach("RunnerScene");
         Assert.Empty(EngineHost.Errors);
     }
 }
