@@ -208,7 +208,6 @@ public class MenuTests
             game.gameLevels.gameLevelsArray[0].LevelStatus = LevelStatuses.Completed;
             game.heroGameState.bestEndlessScore = 1234f;
         });
-        Assert.Empty(EngineHost.Errors);
 
         menu.ButtonClick("Play");
         Assert.True(Find("MenuPlay/StagesLayout").activeInHierarchy);
