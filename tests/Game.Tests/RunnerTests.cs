@@ -101,6 +101,7 @@ public class RunnerTests : IDisposable
         Transform gui = Obj(s, "GUI").transform;
         foreach (string name in new[] { "PauseDialog", "SettingsDialog", "VSDialog" })
             Obj(gui, name).SetActive(false);
+        gui.Find("VSDialog").gameObject.AddComponent<VSDialogController>().claws = Obj(gui.Find("VSDialog"), "Claws");
         Obj(gui, "PowerUpBuyDialoginGame", typeof(PowerUpBuyDialogController)).SetActive(false);
         Obj(gui, "ButtonPause");
         ScoreDialog(gui, "GameOverDialog", false);
@@ -339,6 +340,7 @@ public class RunnerTests : IDisposable
         EnemyChasingController enemy = Object.FindObjectOfType<EnemyChasingController>();
         VSCollisionTrigger fight = enemy.gameObject.AddComponent<VSCollisionTrigger>();
         fight.isBoss = true;
+        fight.enemyType = 3;
         Run(150f);
         Assert.Equal(100f, bar.CurrentValue);
         Assert.Equal(HeroGameState.HeroStates.win, Hero.currentState);
@@ -347,6 +349,12 @@ public class RunnerTests : IDisposable
         Assert.True(enemy.transform.position.x - hero.transform.position.x < gap);
         enemy.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
         Assert.True(GameObject.Find("GUI/VSDialog"));
+        // The VS dialog shows its claws and goes on, through the loading level, to the fight
+        // with this enemy, a boss.
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "LoadScene", 120));
+        Assert.Equal("VSScene", game.NextLoadedScene);
+        Assert.Equal(3, GameManagerScript.CURRENT_VS_ENEMY);
+        Assert.Equal(3, GameManagerScript.BOSS_VS);
         Assert.Empty(EngineHost.Errors);
     }
 
