@@ -13,6 +13,17 @@ public class NewRewards : MonoBehaviour
         screenRelativePosition = GetComponent<ScreenRelativePosition>();
     }
 
+    void Start()
+    {
+        OnStart();
+        InitAppInstallReward();
+    }
+
+    void OnDestroy()
+    {
+        AppInstaller.Instance.OnAppInstall -= AppInstalled;
+    }
+
     public void DownloadPackage(AppInfo appInfo)
     {
         AppInstaller.Instance.InstallApp(appInfo);
