@@ -13,7 +13,9 @@ public class MissionsTests : IDisposable
     // subscribes: the handlers of earlier launches are dropped.
     public MissionsTests() { Dispose(); }
 
-    public void Dispose()
+    public void Dispose() { DropGameEvents(); }
+
+    internal static void DropGameEvents()
     {
         foreach (Type type in new[] { typeof(HeroGameState), typeof(GameManagerScript) })
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))

@@ -7,8 +7,11 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class ScoresTests
+public class ScoresTests : IDisposable
 {
+    // The scores scene starts a missions manager on the game's static events.
+    public void Dispose() { MissionsTests.DropGameEvents(); }
+
     static GameObject Obj(Transform parent, string name, params Type[] components)
     {
         GameObject go = new GameObject(name);
