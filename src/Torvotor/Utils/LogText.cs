@@ -22,9 +22,9 @@ namespace Torvotor.Utils
                     typogenicText = GetComponent<TypogenicText>();
                     // Slots are initialised on first access so unfilled lines print as empty
                     // rather than "null".
-                    logArray[0] = string.Empty;
-                    logArray[1] = string.Empty;
-                    logArray[2] = string.Empty;
+                    logArray[0] = logArray[0] ?? string.Empty;
+                    logArray[1] = logArray[1] ?? string.Empty;
+                    logArray[2] = logArray[2] ?? string.Empty;
                 }
 
                 return typogenicText;
