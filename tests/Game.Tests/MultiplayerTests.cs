@@ -64,19 +64,42 @@ public class MultiplayerTests : IDisposable
     static GameObject hero;
     static GhostObject ghost;
 
-    // The MultiplayerScene as Unity would load it (scenes are not written), signed in.
+    // The main menu of a new launch, as the menu's tests build it, over the saved multiplayer data.
+    static MainMenuGUIController Menu(Action<MultiplayerPlayerData> saved)
+    {
+        Action<GameManagerScript> beforeMenu = game =>
+        {
+            typeof(MultiplayerController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            PlayGamesPlatform.Instance.SignOut();
+            MultiplayerPlayerData data = new MultiplayerPlayerData();
+            data.SetDefaultValues();
+            saved(data);
+            data.Save();
+        };
+        return (MainMenuGUIController)typeof(MenuTests).GetMethod("Launch", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { beforeMenu });
+    }
+
+    // The MultiplayerScene opened at once, signed in.
     static void OpenRace()
     {
         Object.Instantiate(Resources.Load<GameObject>("GameManager"));
         PlayGamesPlatform.Instance.localUser.Authenticate(ok => { });
         Model.GAME_STATE = Model.GameStates.State_Multiplayer;
         EngineHost.SetLoadedLevel("MultiplayerScene");
+        BuildRace();
+        EngineHost.RunFrame();
+    }
+
+    // The MultiplayerScene's objects as Unity would load them (scenes are not written).
+    static void BuildRace()
+    {
         EngineHost.FrameStep = 0.05f;
         GameObject scene = new GameObject("MultiplayerScene");
         scene.SetActive(false);
         Transform s = scene.transform;
 
-        Obj(s, "Main Camera", typeof(Camera)).tag = "MainCamera";
+        if (!Camera.main)
+            Obj(s, "Main Camera", typeof(Camera)).tag = "MainCamera";
         Obj(s, "Bots", typeof(BotsScript));
         GameObject prefabs = Obj(s, "Prefabs");
         prefabs.SetActive(false);
@@ -126,7 +149,6 @@ public class MultiplayerTests : IDisposable
         Obj(Obj(hero.transform, "GroundCheck").transform, "RunDustEffect", typeof(ParticleSystem));
 
         scene.SetActive(true);
-        EngineHost.RunFrame();
     }
 
     // Frames with the hero moved as the physics would move it (a fraction of the game's speed).
@@ -159,8 +181,16 @@ public class MultiplayerTests : IDisposable
     [Fact]
     public void RaceAgainstABotWonShowsBothRatingsAndSavesAndReportsTheRanking()
     {
-        Launch();
-        OpenRace();
+        // Signed in at once, the menu's multiplayer mode leads to the race.
+        MainMenuGUIController menu = Menu(data => { });
+        menu.ButtonClick("Play");
+        menu.ButtonClick("MultiplayerMode");
+        Transform modes = GameObject.Find("MainMenu").transform.Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI");
+        GameObject matches = Obj(modes, "GPSMatches", typeof(BoxCollider2D), typeof(ButtonClick), typeof(GPSPopUpButton));
+        EngineHost.LevelLoaded += level => { if (level == "MultiplayerScene") BuildRace(); };
+        Click(matches);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "MultiplayerScene", 600));
+        EngineHost.RunFrame();
         // No rival is found: a recorded bot run under a made-up name takes its place.
         Assert.NotEqual("", ghost.GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Player", hero.GetComponentInChildren<UnityEngine.UI.Text>().text);
@@ -298,6 +328,29 @@ public class MultiplayerTests : IDisposable
         Assert.True(controller.transform.Find("MultiplayerEndPopUp/NavigationButtons").gameObject.activeSelf);
         Assert.Equal(Constants.heroStandardInitialPosition.x, ghost.transform.position.x);
         Assert.Equal(0, SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").Games);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheMenuSignInButtonSignsInShowsTheNameSavesAutoSignInAndSignsOut()
+    {
+        Menu(data => data.AutoSingInEnabled = false);
+        GameObject login = GameObject.Find("GPSLoginButton");
+        login.AddComponent<BoxCollider2D>();
+        TypogenicText status = login.GetComponentInChildren<TypogenicText>();
+        UnityEngine.UI.Text name = login.GetComponentInChildren<UnityEngine.UI.Text>();
+        Assert.Equal("Log In", status.Text);
+
+        Click(login);
+        Assert.Equal("Log Out", status.Text);
+        Assert.Equal("Player", name.text);
+        Assert.True(GameObject.Find("MainMenu").transform.Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI").gameObject.activeInHierarchy);
+        Assert.True(SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").AutoSingInEnabled);
+
+        Click(login);
+        Assert.False(MultiplayerController.Instance.IsAuthenticated);
+        Assert.Equal("Log In", status.Text);
+        Assert.Equal("", name.text);
         Assert.Empty(EngineHost.Errors);
     }
 }
