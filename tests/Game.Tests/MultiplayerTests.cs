@@ -64,13 +64,15 @@ public class MultiplayerTests : IDisposable
     static GameObject hero;
     static GhostObject ghost;
 
-    // The main menu of a new launch, as the menu's tests build it, over the saved multiplayer data.
+    // The main menu of a new launch, as the menu's tests build it, over the saved multiplayer data
+    // (the games service, kept by the process, signed out with a blank score).
     static MainMenuGUIController Menu(Action<MultiplayerPlayerData> saved)
     {
         Action<GameManagerScript> beforeMenu = game =>
         {
             typeof(MultiplayerController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             PlayGamesPlatform.Instance.SignOut();
+            PlayGamesPlatform.Instance.ReportScore(0, "YOUR_LEADERBOARD_ID", null);
             MultiplayerPlayerData data = new MultiplayerPlayerData();
             data.SetDefaultValues();
             saved(data);
@@ -162,6 +164,14 @@ public class MultiplayerTests : IDisposable
         }
     }
 
+    static long LeaderboardScore()
+    {
+        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
+        board.id = "YOUR_LEADERBOARD_ID";
+        board.LoadScores(ok => { });
+        return board.localUserScore.value;
+    }
+
     static string Shown(string path)
     {
         return controller.transform.Find("MultiplayerEndPopUp/Texts/" + path).GetComponent<TypogenicText>().Text;
@@ -216,10 +226,7 @@ public class MultiplayerTests : IDisposable
         Assert.Equal(1, saved.Wins);
         Assert.Equal(1, saved.Games);
         Assert.True(saved.Distance > 30f);
-        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
-        board.id = "YOUR_LEADERBOARD_ID";
-        board.LoadScores(ok => { });
-        Assert.Equal(saved.Ranking, board.localUserScore.value);
+        Assert.Equal(saved.Ranking, LeaderboardScore());
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -282,42 +289,6 @@ public class MultiplayerTests : IDisposable
     }
 
     [Fact]
-    public void SignInShowsTheNameAndRaisesTheLeaderboardToTheBestRanking()
-    {
-        Launch();
-        MultiplayerPlayerData data = new MultiplayerPlayerData();
-        data.SetDefaultValues();
-        data.Ranking = 1050;
-        data.BestRanking = 1100;
-        data.Save();
-        PlayGamesPlatform.Instance.ReportScore(1000, "YOUR_LEADERBOARD_ID", null);
-        Obj(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
-        GameObject login = Obj(null, "GPSLogin", typeof(BoxCollider2D), typeof(ButtonClick));
-        TypogenicText status = Text(login.transform, "Status");
-        UnityEngine.UI.Text name = Obj(login.transform, "Name", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
-        login.AddComponent<GPSLoginButton>();
-        GameObject leaderboard = Obj(null, "GPSLeaderboard", typeof(BoxCollider2D), typeof(ButtonClick), typeof(GPSPopUpButton));
-        leaderboard.transform.position = Vector3.right * 2f;
-        EngineHost.RunFrame();
-        Assert.Equal("Log In", status.Text);
-
-        Click(leaderboard);
-        Assert.Equal("Log Out", status.Text);
-        Assert.Equal("Player", name.text);
-        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
-        board.id = "YOUR_LEADERBOARD_ID";
-        board.LoadScores(ok => { });
-        Assert.Equal(1100, board.localUserScore.value);
-        Assert.Equal("local-player", SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").Id);
-
-        Click(login);
-        Assert.False(MultiplayerController.Instance.IsAuthenticated);
-        Assert.Equal("Log In", status.Text);
-        Assert.Equal("", name.text);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
     public void OfflineTheRaceDoesNotStartAndTheConnectionErrorShows()
     {
         Launch();
@@ -334,7 +305,13 @@ public class MultiplayerTests : IDisposable
     [Fact]
     public void TheMenuSignInButtonSignsInShowsTheNameSavesAutoSignInAndSignsOut()
     {
-        Menu(data => data.AutoSingInEnabled = false);
+        Menu(data =>
+        {
+            data.AutoSingInEnabled = false;
+            data.Ranking = 1050;
+            data.BestRanking = 1100;
+        });
+        PlayGamesPlatform.Instance.ReportScore(1000, "YOUR_LEADERBOARD_ID", null);
         GameObject login = GameObject.Find("GPSLoginButton");
         login.AddComponent<BoxCollider2D>();
         TypogenicText status = login.GetComponentInChildren<TypogenicText>();
@@ -345,7 +322,11 @@ public class MultiplayerTests : IDisposable
         Assert.Equal("Log Out", status.Text);
         Assert.Equal("Player", name.text);
         Assert.True(GameObject.Find("MainMenu").transform.Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI").gameObject.activeInHierarchy);
-        Assert.True(SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").AutoSingInEnabled);
+        MultiplayerPlayerData saved = SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData");
+        Assert.True(saved.AutoSingInEnabled);
+        Assert.Equal("local-player", saved.Id);
+        // The first sign-in raises the leaderboard to the best ranking.
+        Assert.Equal(1100, LeaderboardScore());
 
         Click(login);
         Assert.False(MultiplayerController.Instance.IsAuthenticated);
