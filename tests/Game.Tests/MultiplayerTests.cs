@@ -64,19 +64,44 @@ public class MultiplayerTests : IDisposable
     static GameObject hero;
     static GhostObject ghost;
 
-    // The MultiplayerScene as Unity would load it (scenes are not written), signed in.
+    // The main menu of a new launch, as the menu's tests build it, over the saved multiplayer data
+    // (the games service, kept by the process, signed out with a blank score).
+    static MainMenuGUIController Menu(Action<MultiplayerPlayerData> saved)
+    {
+        Action<GameManagerScript> beforeMenu = game =>
+        {
+            typeof(MultiplayerController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            PlayGamesPlatform.Instance.SignOut();
+            PlayGamesPlatform.Instance.ReportScore(0, "YOUR_LEADERBOARD_ID", null);
+            MultiplayerPlayerData data = new MultiplayerPlayerData();
+            data.SetDefaultValues();
+            saved(data);
+            data.Save();
+        };
+        return (MainMenuGUIController)typeof(MenuTests).GetMethod("Launch", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { beforeMenu });
+    }
+
+    // The MultiplayerScene opened at once, signed in.
     static void OpenRace()
     {
         Object.Instantiate(Resources.Load<GameObject>("GameManager"));
         PlayGamesPlatform.Instance.localUser.Authenticate(ok => { });
         Model.GAME_STATE = Model.GameStates.State_Multiplayer;
         EngineHost.SetLoadedLevel("MultiplayerScene");
+        BuildRace();
+        EngineHost.RunFrame();
+    }
+
+    // The MultiplayerScene's objects as Unity would load them (scenes are not written).
+    static void BuildRace()
+    {
         EngineHost.FrameStep = 0.05f;
         GameObject scene = new GameObject("MultiplayerScene");
         scene.SetActive(false);
         Transform s = scene.transform;
 
-        Obj(s, "Main Camera", typeof(Camera)).tag = "MainCamera";
+        if (!Camera.main)
+            Obj(s, "Main Camera", typeof(Camera)).tag = "MainCamera";
         Obj(s, "Bots", typeof(BotsScript));
         GameObject prefabs = Obj(s, "Prefabs");
         prefabs.SetActive(false);
@@ -126,7 +151,6 @@ public class MultiplayerTests : IDisposable
         Obj(Obj(hero.transform, "GroundCheck").transform, "RunDustEffect", typeof(ParticleSystem));
 
         scene.SetActive(true);
-        EngineHost.RunFrame();
     }
 
     // Frames with the hero moved as the physics would move it (a fraction of the game's speed).
@@ -138,6 +162,14 @@ public class MultiplayerTests : IDisposable
             EngineHost.RunFrame();
             hero.transform.position += Vector3.right * body.velocity.x * pace * Time.deltaTime;
         }
+    }
+
+    static long LeaderboardScore()
+    {
+        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
+        board.id = "YOUR_LEADERBOARD_ID";
+        board.LoadScores(ok => { });
+        return board.localUserScore.value;
     }
 
     static string Shown(string path)
@@ -159,8 +191,16 @@ public class MultiplayerTests : IDisposable
     [Fact]
     public void RaceAgainstABotWonShowsBothRatingsAndSavesAndReportsTheRanking()
     {
-        Launch();
-        OpenRace();
+        // Signed in at once, the menu's multiplayer mode leads to the race.
+        MainMenuGUIController menu = Menu(data => { });
+        menu.ButtonClick("Play");
+        menu.ButtonClick("MultiplayerMode");
+        Transform modes = GameObject.Find("MainMenu").transform.Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI");
+        GameObject matches = Obj(modes, "GPSMatches", typeof(BoxCollider2D), typeof(ButtonClick), typeof(GPSPopUpButton));
+        EngineHost.LevelLoaded += level => { if (level == "MultiplayerScene") BuildRace(); };
+        Click(matches);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "MultiplayerScene", 600));
+        EngineHost.RunFrame();
         // No rival is found: a recorded bot run under a made-up name takes its place.
         Assert.NotEqual("", ghost.GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("Player", hero.GetComponentInChildren<UnityEngine.UI.Text>().text);
@@ -186,10 +226,7 @@ public class MultiplayerTests : IDisposable
         Assert.Equal(1, saved.Wins);
         Assert.Equal(1, saved.Games);
         Assert.True(saved.Distance > 30f);
-        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
-        board.id = "YOUR_LEADERBOARD_ID";
-        board.LoadScores(ok => { });
-        Assert.Equal(saved.Ranking, board.localUserScore.value);
+        Assert.Equal(saved.Ranking, LeaderboardScore());
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -252,42 +289,6 @@ public class MultiplayerTests : IDisposable
     }
 
     [Fact]
-    public void SignInShowsTheNameAndRaisesTheLeaderboardToTheBestRanking()
-    {
-        Launch();
-        MultiplayerPlayerData data = new MultiplayerPlayerData();
-        data.SetDefaultValues();
-        data.Ranking = 1050;
-        data.BestRanking = 1100;
-        data.Save();
-        PlayGamesPlatform.Instance.ReportScore(1000, "YOUR_LEADERBOARD_ID", null);
-        Obj(null, "Main Camera", typeof(Camera)).tag = "MainCamera";
-        GameObject login = Obj(null, "GPSLogin", typeof(BoxCollider2D), typeof(ButtonClick));
-        TypogenicText status = Text(login.transform, "Status");
-        UnityEngine.UI.Text name = Obj(login.transform, "Name", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>();
-        login.AddComponent<GPSLoginButton>();
-        GameObject leaderboard = Obj(null, "GPSLeaderboard", typeof(BoxCollider2D), typeof(ButtonClick), typeof(GPSPopUpButton));
-        leaderboard.transform.position = Vector3.right * 2f;
-        EngineHost.RunFrame();
-        Assert.Equal("Log In", status.Text);
-
-        Click(leaderboard);
-        Assert.Equal("Log Out", status.Text);
-        Assert.Equal("Player", name.text);
-        UnityEngine.SocialPlatforms.ILeaderboard board = PlayGamesPlatform.Instance.CreateLeaderboard();
-        board.id = "YOUR_LEADERBOARD_ID";
-        board.LoadScores(ok => { });
-        Assert.Equal(1100, board.localUserScore.value);
-        Assert.Equal("local-player", SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").Id);
-
-        Click(login);
-        Assert.False(MultiplayerController.Instance.IsAuthenticated);
-        Assert.Equal("Log In", status.Text);
-        Assert.Equal("", name.text);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
     public void OfflineTheRaceDoesNotStartAndTheConnectionErrorShows()
     {
         Launch();
@@ -298,6 +299,39 @@ public class MultiplayerTests : IDisposable
         Assert.True(controller.transform.Find("MultiplayerEndPopUp/NavigationButtons").gameObject.activeSelf);
         Assert.Equal(Constants.heroStandardInitialPosition.x, ghost.transform.position.x);
         Assert.Equal(0, SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData").Games);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheMenuSignInButtonSignsInShowsTheNameSavesAutoSignInAndSignsOut()
+    {
+        Menu(data =>
+        {
+            data.AutoSingInEnabled = false;
+            data.Ranking = 1050;
+            data.BestRanking = 1100;
+        });
+        PlayGamesPlatform.Instance.ReportScore(1000, "YOUR_LEADERBOARD_ID", null);
+        GameObject login = GameObject.Find("GPSLoginButton");
+        login.AddComponent<BoxCollider2D>();
+        TypogenicText status = login.GetComponentInChildren<TypogenicText>();
+        UnityEngine.UI.Text name = login.GetComponentInChildren<UnityEngine.UI.Text>();
+        Assert.Equal("Log In", status.Text);
+
+        Click(login);
+        Assert.Equal("Log Out", status.Text);
+        Assert.Equal("Player", name.text);
+        Assert.True(GameObject.Find("MainMenu").transform.Find("MenuPlay/SwitchModeButtons/PlayModesMainMenuPopUp/MultiplayerUI").gameObject.activeInHierarchy);
+        MultiplayerPlayerData saved = SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData");
+        Assert.True(saved.AutoSingInEnabled);
+        Assert.Equal("local-player", saved.Id);
+        // The first sign-in raises the leaderboard to the best ranking.
+        Assert.Equal(1100, LeaderboardScore());
+
+        Click(login);
+        Assert.False(MultiplayerController.Instance.IsAuthenticated);
+        Assert.Equal("Log In", status.Text);
+        Assert.Equal("", name.text);
         Assert.Empty(EngineHost.Errors);
     }
 }
