@@ -241,6 +241,8 @@ public class PointsManager : GUIController
 					IAP.OnFailed = cave.Failed;
 					IAP.OnCancelled = cave.Canceled;
 				}
+			} else if (Application.loadedLevelName == "SlotMachine") {
+				FindObjectOfType<SlotMachineController> ().SendMessage ("initMicropayments");
 			}
 		}
 		

@@ -236,6 +236,10 @@ public class ShopTests : IDisposable
         Assert.True(t.Find("BuyLots").gameObject.activeSelf);
         Assert.False(t.Find("SlotMachinePterodactyl").gameObject.activeSelf);
         Assert.Equal(0f, t.Find("eggs").GetComponent<Animator>().speed);
+        // The meat dialog of the points panel, opened and closed, hands billing back to the spins.
+        PointsManager points = t.Find("PointsFieldsManager").GetComponent<PointsManager>();
+        points.pointsClicked();
+        points.CloseBuyMeatsDialog();
         slot.ButtonClick("BuyButton");
         EngineHost.RunFrame();
         Assert.True(t.Find("BuyLots/ErrorTable").gameObject.activeSelf);
