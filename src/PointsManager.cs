@@ -199,7 +199,7 @@ public class PointsManager : GUIController
 					GameObject.Find ("highscores_region").GetComponent<TableSlider> ().enabled = false;
 				}
 				// The dialog takes over the IAP callbacks; CloseBuyMeatsDialog hands them back to
-				// the menu or cave screen.
+				// the menu, cave or slot machine screen.
 				IAP.OnBillerReady = shopReady;
 				IAP.OnPurchased = succes;
 				IAP.OnCancelled = Canceled;
