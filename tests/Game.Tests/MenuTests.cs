@@ -18,6 +18,7 @@ public class MenuTests
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
         EngineHost.Reset();
         // A new process starts with the game's statics at their defaults.
+        PersistenceTests.DropGameEvents();
         GameManagerScript.CurrentLevelNumber = 0;
         Model.GAME_STATE = Model.GameStates.State_Standard;
         started = false;

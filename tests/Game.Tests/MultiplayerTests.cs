@@ -6,6 +6,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static RunnerScene;
 
 public class MultiplayerTests : IDisposable
 {
@@ -13,14 +14,6 @@ public class MultiplayerTests : IDisposable
     public void Dispose()
     {
         Model.GAME_STATE = Model.GameStates.State_Standard;
-    }
-
-    static GameObject Obj(Transform parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        foreach (Type t in components) go.AddComponent(t);
-        return go;
     }
 
     static TypogenicText Text(Transform parent, string path)
@@ -31,30 +24,12 @@ public class MultiplayerTests : IDisposable
         return t.GetComponent<TypogenicText>() ?? t.gameObject.AddComponent<TypogenicText>();
     }
 
-    static GameObject Sprite(Transform parent, string name)
-    {
-        GameObject go = Obj(parent, name, typeof(SpriteRenderer));
-        go.GetComponent<SpriteRenderer>().sprite = new Sprite();
-        return go;
-    }
-
-    // A ground block of the level (an edge block has its edge sprites).
-    static GameObject Block(Transform prefabs, string name)
-    {
-        GameObject block = Sprite(prefabs, name);
-        block.AddComponent<RecyclerScript>();
-        PlatformEdgeScript edge = block.AddComponent<PlatformEdgeScript>();
-        edge.spriteRenderer = block.GetComponent<SpriteRenderer>();
-        edge.SpriteTransform = block.transform;
-        edge.Sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-        return block;
-    }
-
     // A new launch: fresh saved data, and the games service's controller made anew (it lives as
     // long as the process).
     static void Launch()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        PersistenceTests.DropGameEvents();
         EngineHost.Reset();
         typeof(MultiplayerController).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         PlayGamesPlatform.Instance.SignOut();
@@ -106,27 +81,15 @@ public class MultiplayerTests : IDisposable
         GameObject prefabs = Obj(s, "Prefabs");
         prefabs.SetActive(false);
         ObjectPool pool = Obj(s, "ObjectPool", typeof(ObjectPool)).GetComponent<ObjectPool>();
-        pool.startupPools = new[] { new ObjectPool.StartupPool { prefab = Block(prefabs.transform, "PlatformLeftBlock") } };
-        Obj(s, "PlatformsRoot");
-        Obj(s, "EnemiesRoot");
-        SpawnerManager spawner = Obj(s, "ObjectSpawner", typeof(SpawnerManager)).GetComponent<SpawnerManager>();
-        spawner.initialGameState = Model.GameStates.State_Multiplayer;
-        spawner.patternsArray = new[] { Obj(prefabs.transform, "Pattern") };
-        spawner.patternsEnemiesArray = new GameObject[0];
-        RandomObjectsSpawner objects = spawner.gameObject.AddComponent<RandomObjectsSpawner>();
-        objects.SpawnerObjectsArray = new System.Collections.Generic.List<SpawnerScript>();
-        objects.platforms = new PlatformSpawnerScript[2];
-        spawner.gameObject.AddComponent<RandomOrnamentsScript>();
+        pool.startupPools = new[] { new ObjectPool.StartupPool { prefab = Block(prefabs.transform, "PlatformLeftBlock", true) } };
+        PlatformSpawnerScript[] platforms = Spawner(s, prefabs.transform, Model.GameStates.State_Multiplayer).GetComponent<RandomObjectsSpawner>().platforms;
         for (int i = 0; i < 2; i++)
-        {
-            PlatformSpawnerScript platforms = objects.platforms[i] = Obj(spawner.transform, "Platforms" + i, typeof(PlatformSpawnerScript)).GetComponent<PlatformSpawnerScript>();
-            platforms.leftElement = platforms.middleElement = platforms.rightElement = Block(prefabs.transform, "Block" + i);
-        }
+            platforms[i].leftElement = platforms[i].middleElement = platforms[i].rightElement = Block(prefabs.transform, "Block" + i, true);
 
         controller = Obj(s, "MultiplayerGUI", typeof(MultiplayerSceneController)).GetComponent<MultiplayerSceneController>();
         Transform c = controller.transform;
         for (int i = 0; i < 4; i++)
-            Sprite(c, "Button" + i).AddComponent<ButtonRunnerTouchEffect>();
+            Sprite(c, "Button" + i).gameObject.AddComponent<ButtonRunnerTouchEffect>();
         Transform ui = Obj(c, "UI", typeof(UIScript)).transform;
         Text(ui, "MeatText");
         Obj(ui, "SliderRunner", typeof(Slider), typeof(BarShakeController), typeof(ObjectLevelShaker)).GetComponent<Slider>().handle = ui;

@@ -1,17 +1,30 @@
 using System;
 using System.IO;
+using System.Reflection;
 using DinoRunner;
 using UnityEngine;
 using Xunit;
 
 public class PersistenceTests
 {
-    // A new launch of the game on the same device: the GameManager prefab as the game loads it.
+    // A new launch of the game on the same device: a new process, and the GameManager prefab as the
+    // game loads it.
     internal static GameManagerScript Launch()
     {
+        DropGameEvents();
         EngineHost.Reset();
         GameObject prefab = Resources.Load<GameObject>(GameManagerScript.PREFAB_PATH);
         return UnityEngine.Object.Instantiate(prefab).GetComponent<GameManagerScript>();
+    }
+
+    // The game's static events outlive EngineHost.Reset() and every missions manager subscribes to
+    // them: a new process has none of the handlers of earlier launches.
+    internal static void DropGameEvents()
+    {
+        foreach (Type type in new[] { typeof(HeroGameState), typeof(GameManagerScript) })
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    field.SetValue(null, null);
     }
 
     internal static GameManagerScript FirstLaunch()
@@ -63,14 +76,5 @@ public class PersistenceTests
         Mission saved = PlayerPrefsSerializer<MissionsData.MissionSerializer>.Load("missions").missionData.activeMissions[0];
         Assert.Equal(5f, saved.ProgressValue);
         Assert.Equal(Mission.MissionStates.active, saved.MissionState);
-        Detach(game.missionsManager);
-    }
-
-    // The mission events are static: a manager left from an ended launch stops listening.
-    internal static void Detach(MissionsManager manager)
-    {
-        manager.MissionsModel.activeMissions.Clear();
-        manager.UpdateMissionEvents();
-        GameManagerScript.OnRestartGame -= manager.UpdateRestartGame;
     }
 }

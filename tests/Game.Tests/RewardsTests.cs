@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using Torvotor.Api.Installer;
 using UnityEngine;
@@ -41,9 +40,7 @@ public class RewardsTests
     {
         // A launch (a new process: the installer knows no app yet) that opens the main menu.
         typeof(AppInstaller).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
-        EngineHost.Reset();
-        GameManagerScript game = Object.Instantiate(Resources.Load<GameObject>(GameManagerScript.PREFAB_PATH)).GetComponent<GameManagerScript>();
+        GameManagerScript game = PersistenceTests.FirstLaunch();
         game.LoadSounds(Object.Instantiate(Resources.Load<GameObject>("Audio/Sounds")));
         EngineHost.SetLoadedLevel("MainMenuScene");
         BuildMenu("MainMenuScene");

@@ -1,32 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
 using DinoRunner;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static RunnerScene;
 
-public class ScoresTests : IDisposable
+public class ScoresTests
 {
-    // The scores scene starts a missions manager on the game's static events.
-    public void Dispose() { MissionsTests.DropGameEvents(); }
-
-    static GameObject Obj(Transform parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        foreach (Type t in components) go.AddComponent(t);
-        return go;
-    }
-
     // A first launch; what the player has done is saved; then a new launch opens the ScoresScene as
     // Unity would load it, whose controller makes the GameManager.
     static void OpenScores(Action<GameManagerScript> played)
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
-        EngineHost.Reset();
-        GameManagerScript first = Object.Instantiate(Resources.Load<GameObject>(GameManagerScript.PREFAB_PATH)).GetComponent<GameManagerScript>();
+        GameManagerScript first = PersistenceTests.FirstLaunch();
         played(first);
         first.SaveGame();
 

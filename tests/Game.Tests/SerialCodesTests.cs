@@ -17,8 +17,7 @@ public class SerialCodesTests : IDisposable
 
     public SerialCodesTests()
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
-        EngineHost.Reset();
+        PersistenceTests.FirstLaunch();
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -27,7 +26,6 @@ public class SerialCodesTests : IDisposable
         server.Start();
         Environment.SetEnvironmentVariable("SERIAL_CODES_URL", "http://127.0.0.1:" + port + "/");
 
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GameManager"));
         codes = new GameObject("SerialCodes").AddComponent<SerialCodes>();
         GameObject canvas = new GameObject("Canvas");
         canvas.transform.SetParent(codes.transform);

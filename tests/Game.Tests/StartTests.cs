@@ -9,6 +9,7 @@ public class StartTests
     public void SplashGoesThroughTheLoadingLevelToTheMainMenuAndSavesTheProgress()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        PersistenceTests.DropGameEvents();
         EngineHost.Reset();
         GameManagerScript fromSplash = null;
         Action<string> onLoad = level => fromSplash = fromSplash ?? GameManagerScript.Instance;

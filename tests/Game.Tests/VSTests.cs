@@ -1,37 +1,14 @@
 using System;
-using System.Reflection;
 using DinoRunner;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
+using static RunnerScene;
 
-public class VSTests : IDisposable
+public class VSTests
 {
-    // A launch in the same process keeps the game's static events, which every GameManager's
-    // missions manager subscribes to: the handlers of finished launches are dropped.
-    public void Dispose()
-    {
-        foreach (Type type in new[] { typeof(HeroGameState), typeof(GameManagerScript) })
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-                    field.SetValue(null, null);
-    }
-
     // ---- the VSScene, as Unity would load it (scenes are not written)
-
-    static GameObject Obj(Transform parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        foreach (Type t in components) go.AddComponent(t);
-        return go;
-    }
-
-    static T Add<T>(Transform parent, string name) where T : Component
-    {
-        return Obj(parent, name, typeof(T)).GetComponent<T>();
-    }
 
     static GameManagerScript game;
     static GameVSController vs;
@@ -115,19 +92,6 @@ public class VSTests : IDisposable
         vs.gamesArray = new[] { quickTap.gameObject };
 
         scene.SetActive(true);
-    }
-
-    static void ScoreDialog(Transform gui, string name, bool win)
-    {
-        Transform dialog = Obj(gui, name).transform;
-        ScoreDialogScript score = Add<ScoreDialogScript>(dialog, "Score");
-        score.winDialog = win;
-        score.scoreText = Add<TypogenicText>(score.transform, "ScoreText");
-        score.timeText = Add<TypogenicText>(score.transform, "TimeText");
-        score.thighText = Add<TypogenicText>(score.transform, "ThighText");
-        score.titleText = Add<TypogenicText>(score.transform, "TitleText");
-        score.teeths = Obj(score.transform, "Teeth").transform;
-        dialog.gameObject.SetActive(false);
     }
 
     static void Run(float seconds)
