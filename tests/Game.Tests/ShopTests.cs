@@ -1,37 +1,22 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static RunnerScene;
 
-public class ShopTests : IDisposable
+public class ShopTests
 {
-    // Launches in one process share the game's static events, to which every GameManager's
-    // missions manager subscribes: the handlers of finished launches are dropped.
-    public void Dispose()
-    {
-        DropStaticHandlers();
-    }
-
-    static void DropStaticHandlers()
-    {
-        foreach (Type type in new[] { typeof(HeroGameState), typeof(GameManagerScript) })
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-                    field.SetValue(null, null);
-    }
-
     // ---- scenes, as Unity would load them (scenes are not written)
 
     // A new launch of a game whose saved hero the test sets: the GameManager comes from the splash
     // screen and the sounds from the loading level on the way to the given level.
     static Transform Launch(string level, Action<HeroGameState> saved)
     {
-        DropStaticHandlers();
+        PersistenceTests.DropGameEvents();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
         EngineHost.Reset();
         HeroGameState hero = new HeroGameState();
@@ -45,14 +30,6 @@ public class ShopTests : IDisposable
         scene.SetActive(false);
         Obj(scene.transform, "Main Camera", typeof(Camera)).tag = "MainCamera";
         return scene.transform;
-    }
-
-    static GameObject Obj(Transform parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        foreach (Type t in components) go.AddComponent(t);
-        return go;
     }
 
     static Text Text(Transform parent, string name)
