@@ -6,7 +6,7 @@ namespace UnityEngine
 
     public enum ForceMode2D { Impulse }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 

@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         sealed class Store
         {
-            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -31,22 +29,9 @@ namespace UnityEngine
         // A new launch reads the file again.
         internal static void Drop() { store = null; }
 
-        public static int GetInt(string key, int defaultValue = 0) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
-        public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; }
-        public static void SetFloat(string key, float value) { DeleteKey(key); Data.floats[key] = value; }
-        public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
-
-        public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Data.ints.Remove(key);
-            Data.floats.Remove(key);
-            Data.strings.Remove(key);
-        }
+        public static void SetString(string key, string value) { Data.strings[key] = value; }
 
         public static void DeleteAll() { store = new Store(); }
 
