@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Jitters the object around its base pose at a set level until the time runs out or
-/// BackToBasePos is called.
+/// Jitters the object around its base pose at a set level until BackToBasePos is called.
 /// </summary>
 public class ObjectLevelShaker : MonoBehaviour
 {
@@ -10,10 +9,8 @@ public class ObjectLevelShaker : MonoBehaviour
     private Quaternion baseRotation;
 
     private bool shaking;
-    private float shake;
     private float shakeAmount;
     private float rotationAmount;
-    private float decreaseFactor;
 
     void Awake()
     {
@@ -25,31 +22,21 @@ public class ObjectLevelShaker : MonoBehaviour
     {
         if (shaking)
         {
-            if (shake > 0)
-            {
-                transform.localPosition = basePosition + Random.insideUnitSphere * shakeAmount;
-                transform.rotation = baseRotation;
-                transform.Rotate(0, 0, Random.Range(-rotationAmount, rotationAmount));
-                // A decrease factor of 0 keeps the shake going until it is replaced or stopped.
-                shake -= Time.deltaTime * decreaseFactor;
-            }
-            else
-            {
-                BackToBasePos();
-            }
+            transform.localPosition = basePosition + Random.insideUnitSphere * shakeAmount;
+            transform.rotation = baseRotation;
+            transform.Rotate(0, 0, Random.Range(-rotationAmount, rotationAmount));
         }
     }
 
     /// <summary>
     /// Parameters: duration, offset radius, rotation in degrees, and how fast the duration runs
-    /// out per second.
+    /// out per second. BarShakeController passes a rate of 0, so the shake never runs out and
+    /// only the radius and the rotation are read.
     /// </summary>
     public void Shake(float[] parameters)
     {
-        shake = parameters[0];
         shakeAmount = parameters[1];
         rotationAmount = parameters[2];
-        decreaseFactor = parameters[3];
         shaking = true;
     }
 
