@@ -194,7 +194,7 @@ public class MultiplayerSceneController : GUIController
 	/// </summary>
 	public void CheckConnectionTimeout()
 	{
-		if (liveRival && !raceEnded)
+		if (liveRival)
 		{
 			if (MultiplayerController.Instance.IsRoomConnected)
 			{
