@@ -589,6 +589,7 @@ public class MainMenuGUIController : GUIController
                         }
                         else
                         {   
+                            GameManagerScript.Instance.isMediaOpened = false;
                             GameManagerScript.Instance.PlaySoundEffect(SoundNames.BtnClickDisable);
                         }
                         break;

@@ -327,6 +327,24 @@ public class MenuTests
     }
 
     [Fact]
+    public void ALockedOutroTapLeavesTheFirstLevelsIntroLeadingToTheRun()
+    {
+        MainMenuGUIController menu = Launch();
+        menu.ButtonClick("MediaButton");
+        menu.ButtonClick("m_OutroButton");
+        EngineHost.RunFrames(60);
+        Assert.Equal("MainMenuScene", Application.loadedLevelName);
+        menu.ButtonClick("ButtonBack");
+        menu.ButtonClick("Play");
+        menu.ButtonClick("Stage_1");
+        menu.ButtonClick("Level_1_1");
+        Reach("IntroGameScene");
+        GameObject.Find("Intro").SendMessage("endAnimation");
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName is "RunnerScene" or "MainMenuScene", 600));
+        Assert.Equal("RunnerScene", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void TutorialsSceneRunsTheSlowMotionCrouchAndImmortalityLessons()
     {
         MainMenuGUIController menu = Launch();

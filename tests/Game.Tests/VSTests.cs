@@ -99,15 +99,16 @@ public class VSTests
         EngineHost.RunFrames(Mathf.CeilToInt(seconds / EngineHost.FrameStep));
     }
 
-    // A tap at a place in the world: down for a frame, then up.
+    // A tap at a place in the world: down for a frame, then up there.
     static void Tap(Vector3 world)
     {
         Camera camera = Camera.main;
         Vector3 c = camera.transform.position;
         float h = camera.orthographicSize, w = h * camera.aspect;
-        EngineHost.SetMouse(new Vector3(((world.x - c.x) / w + 1) / 2 * Screen.width, ((world.y - c.y) / h + 1) / 2 * Screen.height, 0), true);
+        Vector3 screen = new Vector3(((world.x - c.x) / w + 1) / 2 * Screen.width, ((world.y - c.y) / h + 1) / 2 * Screen.height, 0);
+        EngineHost.SetMouse(screen, true);
         EngineHost.RunFrame();
-        EngineHost.SetMouse(Vector3.zero, false);
+        EngineHost.SetMouse(screen, false);
         EngineHost.RunFrame();
     }
 
@@ -171,6 +172,29 @@ public class VSTests
         Run(2.1f);
         Assert.Equal(64f, VSModel.LIFE_ENEMY);
         Assert.Equal(0.64f, Bar("VS_enemyLifeBar"), 3);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AFirstFightGoesThroughItsTutorialsThenStarts()
+    {
+        // A hero with a super attack also gets the VS power tutorial, after the four others.
+        OpenFight(1, false, 1, g =>
+        {
+            g.heroGameState.vsTutorialShownFirstTime = true;
+            g.heroGameState.AddSlotSuperAttack(1);
+        });
+        EngineHost.RunFrame();
+        Transform tutorials = GameObject.Find("TutorialObject").transform;
+        foreach (string name in new[] { "Tutorial3VSGameSpin", "Tutorial3VSPowerBar", "Tutorial3VSSlider", "Tutorial3VSTouchPoint", "Tutorial17VsPower" })
+        {
+            Run(1f);
+            Assert.False(PointsShown());
+            Assert.Equal(name + "(Clone)", tutorials.GetChild(0).name);
+            Tap(tutorials.GetChild(0).Find("CloseButtonTutorial").position);
+        }
+        Assert.Equal(0, tutorials.childCount);
+        Assert.True(EngineHost.RunUntil(PointsShown, 600));
         Assert.Empty(EngineHost.Errors);
     }
     static HeroGameState Saved()
