@@ -83,10 +83,11 @@ public class ShopTests
         s.gameObject.SetActive(true);
         EngineHost.RunFrames(2);
 
-        // One row per catalogue product of each tab.
+        // One titled row per catalogue product of each tab.
         Assert.Equal(15, store.items.Count);
         Assert.Equal(7, meat.items.Count);
         Assert.Equal(5, social.items.Count);
+        Assert.DoesNotContain("", store.items.Concat(meat.items).Select(i => i.transform.Find("Canvas/Title").GetComponent<Text>().text));
         Assert.False(indicator.activeSelf);
 
         // Three indestructibilities cost 3000 meat: taken once, then too little is left.
