@@ -203,6 +203,7 @@ public class RunnerGameController : GUIController
         IAP.OnPurchased = Succes;
         IAP.OnCancelled = Canceled;
         IAP.OnFailed = Failed;
+        purchaseData = IAP.Instance;
 
         if (IAP.IsIAPReady)
         {

@@ -276,25 +276,26 @@ public class ShopTests
     }
 
     [Fact]
-    public void PowerUpDialogSellsOneUseForAThousandMeat()
+    public void PowerUpDialogSellsOneUseForAThousandMeatAndTheUnlockThroughBilling()
     {
-        Transform s = Launch("RunnerScene", hero => hero.AddSlotMeats(1500));
-        GameManagerScript.Instance.gameLevels.gameLevelsArray[6].LevelStatus = DinoRunner.LevelStatuses.Completed;
-        GameObject dialog = Obj(Obj(s, "GUI").transform, "PowerUpBuyDialoginGame");
-        dialog.SetActive(false);
-        PowerUpBuyDialogController powerUps = dialog.AddComponent<PowerUpBuyDialogController>();
-        Points(dialog.transform);
-        Obj(dialog.transform, "InfoDialog");
-        powerUps.jumpPanel = PowerUpPanel(dialog.transform, "jumpPanel");
-        powerUps.skinPanel = PowerUpPanel(dialog.transform, "skinPanel");
-        powerUps.timePanel = PowerUpPanel(dialog.transform, "timePanel");
-        s.gameObject.SetActive(true);
+        // A launch straight into level 7, whose tough skin the dialog offers; billing starts with the level.
+        OpenLevel(7, DinoRunner.Model.GameStates.State_Standard, saved: hero => hero.AddSlotMeats(1500));
+        GameManagerScript.Instance.gameLevels.gameLevelsArray[6].LevelStatus = DinoRunner.LevelStatuses.Unlocked;
+        Transform dialog = GameObject.Find("GUI").transform.Find("PowerUpBuyDialoginGame");
+        PowerUpBuyDialogController powerUps = dialog.GetComponent<PowerUpBuyDialogController>();
+        Points(dialog);
+        Obj(dialog, "InfoDialog");
+        powerUps.jumpPanel = PowerUpPanel(dialog, "jumpPanel");
+        powerUps.skinPanel = PowerUpPanel(dialog, "skinPanel");
+        powerUps.timePanel = PowerUpPanel(dialog, "timePanel");
 
-        // Before the run the dialog offers the power-ups of the open levels: here tough skin only.
-        dialog.SetActive(true);
-        EngineHost.RunFrame();
+        // Before the run (the level repeated from the pause menu) the dialog offers the power-ups of
+        // the open levels, with the store's prices: here tough skin only.
+        runner.ButtonClick("ButtonPause");
+        runner.ButtonClick("RepeatLevel");
         Assert.True(powerUps.skinPanel.activeSelf);
         Assert.False(powerUps.jumpPanel.activeSelf);
+        Assert.Equal(string.Format("{0:C}", 1.99m), powerUps.skinPanel.transform.Find("BuyForMoney/GuiText/MoneyPrice").GetComponent<Text>().text);
 
         powerUps.ButtonClick("BuyForMeatToughSkinClick");
         EngineHost.RunFrame();
@@ -303,6 +304,19 @@ public class ShopTests
         Assert.Equal(HeroGameState.PowerUpState.limited, Hero.toughSkinState);
         Assert.False(powerUps.skinPanel.transform.Find("BuyForMeat").gameObject.activeSelf);
         Assert.Equal("1 USE LEFT", powerUps.skinPanel.transform.Find("FreeYet/GuiText/UsesLeft").GetComponent<Text>().text);
+
+        // For money, unpaid: nothing changes and the dialog comes back.
+        powerUps.ButtonClick("BuyForMoneyToughSkinClick");
+        EngineHost.RunFrames(2);
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.Equal(HeroGameState.PowerUpState.limited, Hero.toughSkinState);
+
+        // Paid: tough skin for good, saved; with nothing left to offer the run starts.
+        UnityPurchasing.PayNextPurchase();
+        powerUps.ButtonClick("BuyForMoneyToughSkinClick");
+        EngineHost.RunFrames(2);
+        Assert.Equal(HeroGameState.PowerUpState.unlimited, SavedHero.toughSkinState);
+        Assert.False(dialog.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 
