@@ -118,7 +118,7 @@ public class IAP : MonoBehaviour, IStoreListener {
     }
 
     internal static int GetPurchaseCount(string v) {
-        return 0;
+        return instance.controller.products.WithID(v).hasReceipt ? 1 : 0;
     }
 }
 

@@ -1,5 +1,7 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): the listener and controller interfaces and the
-// purchase event types.
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the listener and controller interfaces, the
+// products (a product holds a receipt when the store account has paid for it) and the purchase event types.
+using System.Collections.Generic;
+
 namespace UnityEngine.Purchasing
 {
     public interface IStoreListener
@@ -12,6 +14,7 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
+        ProductCollection products { get; }
         void InitiatePurchase(string productId);
     }
 
@@ -51,10 +54,26 @@ namespace UnityEngine.Purchasing
     public class Product
     {
         public ProductDefinition definition { get; private set; }
+        public bool hasReceipt { get { return UnityPurchasing.HasReceipt(definition.id); } }
 
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
+        }
+    }
+
+    public class ProductCollection
+    {
+        readonly List<Product> all;
+
+        internal ProductCollection(List<Product> all)
+        {
+            this.all = all;
+        }
+
+        public Product WithID(string id)
+        {
+            return all.Find(p => p.definition.id == id);
         }
     }
 

@@ -66,22 +66,33 @@ public class ShopTests
 
     // ---- 1. the shop
 
-    [Fact]
-    public void ShopListsTheCatalogueAndSellsForMeatOrThroughBilling()
+    // The shop scene of a launch, after billing has filled its lists.
+    static StoreController Shop(Action<HeroGameState> saved)
     {
-        Transform s = Launch("ShopScene", hero => hero.AddSlotMeats(3500));
-        GameObject indicator = Obj(s, "loading", typeof(SpriteRenderer), typeof(LoadingIndicator));
-        StoreList store = Obj(s, "StoreList", typeof(Animator), typeof(StoreList)).GetComponent<StoreList>();
-        MeatList meat = Obj(s, "MeatList", typeof(Animator), typeof(MeatList)).GetComponent<MeatList>();
-        SocialList social = Obj(s, "SocialList", typeof(Animator), typeof(SocialList)).GetComponent<SocialList>();
+        Transform s = Launch("ShopScene", saved);
+        Obj(s, "loading", typeof(SpriteRenderer), typeof(LoadingIndicator));
+        foreach (Type list in new[] { typeof(StoreList), typeof(MeatList), typeof(SocialList) })
+            Obj(s, list.Name, typeof(Animator), list);
         Transform gui = Obj(s, "GUI").transform;
         foreach (string name in new[] { "storeButton", "meatButton", "socialButton" })
             Obj(gui, name, typeof(GUIManager));
-        GameObject adButton = Obj(gui, "adButton");
+        Obj(gui, "adButton");
         Points(s);
         StoreController shop = Obj(s, "ShopGUI").AddComponent<StoreController>();
         s.gameObject.SetActive(true);
         EngineHost.RunFrames(2);
+        return shop;
+    }
+
+    [Fact]
+    public void ShopListsTheCatalogueAndSellsForMeatOrThroughBilling()
+    {
+        StoreController shop = Shop(hero => hero.AddSlotMeats(3500));
+        GameObject indicator = shop.transform.parent.Find("loading").gameObject;
+        StoreList store = Object.FindObjectOfType<StoreList>();
+        MeatList meat = Object.FindObjectOfType<MeatList>();
+        SocialList social = Object.FindObjectOfType<SocialList>();
+        GameObject adButton = GameObject.Find("GUI").transform.Find("adButton").gameObject;
 
         // One titled row per catalogue product of each tab.
         Assert.Equal(15, store.items.Count);
@@ -108,10 +119,6 @@ public class ShopTests
         Assert.False(indicator.activeSelf);
         Assert.Equal(GUIManager.BUTTON_STATE.HOVER, GameObject.Find("GUI/meatButton").GetComponent<GUIManager>().state);
 
-        // Restoring purchases hides the lists behind the spinner until billing answers.
-        shop.RestorePressed();
-        Assert.False(indicator.activeSelf);
-
         // No ad is loaded: the ad button stays hidden and pressing it gives nothing.
         Assert.False(adButton.activeSelf);
         shop.ViewAdPressed();
@@ -124,6 +131,31 @@ public class ShopTests
         Assert.Equal(800, SavedHero.currentMeatsCollected);
         Assert.False(like.transform.Find("buy_on").gameObject.activeSelf);
         Assert.True(like.transform.Find("received").gameObject.activeSelf);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void RestoreAfterAReinstallGivesBackThePaidPowerUpOnly()
+    {
+        // This test's store account: billing keeps its receipts apart from the game's saved data.
+        Environment.SetEnvironmentVariable("UNITY_PURCHASING_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        Shop(hero => { });
+        UnityPurchasing.PayNextPurchase();
+        foreach (string id in new[] { "dino.cave.powerups.double_jump", "dino.cave.powerups.tough_skin" })
+        {
+            Object.FindObjectsOfType<SingleStoreRow>().First(r => r.payID == id).payment();
+            EngineHost.RunFrame();
+        }
+        Assert.Equal(HeroGameState.PowerUpState.unlimited, SavedHero.doubleJumpState);
+
+        // Reinstalled, the game has no saved data; restoring (the lists behind the spinner until
+        // billing answers) gives back the paid double jump, not the unpaid tough skin.
+        StoreController shop = Shop(hero => { });
+        Assert.Equal(HeroGameState.PowerUpState.off, SavedHero.doubleJumpState);
+        shop.RestorePressed();
+        Assert.False(shop.transform.parent.Find("loading").gameObject.activeSelf);
+        Assert.Equal(HeroGameState.PowerUpState.unlimited, SavedHero.doubleJumpState);
+        Assert.Equal(HeroGameState.PowerUpState.off, SavedHero.toughSkinState);
         Assert.Empty(EngineHost.Errors);
     }
 
