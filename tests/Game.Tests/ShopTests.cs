@@ -66,27 +66,39 @@ public class ShopTests
 
     // ---- 1. the shop
 
-    [Fact]
-    public void ShopListsTheCatalogueAndSellsForMeatOrThroughBilling()
+    // The shop scene of a launch, after billing has filled its lists.
+    static StoreController Shop(Action<HeroGameState> saved)
     {
-        Transform s = Launch("ShopScene", hero => hero.AddSlotMeats(3500));
-        GameObject indicator = Obj(s, "loading", typeof(SpriteRenderer), typeof(LoadingIndicator));
-        StoreList store = Obj(s, "StoreList", typeof(Animator), typeof(StoreList)).GetComponent<StoreList>();
-        MeatList meat = Obj(s, "MeatList", typeof(Animator), typeof(MeatList)).GetComponent<MeatList>();
-        SocialList social = Obj(s, "SocialList", typeof(Animator), typeof(SocialList)).GetComponent<SocialList>();
+        Transform s = Launch("ShopScene", saved);
+        Obj(s, "loading", typeof(SpriteRenderer), typeof(LoadingIndicator));
+        foreach (Type list in new[] { typeof(StoreList), typeof(MeatList), typeof(SocialList) })
+            Obj(s, list.Name, typeof(Animator), list);
         Transform gui = Obj(s, "GUI").transform;
         foreach (string name in new[] { "storeButton", "meatButton", "socialButton" })
             Obj(gui, name, typeof(GUIManager));
-        GameObject adButton = Obj(gui, "adButton");
+        Obj(gui, "adButton");
         Points(s);
         StoreController shop = Obj(s, "ShopGUI").AddComponent<StoreController>();
         s.gameObject.SetActive(true);
         EngineHost.RunFrames(2);
+        return shop;
+    }
 
-        // One row per catalogue product of each tab.
+    [Fact]
+    public void ShopListsTheCatalogueAndSellsForMeatOrThroughBilling()
+    {
+        StoreController shop = Shop(hero => hero.AddSlotMeats(3500));
+        GameObject indicator = shop.transform.parent.Find("loading").gameObject;
+        StoreList store = Object.FindObjectOfType<StoreList>();
+        MeatList meat = Object.FindObjectOfType<MeatList>();
+        SocialList social = Object.FindObjectOfType<SocialList>();
+        GameObject adButton = GameObject.Find("GUI").transform.Find("adButton").gameObject;
+
+        // One titled row per catalogue product of each tab.
         Assert.Equal(15, store.items.Count);
         Assert.Equal(7, meat.items.Count);
         Assert.Equal(5, social.items.Count);
+        Assert.DoesNotContain("", store.items.Concat(meat.items).Select(i => i.transform.Find("Canvas/Title").GetComponent<Text>().text));
         Assert.False(indicator.activeSelf);
 
         // Three indestructibilities cost 3000 meat: taken once, then too little is left.
@@ -107,10 +119,6 @@ public class ShopTests
         Assert.False(indicator.activeSelf);
         Assert.Equal(GUIManager.BUTTON_STATE.HOVER, GameObject.Find("GUI/meatButton").GetComponent<GUIManager>().state);
 
-        // Restoring purchases hides the lists behind the spinner until billing answers.
-        shop.RestorePressed();
-        Assert.False(indicator.activeSelf);
-
         // No ad is loaded: the ad button stays hidden and pressing it gives nothing.
         Assert.False(adButton.activeSelf);
         shop.ViewAdPressed();
@@ -123,6 +131,31 @@ public class ShopTests
         Assert.Equal(800, SavedHero.currentMeatsCollected);
         Assert.False(like.transform.Find("buy_on").gameObject.activeSelf);
         Assert.True(like.transform.Find("received").gameObject.activeSelf);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void RestoreAfterAReinstallGivesBackThePaidPowerUpOnly()
+    {
+        // This test's store account: billing keeps its receipts apart from the game's saved data.
+        Environment.SetEnvironmentVariable("UNITY_PURCHASING_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+        Shop(hero => { });
+        UnityPurchasing.PayNextPurchase();
+        foreach (string id in new[] { "dino.cave.powerups.double_jump", "dino.cave.powerups.tough_skin" })
+        {
+            Object.FindObjectsOfType<SingleStoreRow>().First(r => r.payID == id).payment();
+            EngineHost.RunFrame();
+        }
+        Assert.Equal(HeroGameState.PowerUpState.unlimited, SavedHero.doubleJumpState);
+
+        // Reinstalled, the game has no saved data; restoring (the lists behind the spinner until
+        // billing answers) gives back the paid double jump, not the unpaid tough skin.
+        StoreController shop = Shop(hero => { });
+        Assert.Equal(HeroGameState.PowerUpState.off, SavedHero.doubleJumpState);
+        shop.RestorePressed();
+        Assert.False(shop.transform.parent.Find("loading").gameObject.activeSelf);
+        Assert.Equal(HeroGameState.PowerUpState.unlimited, SavedHero.doubleJumpState);
+        Assert.Equal(HeroGameState.PowerUpState.off, SavedHero.toughSkinState);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -275,25 +308,26 @@ public class ShopTests
     }
 
     [Fact]
-    public void PowerUpDialogSellsOneUseForAThousandMeat()
+    public void PowerUpDialogSellsOneUseForAThousandMeatAndTheUnlockThroughBilling()
     {
-        Transform s = Launch("RunnerScene", hero => hero.AddSlotMeats(1500));
-        GameManagerScript.Instance.gameLevels.gameLevelsArray[6].LevelStatus = DinoRunner.LevelStatuses.Completed;
-        GameObject dialog = Obj(Obj(s, "GUI").transform, "PowerUpBuyDialoginGame");
-        dialog.SetActive(false);
-        PowerUpBuyDialogController powerUps = dialog.AddComponent<PowerUpBuyDialogController>();
-        Points(dialog.transform);
-        Obj(dialog.transform, "InfoDialog");
-        powerUps.jumpPanel = PowerUpPanel(dialog.transform, "jumpPanel");
-        powerUps.skinPanel = PowerUpPanel(dialog.transform, "skinPanel");
-        powerUps.timePanel = PowerUpPanel(dialog.transform, "timePanel");
-        s.gameObject.SetActive(true);
+        // A launch straight into level 7, whose tough skin the dialog offers; billing starts with the level.
+        OpenLevel(7, DinoRunner.Model.GameStates.State_Standard, saved: hero => hero.AddSlotMeats(1500));
+        GameManagerScript.Instance.gameLevels.gameLevelsArray[6].LevelStatus = DinoRunner.LevelStatuses.Unlocked;
+        Transform dialog = GameObject.Find("GUI").transform.Find("PowerUpBuyDialoginGame");
+        PowerUpBuyDialogController powerUps = dialog.GetComponent<PowerUpBuyDialogController>();
+        Points(dialog);
+        Obj(dialog, "InfoDialog");
+        powerUps.jumpPanel = PowerUpPanel(dialog, "jumpPanel");
+        powerUps.skinPanel = PowerUpPanel(dialog, "skinPanel");
+        powerUps.timePanel = PowerUpPanel(dialog, "timePanel");
 
-        // Before the run the dialog offers the power-ups of the open levels: here tough skin only.
-        dialog.SetActive(true);
-        EngineHost.RunFrame();
+        // Before the run (the level repeated from the pause menu) the dialog offers the power-ups of
+        // the open levels, with the store's prices: here tough skin only.
+        runner.ButtonClick("ButtonPause");
+        runner.ButtonClick("RepeatLevel");
         Assert.True(powerUps.skinPanel.activeSelf);
         Assert.False(powerUps.jumpPanel.activeSelf);
+        Assert.Equal(string.Format("{0:C}", 1.99m), powerUps.skinPanel.transform.Find("BuyForMoney/GuiText/MoneyPrice").GetComponent<Text>().text);
 
         powerUps.ButtonClick("BuyForMeatToughSkinClick");
         EngineHost.RunFrame();
@@ -302,6 +336,19 @@ public class ShopTests
         Assert.Equal(HeroGameState.PowerUpState.limited, Hero.toughSkinState);
         Assert.False(powerUps.skinPanel.transform.Find("BuyForMeat").gameObject.activeSelf);
         Assert.Equal("1 USE LEFT", powerUps.skinPanel.transform.Find("FreeYet/GuiText/UsesLeft").GetComponent<Text>().text);
+
+        // For money, unpaid: nothing changes and the dialog comes back.
+        powerUps.ButtonClick("BuyForMoneyToughSkinClick");
+        EngineHost.RunFrames(2);
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.Equal(HeroGameState.PowerUpState.limited, Hero.toughSkinState);
+
+        // Paid: tough skin for good, saved; with nothing left to offer the run starts.
+        UnityPurchasing.PayNextPurchase();
+        powerUps.ButtonClick("BuyForMoneyToughSkinClick");
+        EngineHost.RunFrames(2);
+        Assert.Equal(HeroGameState.PowerUpState.unlimited, SavedHero.toughSkinState);
+        Assert.False(dialog.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 
