@@ -49,6 +49,12 @@ public class PlatformSpawnerScript : MonoBehaviour
         }
     }
 
+    void Update()
+    {
+        while (transform.position.x >= platformEndX)
+            RandomSpawn(minEmptyLength, maxEmptyLength, minPlatformLength, maxPlatfromLength);
+    }
+
     public void restart(int length = 0)
     {
         // Starts everything at x = -20 so the first spawn and placement checks begin left of the

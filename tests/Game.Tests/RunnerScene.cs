@@ -58,7 +58,7 @@ internal static class RunnerScene
         string[] pooled = { "ToughSkinFX", "EatEnemyEffect", "PlatformLeftBlock", "MagnetFX", "WinLevelReward", "Blood" };
         for (int i = 0; i < pooled.Length; i++)
         {
-            GameObject prefab = Sprite(prefabs.transform, pooled[i]).gameObject;
+            GameObject prefab = i == 2 ? Block(prefabs.transform, pooled[i], true) : Sprite(prefabs.transform, pooled[i]).gameObject;
             prefab.AddComponent<ParticleSystem>();
             pool.startupPools[i] = new ObjectPool.StartupPool { prefab = prefab };
         }

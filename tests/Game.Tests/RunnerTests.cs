@@ -215,6 +215,22 @@ public class RunnerTests
     }
 
     [Fact]
+    public void TheRunLaysGroundAheadOfTheHeroAsItGoes()
+    {
+        OpenLevel(1, Model.GameStates.State_Standard);
+        Transform ground = GameObject.Find("PlatformsRoot").transform;
+        for (int i = 0; i < 3; i++)
+        {
+            Run(10f);
+            float furthest = float.MinValue;
+            foreach (Transform block in ground)
+                if (block.gameObject.activeSelf) furthest = Mathf.Max(furthest, block.position.x);
+            Assert.True(furthest > hero.transform.position.x + 4f);
+        }
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void DeathOpensTheResurrectionDialogExtraLifeResumesUnpaidRescueDoesNotContinueShowsTheScore()
     {
         OpenLevel(1, Model.GameStates.State_Standard, true, h => h.AddSlotExtraLife(1));
