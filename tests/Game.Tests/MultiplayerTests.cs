@@ -81,7 +81,9 @@ public class MultiplayerTests : IDisposable
         GameObject prefabs = Obj(s, "Prefabs");
         prefabs.SetActive(false);
         ObjectPool pool = Obj(s, "ObjectPool", typeof(ObjectPool)).GetComponent<ObjectPool>();
-        pool.startupPools = new[] { new ObjectPool.StartupPool { prefab = Block(prefabs.transform, "PlatformLeftBlock", true) } };
+        pool.startupPools = new[] { new ObjectPool.StartupPool { prefab = Block(prefabs.transform, "PlatformLeftBlock", true) },
+            new ObjectPool.StartupPool { prefab = Obj(prefabs.transform, "EndMultiplayer", typeof(PatternsTrigger)) } };
+        pool.startupPools[1].prefab.GetComponent<PatternsTrigger>().type = PatternsTrigger.TriggersPatternTypes.endMultiplayer;
         PlatformSpawnerScript[] platforms = Spawner(s, prefabs.transform, Model.GameStates.State_Multiplayer).GetComponent<RandomObjectsSpawner>().platforms;
         for (int i = 0; i < 2; i++)
             platforms[i].leftElement = platforms[i].middleElement = platforms[i].rightElement = Block(prefabs.transform, "Block" + i, true);
@@ -211,6 +213,23 @@ public class MultiplayerTests : IDisposable
         MultiplayerPlayerData saved = SerializationExtensions.LoadFromPlayerPrefs<MultiplayerPlayerData>("MutliplayerPlayerData");
         Assert.Equal(299, saved.Ranking);
         Assert.Equal(0, saved.Wins);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ABotRaceEndsAtTheEndPlatformAndShowsTheEndPopUp()
+    {
+        Launch();
+        OpenRace();
+        // The race's camera follows the hero; the ground and the end platform are laid ahead of it,
+        // and the bot, faster than the hero at half pace, reaches the platform's finish line first.
+        Camera.main.gameObject.AddComponent<Camera2DFollow>();
+        Run(10f, 0.5f);
+        PatternsTrigger line = Object.FindObjectOfType<PatternsTrigger>();
+        Assert.Equal(PatternsTrigger.TriggersPatternTypes.endMultiplayer, line.type);
+        Assert.True(ghost.transform.position.x >= line.transform.position.x - 0.5f);
+        Assert.True(controller.transform.Find("MultiplayerEndPopUp").gameObject.activeSelf);
+        Assert.Equal("You lose", Shown("TitleText"));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -54,8 +54,8 @@ internal static class RunnerScene
         GameObject prefabs = Obj(s, "Prefabs");
         prefabs.SetActive(false);
         ObjectPool pool = Add<ObjectPool>(s, "ObjectPool");
-        pool.startupPools = new ObjectPool.StartupPool[6];
-        string[] pooled = { "ToughSkinFX", "EatEnemyEffect", "PlatformLeftBlock", "MagnetFX", "WinLevelReward", "Blood" };
+        string[] pooled = { "ToughSkinFX", "EatEnemyEffect", "PlatformLeftBlock", "MagnetFX", "WinLevelReward", "Blood", "Bone", "SmallDino", "StartCollect", "StopCollect" };
+        pool.startupPools = new ObjectPool.StartupPool[pooled.Length];
         for (int i = 0; i < pooled.Length; i++)
         {
             GameObject prefab = i == 2 ? Block(prefabs.transform, pooled[i], true) : Sprite(prefabs.transform, pooled[i]).gameObject;
@@ -63,6 +63,9 @@ internal static class RunnerScene
             pool.startupPools[i] = new ObjectPool.StartupPool { prefab = prefab };
         }
         RewardView(pool.startupPools[4].prefab.transform);
+        // The bonus patterns' pieces are spawned by name: a bone, a small dino and the collect triggers.
+        pool.startupPools[8].prefab.AddComponent<PatternsTrigger>();
+        pool.startupPools[9].prefab.AddComponent<PatternsTrigger>().type = PatternsTrigger.TriggersPatternTypes.stopCollect;
 
         GameObject camera = Obj(s, "Main Camera", typeof(Camera), typeof(Camera2DFollow));
         camera.tag = "MainCamera";
@@ -162,7 +165,7 @@ internal static class RunnerScene
         RandomObjectsSpawner objects = spawner.gameObject.AddComponent<RandomObjectsSpawner>();
         objects.SpawnerObjectsArray = new System.Collections.Generic.List<SpawnerScript>();
         objects.platforms = new PlatformSpawnerScript[2];
-        spawner.gameObject.AddComponent<RandomOrnamentsScript>();
+        spawner.gameObject.AddComponent<RandomOrnamentsScript>().Ornaments = new[] { Obj(prefabs, "Ornament", typeof(SpriteRenderer), typeof(OrnamentRandomizerScript), typeof(SpawnInitScript)) };
         for (int i = 0; i < 2; i++)
             objects.platforms[i] = Add<PlatformSpawnerScript>(spawner.transform, "Platforms" + i);
         return spawner;
@@ -213,7 +216,8 @@ internal static class RunnerScene
         return powerUp;
     }
 
-    // Frames with the hero moved as the physics would move it at the speed the game gives it.
+    // Frames with the hero moved as the physics would move it at the speed the game gives it, into
+    // the pattern triggers it passes.
     internal static void Run(float seconds)
     {
         Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
@@ -221,6 +225,8 @@ internal static class RunnerScene
         {
             EngineHost.RunFrame();
             hero.transform.position += Vector3.right * body.velocity.x * Time.deltaTime;
+            foreach (PatternsTrigger line in Object.FindObjectsOfType<PatternsTrigger>())
+                if (line.transform.position.x < hero.transform.position.x) line.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
         }
     }
 

@@ -231,6 +231,32 @@ public class RunnerTests
     }
 
     [Fact]
+    public void TheSprinterBonusLaysItsMeatPatternAheadAndSpeedsTheHeroUpInsideIt()
+    {
+        OpenLevel(1, Model.GameStates.State_Standard);
+        Run(10f);
+        Eat(BonusCollectScript.Bonuses.UnbeatableSprinter);
+        Run(0.5f);
+        PatternsTrigger[] lines = Object.FindObjectsOfType<PatternsTrigger>();
+        PatternsTrigger start = Array.Find(lines, l => l.type == PatternsTrigger.TriggersPatternTypes.startCollect);
+        PatternsTrigger stop = Array.Find(lines, l => l.type == PatternsTrigger.TriggersPatternTypes.stopCollect);
+        Assert.True(start.transform.position.x > hero.transform.position.x + 5f);
+        Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+        Assert.Equal(10f, body.velocity.x, 0.5f);
+
+        while (hero.transform.position.x < start.transform.position.x)
+            Run(0.1f);
+        Run(1f);
+        Assert.True(hero.transform.position.x < stop.transform.position.x);
+        Assert.Equal(15f, body.velocity.x, 0.5f);
+        while (hero.transform.position.x < stop.transform.position.x)
+            Run(0.1f);
+        Run(1f);
+        Assert.Equal(10f, body.velocity.x, 0.5f);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void DeathOpensTheResurrectionDialogExtraLifeResumesUnpaidRescueDoesNotContinueShowsTheScore()
     {
         OpenLevel(1, Model.GameStates.State_Standard, true, h => h.AddSlotExtraLife(1));
