@@ -219,9 +219,9 @@ public class ShopTests
         SlotMachineController slot = SlotMachine(Launch("SlotMachine", hero => hero.AddLots(1)));
         Transform t = slot.transform;
 
-        // The free spin is spent and its cooldown shows on the clock.
+        // The free spin is spent and its cooldown shows on the clock (a wall-clock second may pass).
         Assert.Equal(0, Hero.lotsCount);
-        Assert.Equal("10:00", t.Find("PointsFieldsManager/slotMachineClicked/GuiText/TimeLeft").GetComponent<Text>().text);
+        Assert.Contains(t.Find("PointsFieldsManager/slotMachineClicked/GuiText/TimeLeft").GetComponent<Text>().text, new[] { "10:00", "09:59" });
         Assert.False(t.Find("BuyLots").gameObject.activeSelf);
 
         // A tap stops the eggs; the pterodactyl's attack ends the draw.
