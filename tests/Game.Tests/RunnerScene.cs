@@ -217,16 +217,17 @@ internal static class RunnerScene
     }
 
     // Frames with the hero moved as the physics would move it at the speed the game gives it, into
-    // the pattern triggers it passes.
+    // the pattern triggers it crosses.
     internal static void Run(float seconds)
     {
         Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
         for (float t = 0; t < seconds; t += EngineHost.FrameStep)
         {
             EngineHost.RunFrame();
+            float x = hero.transform.position.x;
             hero.transform.position += Vector3.right * body.velocity.x * Time.deltaTime;
             foreach (PatternsTrigger line in Object.FindObjectsOfType<PatternsTrigger>())
-                if (line.transform.position.x < hero.transform.position.x) line.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
+                if (line.transform.position.x >= x && line.transform.position.x < hero.transform.position.x) line.SendMessage("OnTriggerEnter2D", hero.GetComponent<Collider2D>());
         }
     }
 
