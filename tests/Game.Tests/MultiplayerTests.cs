@@ -236,14 +236,7 @@ public class MultiplayerTests : IDisposable
     // A press and release of the mouse over a button, as the player clicks it.
     static void Click(GameObject button)
     {
-        Camera camera = Camera.main;
-        Vector3 offset = button.transform.position - camera.transform.position;
-        Vector3 screen = new Vector3((offset.x / (camera.orthographicSize * camera.aspect) + 1f) * Screen.width / 2f,
-            (offset.y / camera.orthographicSize + 1f) * Screen.height / 2f);
-        EngineHost.SetMouse(screen, true);
-        EngineHost.RunFrame();
-        EngineHost.SetMouse(screen, false);
-        EngineHost.RunFrame();
+        Tap(button.transform.position);
     }
 
     [Fact]

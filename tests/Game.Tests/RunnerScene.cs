@@ -231,6 +231,25 @@ internal static class RunnerScene
         }
     }
 
+    // The screen point under a point of the world, through the main camera.
+    internal static Vector3 ScreenPoint(Vector3 world)
+    {
+        Camera camera = Camera.main;
+        Vector3 c = camera.transform.position;
+        float h = camera.orthographicSize, w = h * camera.aspect;
+        return new Vector3(((world.x - c.x) / w + 1) / 2 * Screen.width, ((world.y - c.y) / h + 1) / 2 * Screen.height, 0);
+    }
+
+    // A press and release of the mouse over a point of the world, as the player taps it.
+    internal static void Tap(Vector3 world)
+    {
+        Vector3 screen = ScreenPoint(world);
+        EngineHost.SetMouse(screen, true);
+        EngineHost.RunFrame();
+        EngineHost.SetMouse(screen, false);
+        EngineHost.RunFrame();
+    }
+
     internal static void Touch(GameObject thing, string tag)
     {
         thing.tag = tag;

@@ -188,13 +188,10 @@ public class ShopTests
         return slot;
     }
 
-    // A press and release of the mouse over a world point.
+    // A press and release of the mouse over a world point, the host moving the bodies meanwhile.
     static void Tap(Vector3 world)
     {
-        Camera c = Camera.main;
-        Vector3 p = c.transform.position;
-        float h = c.orthographicSize, w = h * c.aspect;
-        Vector3 screen = new Vector3(((world.x - p.x) / w + 1) / 2 * Screen.width, ((world.y - p.y) / h + 1) / 2 * Screen.height, 0);
+        Vector3 screen = ScreenPoint(world);
         EngineHost.SetMouse(screen, true);
         Frames(1);
         EngineHost.SetMouse(screen, false);

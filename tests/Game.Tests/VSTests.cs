@@ -99,19 +99,6 @@ public class VSTests
         EngineHost.RunFrames(Mathf.CeilToInt(seconds / EngineHost.FrameStep));
     }
 
-    // A tap at a place in the world: down for a frame, then up there.
-    static void Tap(Vector3 world)
-    {
-        Camera camera = Camera.main;
-        Vector3 c = camera.transform.position;
-        float h = camera.orthographicSize, w = h * camera.aspect;
-        Vector3 screen = new Vector3(((world.x - c.x) / w + 1) / 2 * Screen.width, ((world.y - c.y) / h + 1) / 2 * Screen.height, 0);
-        EngineHost.SetMouse(screen, true);
-        EngineHost.RunFrame();
-        EngineHost.SetMouse(screen, false);
-        EngineHost.RunFrame();
-    }
-
     static bool PointsShown()
     {
         return Array.Exists(quickTap.pointsArray, p => p.activeInHierarchy);
