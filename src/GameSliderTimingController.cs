@@ -103,13 +103,12 @@ public class GameSliderTimingController : Game {
         {
             timer += Time.deltaTime;
             // The timeout check comes before the touch check, so a touch in the same frame as the
-            // timeout still gets evaluated after EndTimer.
+            // timeout is not evaluated after EndTimer.
             if (timer >= timeLimit)			
             {
                 EndTimer();
             }
-
-            if (Finger.state == Finger.State.BEGAN)
+            else if (Finger.state == Finger.State.BEGAN)
             {
                 // The running loop sound is cut before the touch effect plays.
                 GetComponent<AudioSource>().Stop();

@@ -556,10 +556,10 @@ public class GameVSController : GUIController
             else
             {
                 heroController.VSPowerAttack();
+                isMissHit = false;
             }
-            // isMissHit is only refreshed by CheckIsAttackMissted, MissAttack or the enemy cancel
-            // branch. On the VS power path it keeps its last value, so a stale MISS popup can
-            // appear.
+            // isMissHit is refreshed by CheckIsAttackMissted, MissAttack, the enemy cancel branch
+            // and the VS power path, which never misses.
             if (isMissHit)
 			{
 				ShowPopup(TextPopups.MISS);

@@ -154,6 +154,7 @@ public class GhostObject : MonoBehaviour {
 		transform.position = DinoRunner.Constants.heroStandardInitialPosition;
 		lastPosition = DinoRunner.Constants.heroStandardInitialPosition;
 		timeSinceStart = receivedTime = lastTime=0;
+		finished = false;
 		StopAllCoroutines ();
 	}
 

@@ -167,10 +167,12 @@ public class MultiplayerController
         {
             PlayGamesPlatform.Instance.localUser.Authenticate((bool success) =>
             {
-                // The player id sync below runs only while something is subscribed to this event.
+                // The player id sync below runs only after a successful sign-in while something is
+                // subscribed to this event.
                 if(this.OnAuthenticatePlayerEvent != null)
                 {
                     this.OnAuthenticatePlayerEvent(success);
+                    if (!success) return;
                     // When a different account signs in, the stored id is replaced and a fresh
                     // initial sync is forced.
                     if (this.mutliplayerPlayerData.Id != PlayGamesPlatform.Instance.localUser.id)
