@@ -30,7 +30,7 @@ public class BarShakeController : MonoBehaviour
 
     /// <summary>
     /// Starts one polling loop only when turning on from off, so repeated calls add no extra loops;
-    /// turning off, or being inactive, resets the shaker.
+    /// turning off, or being inactive, stops the loop, stores off and resets the shaker.
     /// </summary>
     public void ShakeActive(bool value)
     {
@@ -44,7 +44,8 @@ public class BarShakeController : MonoBehaviour
         }
         else
         {
-            isShakeActive = value;
+            isShakeActive = false;
+            StopAllCoroutines();
             StopShaker();
         }
     }

@@ -35,6 +35,7 @@ public class CameraShaker : MonoBehaviour {
 
     public void StopShake() {
         StopCoroutine("MakeShake");
+        if (makeShake) camTransform.localPosition = originalPos;
         makeShake = false;
     }
 

@@ -37,7 +37,7 @@ public class ObjectShaker : MonoBehaviour
                 if (shakeRotationEnabled)
                 {
                     objTransform.rotation = originalRotation;
-                    transform.Rotate(0, 0, Random.Range(-rotationAmount, rotationAmount));
+                    objTransform.Rotate(0, 0, Random.Range(-rotationAmount, rotationAmount));
                 }
                 // Time left falls by decreaseFactor per second, so {0.6, 0.1, 0.1} lasts 6 s and
                 // {5, 0.1, 1} lasts 5 s.

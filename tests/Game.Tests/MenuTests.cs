@@ -210,6 +210,14 @@ public class MenuTests
             game.heroGameState.bestEndlessScore = 1234f;
         });
 
+        // A shake stopped halfway leaves the camera where it rests.
+        Transform camera = Camera.main.transform;
+        Vector3 rest = camera.localPosition;
+        GameObject.Find("VolcanoMenu").SendMessage("AnimatorShake");
+        EngineHost.RunFrames(6);
+        camera.GetComponent<CameraShaker>().StopShake();
+        Assert.Equal(rest, camera.localPosition);
+
         menu.ButtonClick("Play");
         Assert.True(Find("MenuPlay/StagesLayout").activeInHierarchy);
         Assert.Equal("1/9", Find("MenuPlay/StagesLayout/Stage_1").GetComponentInChildren<TypogenicText>().Text);
@@ -240,6 +248,7 @@ public class MenuTests
         menu.ButtonClick("ButtonBack");
         Assert.True(EngineHost.RunUntil(() => !Find("MenuSettings").activeSelf, 6000));
         Assert.Equal(0.2f, PlayerPrefsSerializer<Settings>.Load("settings").MusicVolume);
+
 
         // Back on the start menu asks before quitting, with the game paused.
         menu.ButtonClick("ButtonBack");

@@ -55,3 +55,32 @@ public class AudioControllerTests
         Assert.NotSame(first, audio.getRandomSound());
     }
 }
+
+public class ShakerTests
+{
+    [Fact]
+    public void ABarShakesWhenSwitchedOnAgainOnceShownAndARotatingShakerTurnsItsTarget()
+    {
+        EngineHost.Reset();
+        GameObject bar = new GameObject("RageBar", typeof(BarScript), typeof(ObjectLevelShaker), typeof(BarShakeController));
+        bar.GetComponent<BarScript>().fill = bar.transform;
+        bar.GetComponent<BarScript>().CurrentValue = 100;
+        bar.SetActive(false);
+        bar.GetComponent<BarShakeController>().ShakeActive(true);
+        bar.SetActive(true);
+        bar.GetComponent<BarShakeController>().ShakeActive(true);
+        EngineHost.RunFrames(70);
+        Assert.NotEqual(Vector3.zero, bar.transform.localPosition);
+
+        GameObject holder = new GameObject("Shaker");
+        holder.SetActive(false);
+        ObjectShaker shaker = holder.AddComponent<ObjectShaker>();
+        shaker.objTransform = new GameObject("Target").transform;
+        shaker.shakeRotationEnabled = true;
+        holder.SetActive(true);
+        holder.SendMessage("Shake", new float[] { 1, 0.1f, 1 });
+        EngineHost.RunFrames(2);
+        Assert.NotEqual(Quaternion.identity, shaker.objTransform.rotation);
+        Assert.Equal(Quaternion.identity, holder.transform.rotation);
+    }
+}
