@@ -53,6 +53,7 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
 	private AudioSource enemyChannel;
 
 	private int currentPlayingClipNo;
+	private IEnumerator playlistCheck;
 
 	private Hashtable AudioEffectsTable = new Hashtable();
     private Hashtable AudioMusicsTable = new Hashtable();
@@ -168,6 +169,7 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
 		if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         else
         {
@@ -563,6 +565,7 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
             LoadSounds();
         }
 
+        if (playlistCheck != null) StopCoroutine(playlistCheck);
         AudioClip playMusicClip = (AudioClip)AudioMusicsTable[soundName];
 
         musicChannel.volume = settings.MusicVolume;
@@ -623,14 +626,15 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
 
         musicChannel.Play();
 
-        StartCoroutine(CheckPlayingMusic(soundNamesList));
+        if (playlistCheck != null) StopCoroutine(playlistCheck);
+        StartCoroutine(playlistCheck = CheckPlayingMusic(soundNamesList));
     }
 
     private IEnumerator CheckPlayingMusic(List<DinoRunner.SoundNames> soundNamesList)
     {
         // Polls every 0.2 seconds. When the clip has ended, it advances to the next entry and
         // wraps to 0 after the last. The routine restarts itself each time, so it keeps running
-        // while this object lives.
+        // until StopMusic, PlayMusic or the next playlist stops it.
         yield return new WaitForSeconds(0.2f);
         if (!musicChannel.isPlaying)
         {
@@ -648,7 +652,7 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
 
             musicChannel.Play();
         }
-        StartCoroutine(CheckPlayingMusic(soundNamesList));
+        StartCoroutine(playlistCheck = CheckPlayingMusic(soundNamesList));
     }
 
     public void PauseAllSounds()
@@ -664,6 +668,7 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
 
     public void StopMusic()
     {
+        if (playlistCheck != null) StopCoroutine(playlistCheck);
         musicChannel.Stop(); 
     }      
 
@@ -806,11 +811,12 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
 
     /// <summary>
     /// OnDestroy also runs when the application quits, and for a duplicate manager destroyed in
-    /// Awake.
+    /// Awake, which schedules nothing.
     /// </summary>
     void OnDestroy()
     {
-        pushNotification();
+        Application.logMessageReceived -= HandleException;
+        if (Instance == this) pushNotification();
     }
 
     public int MaxUnlockedLevelNo()
@@ -848,6 +854,8 @@ public class GameManagerScript : MonoBehaviour, GleyPlugins.Torvotor.INoAdsPayme
 		sec += timeD.Second;
 
 		long sesTime = sec-heroGameState.beginTime;
+		// A session begun in the previous month counts that month's days.
+		if (sesTime < 0) sesTime += DateTime.DaysInMonth(timeD.AddMonths(-1).Year, timeD.AddMonths(-1).Month)*24*60*60;
 		
 		// Remaining wait is initSecondsLeft minus the session length. A reminder is scheduled only
 		// when more than 360 seconds remain.

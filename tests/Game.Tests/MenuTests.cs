@@ -249,6 +249,13 @@ public class MenuTests
         Assert.True(EngineHost.RunUntil(() => !Find("MenuSettings").activeSelf, 6000));
         Assert.Equal(0.2f, PlayerPrefsSerializer<Settings>.Load("settings").MusicVolume);
 
+        // A playlist, even started twice, falls silent when the music stops.
+        var playlist = new System.Collections.Generic.List<SoundNames> { SoundNames.menuMusic_1, SoundNames.runnerSceneMusic_1 };
+        GameManagerScript.Instance.PlayMusicPlaylist(playlist);
+        GameManagerScript.Instance.PlayMusicPlaylist(playlist);
+        GameManagerScript.Instance.StopMusic();
+        EngineHost.RunFrames(30);
+        Assert.False(GameManagerScript.Instance.GetComponentsInChildren<AudioSource>()[1].isPlaying);
 
         // Back on the start menu asks before quitting, with the game paused.
         menu.ButtonClick("ButtonBack");

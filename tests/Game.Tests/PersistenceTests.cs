@@ -51,6 +51,9 @@ public class PersistenceTests
         game.settings.MusicVolume = 0.2f;
         game.SaveSettings();
         game.SaveGame();
+        // A scene reload that makes a second manager leaves the saved progress alone.
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GameManagerScript.PREFAB_PATH));
+        Assert.Equal(1, PlayerPrefsSerializer<HeroGameState.HeroSerializer>.Load("hero").hero.gameStartsCounter);
 
         GameManagerScript next = Launch();
         Assert.NotSame(game, next);
