@@ -349,12 +349,10 @@ public class CaveManager : MonoBehaviour {
         itemsListCount[3] = heroGameState.superAttackCount;
         itemsListCount[4] = heroGameState.extraLifeCount;
 
-        // Slot 1 holds "Double Jump" in the names but is read from toughSkinState, and slot 3
-        // holds "Slow Motion" but is read from doubleJumpState. Index order here follows the saved
-        // state, not the name list.
-        powerupsListIsBought[1] = heroGameState.toughSkinState == HeroGameState.PowerUpState.unlimited;
-        powerupsListIsBought[2] = heroGameState.timeSlowState == HeroGameState.PowerUpState.unlimited;
-        powerupsListIsBought[3] = heroGameState.doubleJumpState == HeroGameState.PowerUpState.unlimited;
+        // Index order follows powerupsListName: Double Jump, Tough Skin, Slow Motion.
+        powerupsListIsBought[1] = heroGameState.doubleJumpState == HeroGameState.PowerUpState.unlimited;
+        powerupsListIsBought[2] = heroGameState.toughSkinState == HeroGameState.PowerUpState.unlimited;
+        powerupsListIsBought[3] = heroGameState.timeSlowState == HeroGameState.PowerUpState.unlimited;
 
         // The multipack counts as bought only when all three single power-ups are unlimited. It is
         // never set back to false here.
@@ -629,13 +627,5 @@ public class CollectionObject : MonoBehaviour {
         yield return new WaitForSeconds(3);
 
         Destroy(particle);
-    }
-
-    void Start() {
-
-        // Start runs after CaveManager's Awake has already set the state from the save. It writes
-        // the field directly, so the scale and color set earlier stay, but the stored state goes
-        // back to LOCKED.
-        currentState = CollectionState.LOCKED;
     }
 }

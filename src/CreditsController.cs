@@ -24,6 +24,7 @@ public class CreditsController : MonoBehaviour {
     {
         // Restarts the text from its off-screen start each time the credits are shown.
         aboutPosition.horizontalMargin = outMargin;
+        scrolling = true;
     }
     void Start()
     {

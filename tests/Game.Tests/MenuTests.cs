@@ -304,6 +304,9 @@ public class MenuTests
         EngineHost.RunFrames(30);
         Assert.True(credits.position.y > y);
         Assert.True(EngineHost.RunUntil(() => !credits.gameObject.activeInHierarchy, 1200));
+        // Shown again, they scroll by again.
+        iceCrack.SendMessage("AnimatorStartCredits");
+        Assert.True(EngineHost.RunUntil(() => !credits.gameObject.activeInHierarchy, 1200));
         iceCrack.GetComponent<AudioSource>().Stop();
         Reach("MainMenuScene");
         Assert.True(Find("MediaButtons").activeSelf);
