@@ -161,7 +161,7 @@ public class CaveCameraScript : MonoBehaviour
 				actualDinoCounter = 0;
 			}
 
-			isRightDirection = false;
+			isRightDirection = true;
 
 			oldHero.GetComponent<PlatformerController2dCave>().state = PlatformerController2dCave.RunStatus.RUN_MID_RIGHT;
 

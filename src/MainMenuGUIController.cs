@@ -129,8 +129,7 @@ public class MainMenuGUIController : GUIController
 		GameManagerScript.Instance.InitMissionsManager();
 	}
     private void CheckAutoSignGps() {
-        // This subscription is removed in OnDisable. Since Awake runs only once, a disable and
-        // re-enable leaves the handler unsubscribed.
+        // This subscription is removed in OnDisable and taken again in OnEnable.
         MultiplayerController.Instance.OnAuthenticatePlayerEvent += AuthenticatePlayerEvent;
         if (MultiplayerController.Instance.PlayerData.AutoSingInEnabled)
         {
@@ -157,6 +156,9 @@ public class MainMenuGUIController : GUIController
 		GameManagerScript.Instance.ResumeAllSounds();
 		GameManagerScript.Instance.PlayRandomStartMusic(DinoRunner.SoundNames.menuMusic_1); 
 		checkPopupsToDisplay();
+		// Taken again after OnDisable; dropped first so the first enable keeps Awake's one.
+		MultiplayerController.Instance.OnAuthenticatePlayerEvent -= AuthenticatePlayerEvent;
+		MultiplayerController.Instance.OnAuthenticatePlayerEvent += AuthenticatePlayerEvent;
 	}
     public new void OnDisable()
     {
@@ -772,8 +774,8 @@ public class MainMenuGUIController : GUIController
 
     /// <summary>
     /// The back action closes the topmost overlay first: the controls dialog, then the buy-meats
-    /// dialog, and only then does it act on currentState. The stage layout is re-enabled afterwards
-    /// in every case.
+    /// dialog, and only then does it act on currentState. The stage layout is shown afterwards in
+    /// story mode and hidden in the other modes.
     /// </summary>
     private void BackAction() {
         if (FindObjectOfType<ControlsSwitchDialog>()) {
@@ -818,9 +820,7 @@ public class MainMenuGUIController : GUIController
                     break;
 
             }
-		// This runs after every back action, including when the exit dialog opens or in non-story
-		// modes where SetModesLayout hid the stage table.
-		SetStageLayot(true);
+		SetStageLayot(Model.GAME_STATE == Model.GameStates.State_Standard);
     }
 
     private void ClosePopups()
