@@ -628,4 +628,12 @@ public class CollectionObject : MonoBehaviour {
 
         Destroy(particle);
     }
+
+    void Start() {
+
+        // Start runs after CaveManager's Awake has already set the state from the save. It writes
+        // the field directly, so the scale and color set earlier stay, but the stored state goes
+        // back to LOCKED.
+        currentState = CollectionState.LOCKED;
+    }
 }

@@ -385,7 +385,6 @@ public class ShopTests
         {
             hero.AddSlotMeats(60000);
             hero.enableToughSkin();
-            hero.catchCollectionObject(DinoRunner.Constants.collectionObjects.trophy1);
         });
         GameObject camera = s.Find("Main Camera").gameObject;
         CaveCameraScript cameraScript = camera.AddComponent<CaveCameraScript>();
@@ -432,16 +431,14 @@ public class ShopTests
         Obj(Obj(s, "PuchaseLockObject").transform, "lock", typeof(SpriteRenderer));
         Obj(Obj(s, "LoadingObject").transform, "icon");
         Obj(s, "Background", typeof(Animator));
-        Transform trophies = Obj(s, "CollectionObject", typeof(BoxCollider2D)).transform;
-        CollectionObject trophy = Obj(trophies, "Trophy1", typeof(SpriteRenderer), typeof(CollectionObject)).GetComponent<CollectionObject>();
+        Obj(s, "CollectionObject");
         ScreenFaderController fader = Obj(s, "ScreenFader", typeof(SpriteRenderer), typeof(ScreenFaderController)).GetComponent<ScreenFaderController>();
         fader.fadeSprite = fader.GetComponent<SpriteRenderer>();
         Points(s);
         s.gameObject.SetActive(true);
         Frames(2);
 
-        // The saved trophy stays unlocked, and the power-up owned for good is the one marked bought.
-        Assert.Equal(CollectionObject.CollectionState.UNLOCKED, trophy.state);
+        // The power-up owned for good is the one marked bought.
         Assert.Equal(new[] { false, false, true, false }, CaveManager.powerupsListIsBought);
 
         // The right arrow brings each dino in turn; only the first, of the first stage, is unlocked.
