@@ -381,7 +381,11 @@ public class ShopTests
     [Fact]
     public void CaveSellsAbilityLevelsItemsAndPowerUpsForMeatAndItsArrowsCycleTheDinos()
     {
-        Transform s = Launch("CaveScene", hero => hero.AddSlotMeats(60000));
+        Transform s = Launch("CaveScene", hero =>
+        {
+            hero.AddSlotMeats(60000);
+            hero.enableToughSkin();
+        });
         GameObject camera = s.Find("Main Camera").gameObject;
         CaveCameraScript cameraScript = camera.AddComponent<CaveCameraScript>();
         camera.AddComponent<CaveManager>();
@@ -433,6 +437,9 @@ public class ShopTests
         Points(s);
         s.gameObject.SetActive(true);
         Frames(2);
+
+        // The power-up owned for good is the one marked bought.
+        Assert.Equal(new[] { false, false, true, false }, CaveManager.powerupsListIsBought);
 
         // The right arrow brings each dino in turn; only the first, of the first stage, is unlocked.
         for (int i = 1; i <= 5; i++)
