@@ -142,14 +142,14 @@ public class UIScrollView<T> : MonoBehaviour
     /// </summary>
     IEnumerator moveListCor()
     {
-        // Runs once a frame, moving the list by the last drag distance and adding 1 each time, so
-        // the flick speeds up until a new touch stops all coroutines.
+        // Runs once a frame, moving the list on by the last drag step and taking a tenth off it each
+        // time, so the flick slows down until a new touch stops all coroutines.
         yield return new WaitForSeconds(0.0f);
 
         if (moveList)
         {
-            transform.position = new Vector2(transform.position.x, transform.position.y + endPosition.y - startPosition.y);
-            endPosition.y += 1;
+            transform.position = new Vector2(transform.position.x, transform.position.y + scrollSpeed);
+            scrollSpeed *= 0.9f;
 
             StartCoroutine(moveListCor());
         }
@@ -169,8 +169,10 @@ public class UIScrollView<T> : MonoBehaviour
                 _timeDifference = 0;
                 startPosition = Finger.realPosition;
                 startFingerPosition = startPosition.y;
+                endFingerPosition = startFingerPosition;
                 _startTime = Time.time;
 
+                moveList = false;
                 StopAllCoroutines();
             }
 
@@ -194,10 +196,12 @@ public class UIScrollView<T> : MonoBehaviour
 
                 _positionDifference = getPositionDifference(startFingerPosition, endFingerPosition);
 
-                // Only a fast, long enough swipe keeps the list moving after the finger lifts.
-                if (isMove(startFingerPosition, endFingerPosition, _startTime, _endTime))
+                // Only a fast, long enough swipe keeps the list moving after the finger lifts, once
+                // per touch.
+                if (!moveList && isMove(startFingerPosition, endFingerPosition, _startTime, _endTime))
                 {
                     moveList = true;
+                    StartCoroutine(moveListCor());
                 }
             }
         }
@@ -309,8 +313,8 @@ public class UIScrollView<T> : MonoBehaviour
 
         createScrollCollider();
 
-        // Throws if the loader was cleared while the rebuild was waiting.
-        loadAction(false);
+        if (loadAction != null)
+            loadAction(false);
     }
 
 

@@ -101,6 +101,24 @@ public class ShopTests
         Assert.DoesNotContain("", store.items.Concat(meat.items).Select(i => i.transform.Find("Canvas/Title").GetComponent<Text>().text));
         Assert.False(indicator.activeSelf);
 
+        // With their art (rows 1 high) the store's rows are laid out again, one under another.
+        foreach (GameObject row in store.items) row.GetComponent<SpriteRenderer>().sprite = new Sprite();
+        store.rebuildList();
+        Assert.Equal(-14, store.items[14].transform.localPosition.y, 3);
+
+        // A fast swipe up the list: it follows the finger, then coasts on after the finger lifts and
+        // comes to rest within its scroll range.
+        foreach (var (phase, y) in new[] { (TouchPhase.Began, -3f), (TouchPhase.Stationary, -2.5f), (TouchPhase.Stationary, -2f), (TouchPhase.Ended, -2f) })
+        {
+            EngineHost.SetTouches(new Touch(phase, ScreenPoint(new Vector3(0, y))));
+            EngineHost.RunFrame();
+        }
+        Assert.Equal(1, store.transform.position.y, 3);
+        EngineHost.RunFrames(5);
+        Assert.True(store.transform.position.y > 2);
+        EngineHost.RunFrames(120);
+        Assert.InRange(store.transform.position.y, 2, 10);
+
         // Three indestructibilities cost 3000 meat: taken once, then too little is left.
         SingleStoreRow indestructibility = store.items.Select(i => i.GetComponent<SingleStoreRow>()).First(r => r && r.payID == "dino.shop.indestructibility");
         Assert.Equal("3000", indestructibility.itemPriceMeat);
