@@ -19,13 +19,12 @@ public class PromotionData
             if (promotionsList == null)
             {
                 promotionsList = new List<ShopItem>();
-            }
-
-            foreach (var item in IAP.Instance.AllProductCatalogItems)
-            {
-                if(isAllowedInPromotion(item.id))
+                foreach (var item in IAP.Instance.AllProductCatalogItems)
                 {
-                    promotionsList.Add(new ShopItem(item));
+                    if(isAllowedInPromotion(item.id))
+                    {
+                        promotionsList.Add(new ShopItem(item));
+                    }
                 }
             }
             return promotionsList;

@@ -42,7 +42,7 @@ public class SocialScrollView : UIScrollView<SocialRow>
             s.itemDescription = "Invite 10 friends";
             s.itemButton = "Invite";
             s.buttonAction += inviteFriend;
-            s.itemReward = "x500";
+            s.itemReward = "500";
             list[(int)socialPrizes.LIKE_DINO] = s;
         }
 
