@@ -84,6 +84,7 @@ public class PlatformerCharacter2D : MonoBehaviour
     bool multiplayerSpeedUpWorking = false;
 
     private float freezeTime = 0f;
+    private Vector3 freezePosition;
 
     private void Awake()
     {
@@ -196,6 +197,10 @@ public class PlatformerCharacter2D : MonoBehaviour
 
     private void OnEnable()
     {
+        // Deactivation stopped the coroutines that clear these flags.
+        jumpReset = true;
+        isDownForce = multiplayerHitWorking = multiplayerSpeedUpWorking = false;
+        freezeTime = 0f;
         ResetState();
     }
 
@@ -357,6 +362,7 @@ public class PlatformerCharacter2D : MonoBehaviour
         freezeTime = 1f;
 
         transform.position += Vector3.up * 10;
+        freezePosition = transform.position;
         maxSpeed = 9.5f;
 
         if (!multiplayerHitWorking)
@@ -369,9 +375,9 @@ public class PlatformerCharacter2D : MonoBehaviour
     {
         multiplayerHitWorking = true;
 
-        // The position captured at start is reapplied every frame until freezeTime runs out; later
-        // calls only extend freezeTime, they do not move the pin point.
-        var freezePosition = transform.position;
+        // The position captured at start is reapplied every frame until freezeTime runs out; a
+        // later fallout moves the pin point up with the hero.
+        freezePosition = transform.position;
 
         while (freezeTime > 0f)
         {

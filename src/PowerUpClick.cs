@@ -148,6 +148,7 @@ public class PowerUpClick : MonoBehaviour
         scale = Mathf.Clamp(scale, 0, 1);
         newRect.height *= scale;
         Sprite newSprite = Sprite.Create(barTexture, newRect, new Vector2(0.5f, 0), pixelsToUnits);
+        if (barRenderer.sprite != barSprite) Destroy(barRenderer.sprite);
         barRenderer.sprite = newSprite;
         newSprite = null;
     }
@@ -186,9 +187,10 @@ public class PowerUpClick : MonoBehaviour
             yield return new WaitForSeconds(rechargeStep);
             currentValue += step / time * maxValue;
         }
-        while (currentValue <= maxValue);
-        currentValue = maxValue;
-        symbolRenderer.color = Color.white;
+        while (currentValue <= maxValue && currentValue >= 0);
+        currentValue = direction > 0 ? maxValue : 0;
+        if (direction > 0) symbolRenderer.color = Color.white;
+        RefreshView();
         StopAllCoroutines();
     }
 }

@@ -14,6 +14,8 @@ public class TutorialButtonTouch : MonoBehaviour
 
     public TutorialManagerScript tutorialScript;
 
+    private bool pressed;
+
     // Use this for initialization
     void Awake()
     {
@@ -27,12 +29,12 @@ public class TutorialButtonTouch : MonoBehaviour
         var temp = Finger.realPosition;
         var point = new Vector2(temp.x, temp.y);
 
-        // Reacts only while the finger is over this collider; a finger released elsewhere never
-        // calls endCrouch or restores the sprite.
-        if (GetComponent<Collider2D>() == Physics2D.OverlapPoint(point))
+        // A press counts over this collider; its release counts wherever the finger is lifted.
+        if (GetComponent<Collider2D>() == Physics2D.OverlapPoint(point) || pressed)
         {
             if (Finger.state == Finger.State.BEGAN)
             {
+                pressed = true;
                 tutorialScript.crouchDino();
                 spriteRenderer.sprite = onSprite;
             }
@@ -40,8 +42,9 @@ public class TutorialButtonTouch : MonoBehaviour
             {
 
             }
-            else if (Finger.state == Finger.State.ENDED)
+            else if (Finger.state == Finger.State.ENDED && pressed)
             {
+                pressed = false;
                 tutorialScript.endCrouch();
                 spriteRenderer.sprite = offSprite;
             }

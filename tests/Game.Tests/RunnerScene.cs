@@ -31,9 +31,9 @@ internal static class RunnerScene
     internal static RunnerGameController runner;
 
     // A launch (on a new device, or on the one of the last launch) that goes into the RunnerScene of
-    // a level opening in the given mode: the scene's objects with just the children and fields the
-    // scripts look up.
-    internal static void OpenLevel(int level, Model.GameStates mode, bool controlsSeen = true, Action<HeroGameState> saved = null, bool sameDevice = false)
+    // a level opening in the given mode (with the level's lesson, if any): the scene's objects with
+    // just the children and fields the scripts look up.
+    internal static void OpenLevel(int level, Model.GameStates mode, bool controlsSeen = true, Action<HeroGameState> saved = null, bool sameDevice = false, GameObject tutorial = null)
     {
         game = sameDevice ? PersistenceTests.Launch() : PersistenceTests.FirstLaunch();
         if (saved != null) saved(game.heroGameState);
@@ -102,6 +102,7 @@ internal static class RunnerScene
 
         SpawnerManager spawner = Spawner(s, prefabs.transform, mode);
         spawner.levelNo = level;
+        spawner.TutorialPrefab = tutorial;
         foreach (PlatformSpawnerScript platforms in spawner.GetComponent<RandomObjectsSpawner>().platforms)
         {
             platforms.leftElement = Block(prefabs.transform, "Left", true);

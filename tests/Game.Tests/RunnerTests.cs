@@ -341,6 +341,52 @@ public class RunnerTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    static void Press(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.RunFrame();
+        EngineHost.SetKey(key, false);
+    }
+
+    [Fact]
+    public void TheHeroSwitchedOffMidJumpJumpsAndSlamsDownAgainWhenBack()
+    {
+        OpenLevel(1, Model.GameStates.State_Standard);
+        Run(1f);
+        Rigidbody2D body = hero.GetComponent<Rigidbody2D>();
+        // A jump, a slam down in the air, and the hero is switched off and on before either ends.
+        Press(KeyCode.UpArrow);
+        Press(KeyCode.DownArrow);
+        hero.SetActive(false);
+        hero.SetActive(true);
+        EngineHost.RunFrames(2);
+        Press(KeyCode.UpArrow);
+        Assert.True(body.velocity.y > 0f);
+        Press(KeyCode.DownArrow);
+        Assert.True(body.velocity.y < 0f);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ALevelsCrouchLessonEndsWhenTheFingerSlidesOffTheButtonBeforeLifting()
+    {
+        OpenLevel(1, Model.GameStates.State_Standard, tutorial: Resources.Load<GameObject>("TutorialsPrefab/TutorialCrouch"));
+        GameObject lesson = GameObject.Find("TutorialCrouch(Clone)");
+        Assert.False(hero.activeSelf);
+        // The crouch button is pressed, the finger slides off it and lifts: the lesson ends a while
+        // later and the run starts.
+        Vector3 button = lesson.transform.position + new Vector3(5, -3), off = button - Vector3.right * 3;
+        EngineHost.SetMouse(ScreenPoint(button), true);
+        EngineHost.RunFrame();
+        EngineHost.SetMouse(ScreenPoint(off), true);
+        EngineHost.RunFrame();
+        EngineHost.SetMouse(ScreenPoint(off), false);
+        Run(3.5f);
+        Assert.False(lesson.activeSelf);
+        Assert.True(hero.activeSelf);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Fact]
     public void TheMenuMarksTheCaveWhenTheMeatBuysTheNextAbilityLevelOrAnItem()
     {
