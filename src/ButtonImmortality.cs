@@ -94,6 +94,8 @@ public class ButtonImmortality : MonoBehaviour {
             } else {
                 transform.localScale = initialScale;
             }
+        } else {
+            transform.localScale = initialScale;
         }
     }
 

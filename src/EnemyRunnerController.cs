@@ -116,10 +116,8 @@ public class EnemyRunnerController : MonoBehaviour
         GameObject bloodObject = ObjectPool.instance.startupPools[5].prefab.Spawn(bloodSpawnPosition);
 
         Vector2 effectEatEnemyPosition = new Vector2(transform.position.x - 1f, transform.position.y + 2f);
-        // Overwrites the prefab reference with the spawned instance, so later hits spawn from that
-        // instance.
-        eatEnemyFx = eatEnemyFx.Spawn(effectEatEnemyPosition);
-        eatEnemyFx.transform.parent = Camera.main.transform;
+        GameObject eatEnemyObject = eatEnemyFx.Spawn(effectEatEnemyPosition);
+        eatEnemyObject.transform.parent = Camera.main.transform;
 
         GameManagerScript.Instance.heroGameState.collectMeats(20);
 

@@ -874,10 +874,11 @@ public class RunnerGameController : GUIController
         if (Time.timeScale == 1f && timeSlowPowerUp.currentValue == timeSlowPowerUp.maxValue)
         {
             timeSlowPowerUp.currentValue = 0;
-            StartCoroutine(SlowTime());
+            StartCoroutine("SlowTime");
         }
         else if (Time.timeScale != 1f)
         {
+            StopCoroutine("SlowTime");
             Time.timeScale = 1f;
             GameManagerScript.Instance.SetMusicTempo(1.0f);
             timeSlowPowerUp.startRecharging(15f);
@@ -975,9 +976,6 @@ public class RunnerGameController : GUIController
     }
     bool ShowPowerUpDialog()
     {
-        // The state is set before the early returns, so Failed, Canceled and Succes treat the
-        // purchase as a power-up purchase even when the dialog does not open.
-        currentGUIState = guiStates.powerUpBuyMenu;
         if (DinoRunner.Model.GAME_STATE == DinoRunner.Model.GameStates.State_Endless)
             return false;
 
@@ -1006,6 +1004,7 @@ public class RunnerGameController : GUIController
         if (powerUpsNumberToShow == 0)
             return false;
 
+        currentGUIState = guiStates.powerUpBuyMenu;
         Time.timeScale = 0;
         uiScript.ActiveUI(false);
         GameManagerScript.Instance.PauseAllSounds();

@@ -139,6 +139,7 @@ public class TutorialButtonClick : MonoBehaviour
             newRect.height = newRect.height * value;
             // Bottom-center pivot keeps the base fixed while the height shrinks.
             var newSprite = Sprite.Create(barTexture, newRect, new Vector2(0.5f, 0f), pixelsToUnits);
+            if (barRenderer.sprite != barSprite) Destroy(barRenderer.sprite);
             barRenderer.sprite = newSprite;
             newSprite = null;
         }
