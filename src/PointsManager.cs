@@ -323,7 +323,7 @@ public class PointsManager : GUIController
 			GameManagerScript.Instance.heroGameState.beginTime = 0;
 			DateTime start = DateTime.Now;
 			// The timestamp counts seconds from the day of the month, so across a month boundary
-			// the elapsed time turns negative and the countdown becomes larger.
+			// the elapsed time turns negative; the clock then adds the past month's length.
 			GameManagerScript.Instance.heroGameState.beginTime += ((long)start.Day * 86400);
 			GameManagerScript.Instance.heroGameState.beginTime += ((long)start.Hour * 3600);
 			GameManagerScript.Instance.heroGameState.beginTime += ((long)start.Minute * 60);
@@ -459,6 +459,10 @@ public class PointsManager : GUIController
 				nowSeconds += (long)now.Second;
 				
 				long seconds = nowSeconds - GameManagerScript.Instance.heroGameState.beginTime;
+				if (seconds < 0) {
+					DateTime lastMonth = now.AddMonths (-1);
+					seconds += (long)DateTime.DaysInMonth (lastMonth.Year, lastMonth.Month) * 86400;
+				}
 				secondsLeft = GameManagerScript.Instance.heroGameState.initSecondsLeft - seconds;
 				// The wait is limited: anything over 4 hours (14400 s) is reset to 14000 s and
 				// beginTime is moved to match.

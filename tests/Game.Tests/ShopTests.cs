@@ -265,21 +265,26 @@ public class ShopTests
     [Fact]
     public void PointsPanelCountsTheFreeSpinDownAndSellsMeatThroughBilling()
     {
-        Transform s = Launch("MainMenuScene", hero => hero.addedLots = true);
+        // A 4-hour cooldown begun over 4 hours before this month began (its clock counts from the
+        // day of the month) has run out: a spin is added.
+        DateTime begun = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddSeconds(-14401);
+        Transform s = Launch("MainMenuScene", hero => { hero.initSecondsLeft = 14400; hero.beginTime = begun.Day * 86400L + (long)begun.TimeOfDay.TotalSeconds; });
         PointsManager points = Points(s);
         s.gameObject.SetActive(true);
-        EngineHost.RunFrames(2);
+        EngineHost.RunFrames(7);
         Text clock = GameObject.Find("slotMachineClicked/GuiText/TimeLeft").GetComponent<Text>();
+        Assert.Equal("00:00", clock.text);
+        Assert.Equal(1, SavedHero.lotsCount);
 
         // A cooldown of 200 s counts down on the clock; when its time has passed a spin is added.
         points.StartTimer(200);
         EngineHost.RunFrames(7);
         Assert.StartsWith("03:", clock.text);
         Hero.beginTime -= 200;
-        EngineHost.RunFrames(7);
+        EngineHost.RunFrames(14);
         Assert.Equal("00:00", clock.text);
-        Assert.Equal(1, SavedHero.lotsCount);
-        Assert.Equal("1", GameObject.Find("slotMachineClicked/GuiText/losCount").GetComponent<Text>().text);
+        Assert.Equal(2, SavedHero.lotsCount);
+        Assert.Equal("2", GameObject.Find("slotMachineClicked/GuiText/losCount").GetComponent<Text>().text);
 
         // Quick-buy meat asks billing; unpaid, no meat.
         points.ButtonClick("pointsClicked");
