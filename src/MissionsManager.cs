@@ -624,20 +624,21 @@ public class MissionsManager : MonoBehaviour
 
 	/// <summary>
 	/// Re-arms itself every 2 s while the flag is set. Clearing the flag ends the chain after the
-	/// pending tick.
+	/// pending tick. The next tick is armed before the update, so a hook rebuild the update causes
+	/// stops it and the chain goes on once.
 	/// </summary>
 	IEnumerator CoroutineRunTime() {
 		yield return new WaitForSeconds (2f);
-		UpdateRunTime (RunnerGameController.LevelTime ());
 		if (listensForRunTime)
 			StartCoroutine ("CoroutineRunTime");
+		UpdateRunTime (RunnerGameController.LevelTime ());
 	}
 
     IEnumerator CoroutineDistance() {
         yield return new WaitForSeconds (2f);
-        UpdateDistance(GameManagerScript.Instance.heroGameState.totalDistance);
         if (listensForDistanceChange)
             StartCoroutine ("CoroutineDistance");
+        UpdateDistance(GameManagerScript.Instance.heroGameState.totalDistance);
     }
 
     /// <summary>
@@ -645,9 +646,9 @@ public class MissionsManager : MonoBehaviour
     /// </summary>
     IEnumerator CoroutineMissionTimeLimit() {
         yield return new WaitForSeconds (1f);
-        UpdateTimeLimit(RunnerGameController.LevelTime());
         if (listensForTimeLimit)
             StartCoroutine ("CoroutineMissionTimeLimit");
+        UpdateTimeLimit(RunnerGameController.LevelTime());
     }
 
     /// <summary>
