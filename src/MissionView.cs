@@ -92,17 +92,17 @@ public class MissionView : MonoBehaviour
 			{
 				missionRowList[i].InitContent(currentMissionsList[i]);
 				missionRowList[i].Init(currentMissionsList[i]);
-			}
 
-			// Applied after InitContent, because InitContent resets the reward and completed
-			// display.
-			if(currentMissionsList[i].MissionState == Mission.MissionStates.finished)
-			{
-				missionRowList[i].SetFinished();
-			}
-			else if(currentMissionsList[i].MissionState == Mission.MissionStates.failed)
-			{
-				missionRowList[i].SetFailed();
+				// Applied after InitContent, because InitContent resets the reward and completed
+				// display.
+				if(currentMissionsList[i].MissionState == Mission.MissionStates.finished)
+				{
+					missionRowList[i].SetFinished();
+				}
+				else if(currentMissionsList[i].MissionState == Mission.MissionStates.failed)
+				{
+					missionRowList[i].SetFailed();
+				}
 			}
 		}
 	}

@@ -179,7 +179,7 @@ public class MissionsManager : MonoBehaviour
         print ("Mission Fail: " + item.Description);
         item.MissionState = Mission.MissionStates.failed;
         UpdateMissionEvents ();
-        MissionView.Instance.UpdateView ();
+        UpdateView ();
     }
 
     public void PrepareRewardRow() {
