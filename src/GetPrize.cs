@@ -22,6 +22,8 @@ public class GetPrize : GUIController {
 	public void GetPrizeClick () {
 		GameManagerScript.Instance.PlaySoundEffect (DinoRunner.SoundNames.BtnClickSound);
 		if(!isMainMenu){
+			// A second tap before the table is rebuilt finds the prize already claimed.
+			if (GameManagerScript.Instance.achievementsData.structure[orig ? orig.originalAchievIndex : 0].Obtained) return;
 			// Without a parent row this falls back to index 0.
 			int orig_index = 0;
 			if (orig) {
