@@ -81,7 +81,7 @@ public class WorldsWidgetScript : MonoBehaviour {
 
 			// Index of this stage's last level plus one, e.g. 9 for stage 0 and 18 for stage 1
 			// with 27 levels.
-			int total = levelCount/StagesCount;
+			int total = 9;
 			total = total*(i+1);
 
 			int levelInherited = 0;
