@@ -31,10 +31,10 @@ public class AudioController : MonoBehaviour
 		do
 		{
 			// The int Range upper bound is exclusive; the loop retries until it gets an index
-			// other than the previous one.
+			// other than the previous one, unless there is only one.
 			r=UnityEngine.Random.Range(0, this.audioClip.Length);
 		}
-		while (this.currentClip==r);
+		while (this.currentClip==r && this.audioClip.Length > 1);
 		this.currentClip=r;
 		return this.audioClip[this.currentClip];
 	}
